@@ -149,6 +149,12 @@ namespace QUALANIX
             base.CompleteScreen();
         }
 
+        public override void CancelScreen()
+        {
+            if (DialogResult == Wizard.BackResult)
+                CompleteScreen();
+        }
+
         private void btnLoadFromFile_Click(object sender, EventArgs e)
         {
             try

@@ -263,7 +263,7 @@ namespace QUALANIX
 			@global.UseOptionsFileAndSkipScreens=true;
 			@global.SkipNextScreen = true;
 			//Wizard
-			Wizard wiz = new Wizard (@global.MainWindow, 7);//7 is if they clicked on task 3.import data
+			Wizard wiz = new Wizard (@global.MainWindow, Wizard.DataLoad);// the Import Discharge Data wizard, run through its skip path
 			@global.Logger.iAmAt ("At end of CommandLineProcesor.Import.  Global.Err: "+@global.WizardErrorOccurred+", Global.cancelled: "+@global.WizardCancelled);
 			bool result = !@global.WizardErrorOccurred && !@global.WizardCancelled;
 			@global.Logger.iAmAt ("Return value from import: " + result);

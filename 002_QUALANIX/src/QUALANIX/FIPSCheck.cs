@@ -2,7 +2,6 @@ using System.Drawing;
 using System.ComponentModel; 
 using System.Windows.Forms; 
 using System.Data.SqlClient; 
-using MINEREX; 
 using System.Data; 
 
 namespace QUALANIX

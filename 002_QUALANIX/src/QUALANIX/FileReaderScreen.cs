@@ -59,6 +59,9 @@ namespace QUALANIX
         // To limit the number of rows read which is useful for debugging:
         public int maxRowsToRead;
 
+        // In batch mode nobody is at the screen: the screen starts its work when shown
+        protected bool StartWhenShown = @global.BatchMode;
+
         //*************************
         #region Column data block
         public Column importmdcColumn;
@@ -98,6 +101,7 @@ namespace QUALANIX
                 filename = "..." + filename.Substring(filename.Length - 57);
             }
             FilenameDisplay.Text = filename;
+            this.Shown += delegate { if (StartWhenShown) btnStartStop_Click(btnStartStop, EventArgs.Empty); };
         }
         #endregion
 
@@ -1002,6 +1006,8 @@ namespace QUALANIX
                 btnStartStop.Update();
                 Status1.Update();
                 StopMe = false;
+                if (@global.BatchMode)  // nobody to press Next: go on, or stop the wizard on an error
+                    DialogResult = Buttons.NextBtn.Enabled ? Wizard.NextResult : Wizard.ErrorResult;
             }
             else
             {

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Data;
 using System.Data.SqlClient;
 
-using MINEREX;
 
 namespace QUALANIX {
     public class FinishDataLoadWizard:GWizardScreen {
@@ -48,6 +47,8 @@ namespace QUALANIX {
             MinimizeBox = false;
 
             ByName.Checked          = true;
+            if (global.BatchMode)   // nobody at the screen: finish without saving a mapping
+                this.Shown += delegate { DialogResult = Wizard.OkResult; };
         }
 
         private void BrowseMappingBtn_Click(object sender, EventArgs e) {

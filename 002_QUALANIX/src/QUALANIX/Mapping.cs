@@ -41,6 +41,7 @@ namespace QUALANIX
       /// </summary>
       public bool firstRowIsColumnHeadings = true;
       public string AccessTableName;
+      public bool Use3MGrouper;   // the 3M APR-DRG option of WSelectFileOptions
       public string ExcelSheetName;
       public FileType FileType;
       public string Filename;

@@ -134,6 +134,25 @@ namespace QUALANIX
         public const string LoadHospitalFilePathParm = "Hospitals File Path";
         public const string LoadRegionsFilePathParm = "Regions File Path";
 
+        // export options (WSaveData, -EXPORT)
+        private const string ExportDischargeDataParm = "Export Discharge Data";
+        private const string ExportProcsAndDiagsParm = "Export Procedures and Diagnoses";
+        private const string ExportPOAParm = "Export POA";
+        private const string ExportIndicatorFlagsParm = "Export Indicator Flags";
+        private const string ExportExpectedRatesParm = "Export Expected Rates";
+        private const string ExportComorbiditiesParm = "Export Comorbidities";
+        private const string ExportPatientIdParm = "Export Patient ID";
+        private const string ExportTempFlagsParm = "Export Temp Variables";
+
+        // indicator run, area mapping and website wizard parms
+        private const string DefaultAPRDRGParm = "Default APR-DRG Grouper";
+        private const string AreaMappingStateParm = "Area Mapping State";
+        private const string AreaMappingYearParm = "Area Mapping Year";
+        private const string AreaMappingQtrParm = "Area Mapping Quarter";
+        private const string AreaMappingOutputParm = "Area Mapping Output Folder";
+        private const string AreaMappingPopLocParm = "Area Mapping Population File";
+        private const string MakeContentPagesParm = "Web Make Content Pages";
+
         public static void SaveKeepersToCSV(string FileName)
         {
             SqlConnection W_SerialConnection;
@@ -540,6 +559,50 @@ namespace QUALANIX
         public string WebHMSubBackground = "#F6F6F6";
         public int MaxHosptitalsCheck = 600;
 
+        public bool ExportDischargeData = true;
+        public bool ExportProcsAndDiags = true;
+        public bool ExportPOA = false;
+        public bool ExportIndicatorFlags = false;
+        public bool ExportExpectedRates = false;
+        public bool ExportComorbidities = false;
+        public bool ExportPatientId = false;
+        public bool ExportTempFlags = false;
+        public int RowPerReportPage = 100;
+        public string BatchFilename = null;
+
+        // report wizard, indicator run and risk adjustment settings
+        public bool SkipWizardReportWelcome;
+        public bool DefaultAPRDRG;
+        public int QueryFlagTimeout = 600;
+        public bool ViewPredictionConsole = false;
+        public bool QUALANIXDataReady;
+        public string ReportTitle = "";
+        public bool CalculateObservedRates = true;
+        public bool CalculateExpectedRates = true;
+        public bool CalculateRiskAdjustedRates = true;
+        public bool CalculateSmoothedRates = true;
+        public bool CalculatePopRate;
+        public bool CalculateOERatio;
+        public bool CalculateConfidenceInterval = true;
+        public int ConfidenceIntervalPercent = 95;
+        public bool CalculateTotals = true;
+        public bool ShowIndicatorsAsColumns = false;
+        public bool ShowIndicatorNames;
+        public int RatesPer = 1;
+        public bool ApplyCellSuppression = false;
+        public int CellSuppressionSize;
+        public bool UsePOARateCalc;
+        public bool UsePovcatRiskAdjustment;
+
+        // area mapping and website wizard settings
+        public string AreaMappingState = "";
+        public string AreaMappingYear = "";
+        public string AreaMappingQtr = "";
+        public string AreaMappingOutput = "";
+        public string AreaMappingPopLoc = "";
+        public bool MakeContentPages = true;
+        public bool BuildLinksPage;
+
         public Options()
         {
             CurrentDatabaseSettings = new Hashtable();
@@ -856,6 +919,37 @@ namespace QUALANIX
                         case LoadRegionsFilePathParm :
                             LoadRegionsFilePath = strVal;
                             break;
+                        case ExportDischargeDataParm : ExportDischargeData = boolVal;
+                            break;
+                        case ExportProcsAndDiagsParm : ExportProcsAndDiags = boolVal;
+                            break;
+                        case ExportPOAParm : ExportPOA = boolVal;
+                            break;
+                        case ExportIndicatorFlagsParm : ExportIndicatorFlags = boolVal;
+                            break;
+                        case ExportExpectedRatesParm : ExportExpectedRates = boolVal;
+                            break;
+                        case ExportComorbiditiesParm : ExportComorbidities = boolVal;
+                            break;
+                        case ExportPatientIdParm : ExportPatientId = boolVal;
+                            break;
+                        case ExportTempFlagsParm : ExportTempFlags = boolVal;
+                            break;
+
+                        case DefaultAPRDRGParm : DefaultAPRDRG = boolVal;
+                            break;
+                        case AreaMappingStateParm : AreaMappingState = strVal;
+                            break;
+                        case AreaMappingYearParm : AreaMappingYear = strVal;
+                            break;
+                        case AreaMappingQtrParm : AreaMappingQtr = strVal;
+                            break;
+                        case AreaMappingOutputParm : AreaMappingOutput = strVal;
+                            break;
+                        case AreaMappingPopLocParm : AreaMappingPopLoc = strVal;
+                            break;
+                        case MakeContentPagesParm : MakeContentPages = boolVal;
+                            break;
                         
                     }
                 }
@@ -972,6 +1066,7 @@ namespace QUALANIX
                 InsertOrUpdateStringOption(conn, DefaultMappingFileParm, global.options.MappingFilename);
                 InsertOrUpdateBoolOption(conn, MappingFileSelectedParm, global.DataMappingIsPredefined);
                 InsertOrUpdateBoolOption(conn, UseMappingAndSkipToLoadParm, global.UseOptionsFileAndSkipScreens);
+                InsertOrUpdateBoolOption(conn, DefaultAPRDRGParm, DefaultAPRDRG);
 
                 conn.Close();
                 
@@ -1258,6 +1353,76 @@ namespace QUALANIX
                 InsertOrUpdateStringOption(conn, WebHMSubBackgroundParm, WebHMSubBackground);
 
                 InsertOrUpdateStringOption(conn, WebFontFamilyParm, WebFontFamily);
+
+                conn.Close();
+            }
+            catch (SqlException Ex)
+            {
+                global.Logger.ShowError(Ex);
+            }
+        }
+
+        public void SaveExportOptionsToDatabase()
+        {
+            try
+            {
+                SqlConnection conn = new SqlConnection(global.dsn);
+                conn.Open();
+
+                InsertOrUpdateBoolOption(conn, ExportDischargeDataParm, ExportDischargeData);
+                InsertOrUpdateBoolOption(conn, ExportProcsAndDiagsParm, ExportProcsAndDiags);
+                InsertOrUpdateBoolOption(conn, ExportPOAParm, ExportPOA);
+                InsertOrUpdateBoolOption(conn, ExportIndicatorFlagsParm, ExportIndicatorFlags);
+                InsertOrUpdateBoolOption(conn, ExportExpectedRatesParm, ExportExpectedRates);
+                InsertOrUpdateBoolOption(conn, ExportComorbiditiesParm, ExportComorbidities);
+                InsertOrUpdateBoolOption(conn, ExportPatientIdParm, ExportPatientId);
+                InsertOrUpdateBoolOption(conn, ExportTempFlagsParm, ExportTempFlags);
+
+                conn.Close();
+            }
+            catch (SqlException Ex)
+            {
+                global.Logger.ShowError(Ex);
+            }
+        }
+
+        public void SaveAreaMappingOptionsToDatabase()
+        {
+            try
+            {
+                SqlConnection conn = new SqlConnection(global.dsn);
+                conn.Open();
+
+                InsertOrUpdateStringOption(conn, AreaMappingStateParm, AreaMappingState);
+                InsertOrUpdateStringOption(conn, AreaMappingYearParm, AreaMappingYear);
+                InsertOrUpdateStringOption(conn, AreaMappingOutputParm, AreaMappingOutput);
+                InsertOrUpdateStringOption(conn, AreaMappingPopLocParm, AreaMappingPopLoc);
+
+                conn.Close();
+            }
+            catch (SqlException Ex)
+            {
+                global.Logger.ShowError(Ex);
+            }
+        }
+
+        public void SaveWebGeneralOptionsToDatabase()
+        {
+            try
+            {
+                SqlConnection conn = new SqlConnection(global.dsn);
+                conn.Open();
+
+                InsertOrUpdateIntOption(conn, WebRatesDenomParm, WebRatesDenom);
+                InsertOrUpdateBoolOption(conn, MakeContentPagesParm, MakeContentPages);
+                InsertOrUpdateStringOption(conn, AreaMappingStateParm, AreaMappingState);
+                InsertOrUpdateIntOption(conn, WebCensusYearParm, WebCensusYear);
+                InsertOrUpdateStringOption(conn, AreaMappingYearParm, AreaMappingYear);
+                InsertOrUpdateStringOption(conn, AreaMappingQtrParm, AreaMappingQtr);
+                InsertOrUpdateStringOption(conn, WebCost2ChargeRatioParm, WebCost2ChargeRatio);
+                InsertOrUpdateBoolOption(conn, WebShowChargesParm, WebShowCharges);
+                InsertOrUpdateBoolOption(conn, WebShowCostsParm, WebShowCosts);
+                InsertOrUpdateStringOption(conn, WebZipRadiiParm, WebZipRadii);
 
                 conn.Close();
             }

@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
 using System.Data;
-using Microsoft.ApplicationBlocks.Data;
 using System.Data.SqlClient;
 using System.Data.Odbc;
-using Report.Data;
 
 
 

@@ -7,8 +7,6 @@ namespace QUALANIX
 	using System.Data;
 	using System.Data.SqlClient;
 	using System.Windows.Forms;
-	using CPHRE.DataApplicationBlock;
-	using Microsoft.ApplicationBlocks.Data;
 
 	public class PatientReporting:Form
 	{

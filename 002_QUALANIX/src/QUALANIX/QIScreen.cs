@@ -157,7 +157,7 @@ namespace QUALANIX
 		{
 			if (helpPage == Help.UseForDefault)
 			{
-				Logger.Log("Showing default help page");
+				global.Logger.Log("Showing default help page");
 			}
 			Help.Show(helpPage, this.Handle.ToInt32());
 		}

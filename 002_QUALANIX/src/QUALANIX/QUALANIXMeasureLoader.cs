@@ -7,8 +7,8 @@ namespace QUALANIX
     using System.Drawing;
     using System.Collections.Generic;
 
-    using LMS = LocalModeSwitch;
-    using MDL = MONAHRQ;
+    using LMS = QUALANIX.global;
+    using MDL = QUALANIX.global;
     using System.ComponentModel;
     using System.Resources;
     using System.Data;

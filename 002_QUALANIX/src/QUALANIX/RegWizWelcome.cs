@@ -240,7 +240,7 @@ namespace QUALANIX
 
         public override bool ValidateUserInput()
         {
-            if (this.ddlYear.SelectedIndex == 0)
+            if (this.ddlYear.SelectedIndex <= 0)
             {
                 MessageBox.Show("Please select a Reporting Year.");
                 return false;

@@ -2,8 +2,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using MONAHRQ;
-using MONAHRQ.Util;
 
 namespace QUALANIX {
     public class ReportSplash : GWizardScreen {
@@ -28,7 +26,7 @@ namespace QUALANIX {
             //
             InitializeComponent();
 
-            if (global.Target == Constants.Area) {
+            if (global.Target == Target.Area) {
                 helpPage = Help.Welcome_Area_Report_Wizard;
             }
             else {

@@ -72,11 +72,13 @@ namespace QUALANIX
         public static bool SkipNextScreen = false;
         public static Mapping CurrentMapping = null;
         public static Options options = new Options();
-        public static string DefaultMappingFileDirectory = WorkingDirectory;
+        public static string DefaultMappingFileDirectory;   // = WorkingDirectory, set in the static constructor (declared below)
         //Determines if the user created mapping should be used or if we should use the predefined mapping which is stored in the millennium adapter
         public static bool DataMappingIsPredefined = false;
 
         public static bool UseOptionsFileAndSkipScreens = false;
+        // set by the command line: no person is at the screen
+        public static bool BatchMode = false;
         public static int MAXPROCS = 30;	//Maximum number of procedures (was 20 for HQMS)
         public static int MAXDIAGS = 35;	//Maximum number of diagnoses (was 25 for HQMS)
         public static int DataLoadPass = 2;	//Validation pass where load data happens
@@ -137,6 +139,7 @@ namespace QUALANIX
         /// </summary>
         static global()
         {
+            DefaultMappingFileDirectory = WorkingDirectory;
             string connString = "Data Source=(local);Initial Catalog=qualityindicators;Integrated Security=SSPI";
             foreach (char c in connString)
             {

@@ -1,7 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using QUALANIX.QualityIndicators;
-using CPHRE.DataApplicationBlock;
 using System.Data.SqlClient;
 using System;
 using System.Collections;
@@ -52,7 +50,7 @@ namespace QUALANIX
 			CloseButton.Location = new Point(280, 550);
 			HelpBtn.Location = new Point(400, 550);
 			ShowCaseInformation();
-			myHelp = QUALANIX.QualityIndicators.Help.Predicted_Probability_;
+			myHelp = QUALANIX.Help.Predicted_Probability_;
 		}
 
 		int GetNum(SqlDataReader rdr, string colname)
@@ -279,17 +277,17 @@ namespace QUALANIX
 				box.AppendText("\n");
 
 
-				if (this.riskAdjustDischarge && this.isForChildren && target == QUALANIX.QualityIndicators.Target.Provider)
+				if (this.riskAdjustDischarge && this.isForChildren && target == QUALANIX.Target.Provider)
 				{
 					ShowPedDischargeExpectedRateInfo(conn); 
 					this.showTotal();
 				}
-				if (this.target == Target.Population && this.isForChildren)
+				if (this.target == Target.Area && this.isForChildren)
 				{
 					this.SubHeader("Pediatric Population Level Risk Adjustment Not Supported Yet");
 				}
 
-				if (this.riskAdjustDischarge && !this.isForChildren && target == QUALANIX.QualityIndicators.Target.Provider)
+				if (this.riskAdjustDischarge && !this.isForChildren && target == QUALANIX.Target.Provider)
 				{
 					ShowAdultDischargeExpectedRateInfo(conn);
 					this.showTotal();

@@ -245,7 +245,7 @@ namespace QUALANIX
             string qstring = null;
             SqlDataReader dr = null;
 
-            if (global.Target == TargetType.State)      // No composites in State level, so no  worries
+            if (global.Target == Target.Area)      // No composites at Area level, so no  worries
             {
                 return;
 

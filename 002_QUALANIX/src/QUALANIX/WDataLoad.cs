@@ -205,7 +205,7 @@ namespace QUALANIX
                 SqlCommand cmdstat2 = new SqlCommand(qstat2, conn);
                 SqlDataReader rstat2 = cmdstat2.ExecuteReader();
                 int censusMinYear = 0, censusMaxYear = 0;
-                if (rstat2.Read())
+                if (rstat2.Read() && !rstat2.IsDBNull(0) && !rstat2.IsDBNull(1))   // null when no check for data errors has run
                 {
                     censusMinYear = (int)rstat2["MinYear"];
                     censusMaxYear = (int)rstat2["MaxYear"];
@@ -360,6 +360,7 @@ namespace QUALANIX
             catch (Exception ex)
             {
                 @global.Logger.ShowError("Setting up discharge procedures and diagnoses mappings", ex);
+                return false;
             }
             return true;
         }
@@ -440,9 +441,9 @@ namespace QUALANIX
 
 
             //  Keep track of the number of rows with the wrong number of values
-            if (vals.Length != columns.Length)
+            if (numvals != columns.Length)
             {
-                if (vals.Length < columns.Length) RowsWithTooFewValues++;
+                if (numvals < columns.Length) RowsWithTooFewValues++;
                 else RowsWithTooManyValues++;
             }
 

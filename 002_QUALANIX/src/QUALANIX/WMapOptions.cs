@@ -1,9 +1,9 @@
 /*
  * Fills a wizard screen's state and year lists from the distinct values in discharge_main,
- * preselects the saved area-mapping choices and writes the user's picks back to Program.options
+ * preselects the saved area-mapping choices and writes the user's picks back to global.options
  * when the screen completes. The constructor calls SetupControls once, after InitializeComponent,
  * so the controls exist before they are bound. The output-folder button reads and updates the
- * shared Program.MappingOutputDirectory. The population checkbox only controls whether the
+ * shared global.MappingOutputDirectory. The population checkbox only controls whether the
  * secondary dataset panel can be edited. CompleteScreen copies the selections into options and
  * then persists them.
  */
@@ -53,7 +53,7 @@ namespace QUALANIX
 			InitializeComponent();
 
 			// Initialize common controls
-			helpPage = (int) Program.Target == (int) Target.Database ? Help.Additional_Options_For_Data_Analysis : Help.Additional_Options_For_Data_Analysis_Provider_Report_Wizard;
+			helpPage = (int) global.Target == (int) Target.Area ? Help.Additional_Options_For_Data_Analysis : Help.Additional_Options_For_Data_Analysis_Provider_Report_Wizard;
 
 			// Must run after InitializeComponent, because it binds and fills the controls that
 			// method creates.
@@ -64,8 +64,8 @@ namespace QUALANIX
 		#region UI Methods
 		private void SetupControls() 
 		{
-			Options options = Program.options;
-            SqlConnection cn= new SqlConnection(Program.ExtractStringFromSS(Program.dbSecureConnString));
+			Options options = global.options;
+            SqlConnection cn= new SqlConnection(global.ExtractStringFromSS(global.dbSecureConnString));
             SqlDataReader reader = null;
             String sqlstr = "";
             try
@@ -136,7 +136,7 @@ namespace QUALANIX
             {
                 // Only SqlException is caught here; any other exception still runs the finally
                 // block and then propagates.
-                Program.Logger.ShowError(ee);
+                global.Logger.ShowError(ee);
             }
             finally
             {
@@ -164,7 +164,7 @@ namespace QUALANIX
 		/// </summary>
 		public override void CompleteScreen()
 		{
-            Options options = Program.options;
+            Options options = global.options;
             options.AreaMappingState = ddlState.SelectedValue.ToString();
             options.AreaMappingYear = ddlYear.SelectedValue.ToString();
             options.AreaMappingOutput = txtOutputDirectory.Text;
@@ -411,13 +411,13 @@ namespace QUALANIX
         /// </summary>
         private void btnOutputDirectory_Click(object sender, EventArgs e)
         {
-            folderBrowserOutput.SelectedPath = Program.MappingOutputDirectory;
+            folderBrowserOutput.SelectedPath = global.MappingOutputDirectory;
             DialogResult chk = folderBrowserOutput.ShowDialog();
             if (chk != DialogResult.Cancel && !folderBrowserOutput.SelectedPath.Equals(""))
             {
-                Program.MappingOutputDirectory = folderBrowserOutput.SelectedPath;
+                global.MappingOutputDirectory = folderBrowserOutput.SelectedPath;
             }
-            txtOutputDirectory.Text = Program.MappingOutputDirectory;
+            txtOutputDirectory.Text = global.MappingOutputDirectory;
         }
 	}
 }

@@ -353,16 +353,16 @@ namespace QUALANIX
 				}
 
 					// write about this export into the log
-				this.global.Logger.LogHeading("\nExporting Data To File");
-				this.global.Logger.Log("\tFilename: " + this.filename);
-				this.global.Logger.Log("\tRows: " + this.global.options.LoadedRows);
-				this.global.Logger.Log("\tDischarge Data: " + this.global.options.ExportDischargeData);
-				this.global.Logger.Log("\tProcedures and Diagnoses: " + this.global.options.ExportProcsAndDiags);
-				this.global.Logger.Log("\tIndicators: " + this.global.options.ExportIndicatorFlags);
-				this.global.Logger.Log("\tExpected rates: " + this.global.options.ExportExpectedRates);
-				this.global.Logger.Log("\tComorbidities: " + this.global.options.ExportComorbidities);
-				this.global.Logger.Log("\tPatient ID Data: " + this.global.options.ExportPatientId);
-				this.global.Logger.Log("\tTemp Variables: " + this.global.options.ExportTempFlags);
+				global.Logger.LogHeading("\nExporting Data To File");
+				global.Logger.Log("\tFilename: " + this.filename);
+				global.Logger.Log("\tRows: " + global.options.LoadedRows);
+				global.Logger.Log("\tDischarge Data: " + global.options.ExportDischargeData);
+				global.Logger.Log("\tProcedures and Diagnoses: " + global.options.ExportProcsAndDiags);
+				global.Logger.Log("\tIndicators: " + global.options.ExportIndicatorFlags);
+				global.Logger.Log("\tExpected rates: " + global.options.ExportExpectedRates);
+				global.Logger.Log("\tComorbidities: " + global.options.ExportComorbidities);
+				global.Logger.Log("\tPatient ID Data: " + global.options.ExportPatientId);
+				global.Logger.Log("\tTemp Variables: " + global.options.ExportTempFlags);
 
 				// create a connection to the expected database - used if we're including expected rates in the export
 				expConn = new SqlConnection(global.ExtractStringFromSS(global.dbSecureConnString));
@@ -458,7 +458,7 @@ namespace QUALANIX
 					}
 
 
-					this.global.Logger.iAmAt("Added temp flags to mainSelect and to columnHeadings, field count now = " + numFields);
+					global.Logger.iAmAt("Added temp flags to mainSelect and to columnHeadings, field count now = " + numFields);
 				}
 
 				int maxDiagnoses = 0;
@@ -512,8 +512,8 @@ namespace QUALANIX
 					}
 					diagCountRdr.Close();
 
-					this.global.Logger.Log("Max number of procedures = " + maxProcedures);
-					this.global.Logger.Log("Max number of diagnoses = " + maxDiagnoses);
+					global.Logger.Log("Max number of procedures = " + maxProcedures);
+					global.Logger.Log("Max number of diagnoses = " + maxDiagnoses);
 
 					string colHeadingPOA = "";
 					for (int i = 1; i <= maxDiagnoses; i++)
@@ -833,11 +833,11 @@ namespace QUALANIX
 					if (!CancelPressed)
 					{
 						DataSaved.Text = "Saved " + count + " records to '" + this.filename + "'";
-						this.global.Logger.Log("Saved " + count + " records to '" + this.filename + "'");
+						global.Logger.Log("Saved " + count + " records to '" + this.filename + "'");
 					}
 					else if (count > 0)
 					{
-						this.global.Logger.Log("Cancel button pressed, deleting partially written file: " + this.filename);
+						global.Logger.Log("Cancel button pressed, deleting partially written file: " + this.filename);
 						File.Delete(this.filename);
 					}
 				}

@@ -388,7 +388,7 @@ namespace QUALANIX
                     break;
             }
 
-            if (m.IsValidForFile(global.options.SelectedInputFilename))
+            if (m.IsValidForFile(Filename.Text))
             {
                 /* Leave in select screen as well */
                 global.DataMappingIsPredefined = true;

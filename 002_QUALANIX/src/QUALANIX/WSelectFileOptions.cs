@@ -5,9 +5,7 @@ namespace QUALANIX {
     using System.Windows.Forms;
     using System.Data.OleDb;
     using System.IO;
-    using MS_Access_Import_CS;
 
-    using Microsoft.ApplicationBlocks.Data;
     
     public class WSelectFileOptions : GWizardScreen {
 

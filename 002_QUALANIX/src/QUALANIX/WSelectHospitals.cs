@@ -8,7 +8,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 
-using Microsoft.ApplicationBlocks.Data;
 
 namespace QUALANIX
 {    

@@ -5,7 +5,6 @@ using System.Data.SqlClient;
 using System.Drawing;
 using System.Windows.Forms;
 using QUALANIX.Properties;
-using CPHRE;
 using System.ComponentModel;
 
 namespace QUALANIX

@@ -6,8 +6,6 @@ using System.Windows.Forms;
 using System.Data;
 using System.Data.SqlClient;
 
-using QUALANIX.QualityIndicators;
-using QUALANIX.Helper;
 
 namespace QUALANIX
 {

@@ -57,6 +57,7 @@ namespace QUALANIX
                 maxRowsToRead = debug.MaxLinesToRead;
             }
             SkipRead = global.UseOptionsFileAndSkipScreens;
+            StartWhenShown |= SkipRead;
 
             this.helpPage = Help.Check_File_Readability;
             this.Text = "Check File Readability";
@@ -162,6 +163,7 @@ namespace QUALANIX
 				if(SkipRead) // we only went in here to get the column names ...
 				{
 					map.MergeValuesMapInWithDatabase(conn);
+					global.SkipNextScreen = true;   // and on to the load, past the mapping screens
 
 					DialogResult = System.Windows.Forms.DialogResult.Yes;
 					this.Close();
@@ -469,7 +471,7 @@ namespace QUALANIX
 
 		public override void UpdateStatsDisplay(long rowCount)
 		{
-			if(global.CurrentMapping.FileType != ReaderType.SAS)
+			if(global.CurrentMapping.FileType != FileType.CommaSeparatedText)
 			{
 				CountMinMax.Text = "-";
 				CountMostFreq.Text = "-";

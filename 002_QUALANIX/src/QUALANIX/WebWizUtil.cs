@@ -403,9 +403,9 @@ namespace QUALANIX
         // ValidateUserInput has already made sure a state is selected.
         global.options.AreaMappingState = ddlState.SelectedValue.ToString();
         //Default to the current year if QUALANIX data is not being used.
-        global.options.WebCensusYear = (global.options.QUALANIXDataReady) ? ddlYear.SelectedValue.ToString() : DateTime.Now.Year.ToString();
+        global.options.WebCensusYear = (global.options.QUALANIXDataReady) ? int.Parse(ddlYear.SelectedValue.ToString()) : DateTime.Now.Year;
         // The area-mapping year follows the census year, and the quarter is always "1".
-        global.options.AreaMappingYear = global.options.WebCensusYear;
+        global.options.AreaMappingYear = global.options.WebCensusYear.ToString();
         global.options.AreaMappingQtr = "1";
         global.options.WebCost2ChargeRatio = ckC2C_Ratio.Checked ? "Y" : "N";
         global.options.WebShowCharges = ckCharges.Checked;

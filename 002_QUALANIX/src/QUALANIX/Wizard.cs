@@ -143,7 +143,8 @@ namespace QUALANIX
                                     } 
                                     else if (Stage == ErrorResult)
                                     {
-                                        MessageBox.Show("An error occurred.  See the Session Log for details");
+                                        if (!global.BatchMode)  // in batch mode nobody is at the screen; the log tells
+                                            MessageBox.Show("An error occurred.  See the Session Log for details");
                                         global.WizardErrorOccurred = true;
                                         break;
                                     }
@@ -308,14 +309,15 @@ namespace QUALANIX
 
                                                         Heading("Select and Check File"),
                                                         Item(typeof(WSelectFile), "Select Input File"),
-                                                        Item(typeof(WVerifyFile), "Check Readability", true, true),
+                                                        // shown on the skip path too: there it applies the mapping file to the stage tables
+                                                        Item(typeof(WVerifyFile), "Check Readability", false, true),
 
                                                         Heading("Specify Data Mapping"),
                                                         Item(typeof(WDataMapper), "Data Mapping", true, true),
                                                         Item(typeof(WCheckColumnsReport), "View Mapping Summary", true, true),
                                                         Item(typeof(WPrepareCrosswalk), "Check For Data Errors", true, true),
                                                         Item(typeof(WCheckColumnValues), "Data Errors Report", true, true),
-                                                        Item(typeof(WCrosswalk), "Value Mapping", true, true),
+                                                        Item(typeof(WCrosswalk), "Value Mapping", true, false),    // the last screen the skip passes
                                                         
                                                         Heading("Load Data"),
                                                         Item(typeof(WDataLoad), "Load Data"),

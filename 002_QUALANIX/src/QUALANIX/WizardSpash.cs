@@ -30,6 +30,8 @@ namespace QUALANIX
             this.helpPage = Help.Welcome_to_the_Quality_Indicators_Wizard;
             Buttons.BackBtn.Visible = false;
             Buttons.NextBtn.Text = "Begin >";
+            if (global.BatchMode)   // nobody at the screen
+                this.Shown += delegate { DialogResult = Wizard.NextResult; };
         }
 
         protected override void Dispose(bool disposing)

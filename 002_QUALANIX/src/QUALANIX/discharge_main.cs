@@ -449,7 +449,7 @@ namespace QUALANIX
                     this.ReportPropertyChanging("row_number");
                     // For an int, SetValidValue returns the value it is given; only the string
                     // overload used further down performs a check.
-                    this._row_number = base.SetValidValue(value);
+                    this._row_number = StructuralObject.SetValidValue(value);
                     // Raised after the write so listeners and the tracker see the new value; the
                     // string must equal the property name exactly, because the tracker looks the
                     // member up by it.
@@ -474,7 +474,7 @@ namespace QUALANIX
                 this.ReportPropertyChanging("key_id");
                 // Passing true lets SetValidValue accept null, in line with IsNullable=true in the
                 // attribute.
-                this._key_id = base.SetValidValue(value, true);
+                this._key_id = StructuralObject.SetValidValue(value, true);
                 this.ReportPropertyChanged("key_id");
             }
         }
@@ -495,7 +495,7 @@ namespace QUALANIX
                 this.ReportPropertyChanging("pstco");
                 // With false, SetValidValue throws a ConstraintException on null; the throw comes
                 // before the field is written, so _pstco keeps its previous value.
-                this._pstco = base.SetValidValue(value, false);
+                this._pstco = StructuralObject.SetValidValue(value, false);
                 this.ReportPropertyChanged("pstco");
             }
         }
@@ -514,7 +514,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("hospid");
-                this._hospid = base.SetValidValue(value, false);
+                this._hospid = StructuralObject.SetValidValue(value, false);
                 this.ReportPropertyChanged("hospid");
             }
         }
@@ -533,7 +533,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("age");
-                this._age = base.SetValidValue(value);
+                this._age = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("age");
             }
         }
@@ -552,7 +552,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("ageday");
-                this._ageday = base.SetValidValue(value);
+                this._ageday = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("ageday");
             }
         }
@@ -571,7 +571,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("age_cat");
-                this._age_cat = base.SetValidValue(value);
+                this._age_cat = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("age_cat");
             }
         }
@@ -590,7 +590,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("sex");
-                this._sex = base.SetValidValue(value);
+                this._sex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("sex");
             }
         }
@@ -609,7 +609,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("payer");
-                this._payer = base.SetValidValue(value);
+                this._payer = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("payer");
             }
         }
@@ -627,7 +627,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("payer_text");
-                this._payer_text = base.SetValidValue(value, true);
+                this._payer_text = StructuralObject.SetValidValue(value, true);
                 this.ReportPropertyChanged("payer_text");
             }
         }
@@ -646,7 +646,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("race");
-                this._race = base.SetValidValue(value);
+                this._race = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("race");
             }
         }
@@ -665,7 +665,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("race_text");
-                this._race_text = base.SetValidValue(value, true);
+                this._race_text = StructuralObject.SetValidValue(value, true);
                 this.ReportPropertyChanged("race_text");
             }
         }
@@ -684,7 +684,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("pagecat");
-                this._pagecat = base.SetValidValue(value);
+                this._pagecat = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("pagecat");
             }
         }
@@ -703,7 +703,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("agedaycat");
-                this._agedaycat = base.SetValidValue(value);
+                this._agedaycat = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("agedaycat");
             }
         }
@@ -722,7 +722,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("bwhtcat");
-                this._bwhtcat = base.SetValidValue(value);
+                this._bwhtcat = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("bwhtcat");
             }
         }
@@ -740,7 +740,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("disp");
-                this._disp = base.SetValidValue(value);
+                this._disp = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("disp");
             }
         }
@@ -758,7 +758,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("atype");
-                this._atype = base.SetValidValue(value);
+                this._atype = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("atype");
             }
         }
@@ -777,7 +777,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("asource");
-                this._asource = base.SetValidValue(value);
+                this._asource = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("asource");
             }
         }
@@ -796,7 +796,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("point_of_origin");
-                this._point_of_origin = base.SetValidValue(value);
+                this._point_of_origin = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("point_of_origin");
             }
         }
@@ -815,7 +815,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("dmv");
-                this._dmv = base.SetValidValue(value);
+                this._dmv = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("dmv");
             }
         }
@@ -834,7 +834,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("birthweight");
-                this._birthweight = base.SetValidValue(value);
+                this._birthweight = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("birthweight");
             }
         }
@@ -853,7 +853,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("custom1");
-                this._custom1 = base.SetValidValue(value, true);
+                this._custom1 = StructuralObject.SetValidValue(value, true);
                 this.ReportPropertyChanged("custom1");
             }
         }
@@ -871,7 +871,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("custom2");
-                this._custom2 = base.SetValidValue(value, true);
+                this._custom2 = StructuralObject.SetValidValue(value, true);
                 this.ReportPropertyChanged("custom2");
             }
         }
@@ -890,7 +890,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("custom3");
-                this._custom3 = base.SetValidValue(value, true);
+                this._custom3 = StructuralObject.SetValidValue(value, true);
                 this.ReportPropertyChanged("custom3");
             }
         }
@@ -909,7 +909,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("area_key_id");
-                this._area_key_id = base.SetValidValue(value);
+                this._area_key_id = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("area_key_id");
             }
         }
@@ -928,7 +928,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("provider_key_id");
-                this._provider_key_id = base.SetValidValue(value);
+                this._provider_key_id = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("provider_key_id");
             }
         }
@@ -947,7 +947,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("los");
-                this._los = base.SetValidValue(value);
+                this._los = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("los");
             }
         }
@@ -965,7 +965,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("apr_drg");
-                this._apr_drg = base.SetValidValue(value);
+                this._apr_drg = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("apr_drg");
             }
         }
@@ -984,7 +984,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("severity");
-                this._severity = base.SetValidValue(value);
+                this._severity = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("severity");
             }
         }
@@ -1003,7 +1003,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("riskmort");
-                this._riskmort = base.SetValidValue(value);
+                this._riskmort = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("riskmort");
             }
         }
@@ -1022,7 +1022,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("xriskmort");
-                this._xriskmort = base.SetValidValue(value);
+                this._xriskmort = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("xriskmort");
             }
         }
@@ -1040,7 +1040,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("drg_ver");
-                this._drg_ver = base.SetValidValue(value);
+                this._drg_ver = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("drg_ver");
             }
         }
@@ -1059,7 +1059,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("drg");
-                this._drg = base.SetValidValue(value);
+                this._drg = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("drg");
             }
         }
@@ -1078,7 +1078,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("ms_drg");
-                this._ms_drg = base.SetValidValue(value);
+                this._ms_drg = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("ms_drg");
             }
         }
@@ -1097,7 +1097,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("mdc");
-                this._mdc = base.SetValidValue(value);
+                this._mdc = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("mdc");
             }
         }
@@ -1116,7 +1116,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("icd_ver");
-                this._icd_ver = base.SetValidValue(value);
+                this._icd_ver = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("icd_ver");
             }
         }
@@ -1135,7 +1135,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("mdrg");
-                this._mdrg = base.SetValidValue(value);
+                this._mdrg = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("mdrg");
             }
         }
@@ -1154,7 +1154,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("no_poa");
-                this._no_poa = base.SetValidValue(value);
+                this._no_poa = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("no_poa");
             }
         }
@@ -1173,7 +1173,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("year");
-                this._year = base.SetValidValue(value);
+                this._year = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("year");
             }
         }
@@ -1192,7 +1192,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("dqtr");
-                this._dqtr = base.SetValidValue(value);
+                this._dqtr = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("dqtr");
             }
         }
@@ -1211,7 +1211,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("has_medical_drg");
-                this._has_medical_drg = base.SetValidValue(value);
+                this._has_medical_drg = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("has_medical_drg");
             }
         }
@@ -1230,7 +1230,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("has_surgical_drg");
-                this._has_surgical_drg = base.SetValidValue(value);
+                this._has_surgical_drg = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("has_surgical_drg");
             }
         }
@@ -1249,7 +1249,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("has_adult_drg");
-                this._has_adult_drg = base.SetValidValue(value);
+                this._has_adult_drg = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("has_adult_drg");
             }
         }
@@ -1268,7 +1268,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("has_or_proc");
-                this._has_or_proc = base.SetValidValue(value);
+                this._has_or_proc = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("has_or_proc");
             }
         }
@@ -1287,7 +1287,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("has_pediatric_or_proc");
-                this._has_pediatric_or_proc = base.SetValidValue(value);
+                this._has_pediatric_or_proc = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("has_pediatric_or_proc");
             }
         }
@@ -1306,7 +1306,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("has_pediatric_medical_drg");
-                this._has_pediatric_medical_drg = base.SetValidValue(value);
+                this._has_pediatric_medical_drg = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("has_pediatric_medical_drg");
             }
         }
@@ -1324,7 +1324,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("is_neonate");
-                this._is_neonate = base.SetValidValue(value);
+                this._is_neonate = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("is_neonate");
             }
         }
@@ -1342,7 +1342,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("is_newborn");
-                this._is_newborn = base.SetValidValue(value);
+                this._is_newborn = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("is_newborn");
             }
         }
@@ -1361,7 +1361,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("is_outborn");
-                this._is_outborn = base.SetValidValue(value);
+                this._is_outborn = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("is_outborn");
             }
         }
@@ -1380,7 +1380,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("OR_Procedure_Count");
-                this._OR_Procedure_Count = base.SetValidValue(value);
+                this._OR_Procedure_Count = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("OR_Procedure_Count");
             }
         }
@@ -1398,7 +1398,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("Cardiac_Count");
-                this._Cardiac_Count = base.SetValidValue(value);
+                this._Cardiac_Count = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("Cardiac_Count");
             }
         }
@@ -1416,7 +1416,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("Cardiac_PDA");
-                this._Cardiac_PDA = base.SetValidValue(value);
+                this._Cardiac_PDA = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("Cardiac_PDA");
             }
         }
@@ -1434,7 +1434,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("hpd1");
-                this._hpd1 = base.SetValidValue(value);
+                this._hpd1 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("hpd1");
             }
         }
@@ -1453,7 +1453,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("hpd6");
-                this._hpd6 = base.SetValidValue(value);
+                this._hpd6 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("hpd6");
             }
         }
@@ -1472,7 +1472,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("hpd10");
-                this._hpd10 = base.SetValidValue(value);
+                this._hpd10 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("hpd10");
             }
         }
@@ -1491,7 +1491,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("rachs_multiple");
-                this._rachs_multiple = base.SetValidValue(value);
+                this._rachs_multiple = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("rachs_multiple");
             }
         }
@@ -1510,7 +1510,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("premature_mdx4d");
-                this._premature_mdx4d = base.SetValidValue(value);
+                this._premature_mdx4d = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("premature_mdx4d");
             }
         }
@@ -1528,7 +1528,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("strcabn");
-                this._strcabn = base.SetValidValue(value);
+                this._strcabn = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("strcabn");
             }
         }
@@ -1547,7 +1547,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("pdi1_risk_cat");
-                this._pdi1_risk_cat = base.SetValidValue(value);
+                this._pdi1_risk_cat = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("pdi1_risk_cat");
             }
         }
@@ -1565,7 +1565,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("pdi2_risk_cat");
-                this._pdi2_risk_cat = base.SetValidValue(value);
+                this._pdi2_risk_cat = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("pdi2_risk_cat");
             }
         }
@@ -1583,7 +1583,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("pdi8_risk_cat");
-                this._pdi8_risk_cat = base.SetValidValue(value);
+                this._pdi8_risk_cat = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("pdi8_risk_cat");
             }
         }
@@ -1601,7 +1601,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("pdi10_risk_cat");
-                this._pdi10_risk_cat = base.SetValidValue(value);
+                this._pdi10_risk_cat = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("pdi10_risk_cat");
             }
         }
@@ -1619,7 +1619,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("pdi11_risk_cat");
-                this._pdi11_risk_cat = base.SetValidValue(value);
+                this._pdi11_risk_cat = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("pdi11_risk_cat");
             }
         }
@@ -1638,7 +1638,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("pdi12_risk_cat");
-                this._pdi12_risk_cat = base.SetValidValue(value);
+                this._pdi12_risk_cat = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("pdi12_risk_cat");
             }
         }
@@ -1657,7 +1657,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("comorb_flag1");
-                this._comorb_flag1 = base.SetValidValue(value);
+                this._comorb_flag1 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("comorb_flag1");
             }
         }
@@ -1675,7 +1675,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("comorb_flag2");
-                this._comorb_flag2 = base.SetValidValue(value);
+                this._comorb_flag2 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("comorb_flag2");
             }
         }
@@ -1693,7 +1693,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("comorb_flag3");
-                this._comorb_flag3 = base.SetValidValue(value);
+                this._comorb_flag3 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("comorb_flag3");
             }
         }
@@ -1712,7 +1712,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("totchg");
-                this._totchg = base.SetValidValue(value);
+                this._totchg = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("totchg");
             }
         }
@@ -1731,7 +1731,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("EXP1");
-                this._EXP1 = base.SetValidValue(value);
+                this._EXP1 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("EXP1");
             }
         }
@@ -1750,7 +1750,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("EXP2");
-                this._EXP2 = base.SetValidValue(value);
+                this._EXP2 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("EXP2");
             }
         }
@@ -1769,7 +1769,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI2");
-                this._PSI2 = base.SetValidValue(value);
+                this._PSI2 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI2");
             }
         }
@@ -1787,7 +1787,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI3");
-                this._PSI3 = base.SetValidValue(value);
+                this._PSI3 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI3");
             }
         }
@@ -1805,7 +1805,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI4");
-                this._PSI4 = base.SetValidValue(value);
+                this._PSI4 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI4");
             }
         }
@@ -1824,7 +1824,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI5");
-                this._PSI5 = base.SetValidValue(value);
+                this._PSI5 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI5");
             }
         }
@@ -1843,7 +1843,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI6");
-                this._PSI6 = base.SetValidValue(value);
+                this._PSI6 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI6");
             }
         }
@@ -1861,7 +1861,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI7");
-                this._PSI7 = base.SetValidValue(value);
+                this._PSI7 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI7");
             }
         }
@@ -1879,7 +1879,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI8");
-                this._PSI8 = base.SetValidValue(value);
+                this._PSI8 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI8");
             }
         }
@@ -1897,7 +1897,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI9");
-                this._PSI9 = base.SetValidValue(value);
+                this._PSI9 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI9");
             }
         }
@@ -1916,7 +1916,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI10");
-                this._PSI10 = base.SetValidValue(value);
+                this._PSI10 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI10");
             }
         }
@@ -1935,7 +1935,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI11");
-                this._PSI11 = base.SetValidValue(value);
+                this._PSI11 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI11");
             }
         }
@@ -1954,7 +1954,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI12");
-                this._PSI12 = base.SetValidValue(value);
+                this._PSI12 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI12");
             }
         }
@@ -1972,7 +1972,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI13");
-                this._PSI13 = base.SetValidValue(value);
+                this._PSI13 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI13");
             }
         }
@@ -1990,7 +1990,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI14");
-                this._PSI14 = base.SetValidValue(value);
+                this._PSI14 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI14");
             }
         }
@@ -2009,7 +2009,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI15");
-                this._PSI15 = base.SetValidValue(value);
+                this._PSI15 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI15");
             }
         }
@@ -2027,7 +2027,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI16");
-                this._PSI16 = base.SetValidValue(value);
+                this._PSI16 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI16");
             }
         }
@@ -2045,7 +2045,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI17");
-                this._PSI17 = base.SetValidValue(value);
+                this._PSI17 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI17");
             }
         }
@@ -2064,7 +2064,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI18");
-                this._PSI18 = base.SetValidValue(value);
+                this._PSI18 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI18");
             }
         }
@@ -2082,7 +2082,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI19");
-                this._PSI19 = base.SetValidValue(value);
+                this._PSI19 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI19");
             }
         }
@@ -2100,7 +2100,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI21");
-                this._PSI21 = base.SetValidValue(value);
+                this._PSI21 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI21");
             }
         }
@@ -2118,7 +2118,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI22");
-                this._PSI22 = base.SetValidValue(value);
+                this._PSI22 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI22");
             }
         }
@@ -2136,7 +2136,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI23");
-                this._PSI23 = base.SetValidValue(value);
+                this._PSI23 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI23");
             }
         }
@@ -2154,7 +2154,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI24");
-                this._PSI24 = base.SetValidValue(value);
+                this._PSI24 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI24");
             }
         }
@@ -2172,7 +2172,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI25");
-                this._PSI25 = base.SetValidValue(value);
+                this._PSI25 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI25");
             }
         }
@@ -2190,7 +2190,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI26");
-                this._PSI26 = base.SetValidValue(value);
+                this._PSI26 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI26");
             }
         }
@@ -2209,7 +2209,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI27");
-                this._PSI27 = base.SetValidValue(value);
+                this._PSI27 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI27");
             }
         }
@@ -2227,7 +2227,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI41");
-                this._PSI41 = base.SetValidValue(value);
+                this._PSI41 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI41");
             }
         }
@@ -2246,7 +2246,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI42");
-                this._PSI42 = base.SetValidValue(value);
+                this._PSI42 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI42");
             }
         }
@@ -2265,7 +2265,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI43");
-                this._PSI43 = base.SetValidValue(value);
+                this._PSI43 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI43");
             }
         }
@@ -2284,7 +2284,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI44");
-                this._PSI44 = base.SetValidValue(value);
+                this._PSI44 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI44");
             }
         }
@@ -2302,7 +2302,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI45");
-                this._PSI45 = base.SetValidValue(value);
+                this._PSI45 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI45");
             }
         }
@@ -2320,7 +2320,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI46");
-                this._PSI46 = base.SetValidValue(value);
+                this._PSI46 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI46");
             }
         }
@@ -2338,7 +2338,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI1");
-                this._IQI1 = base.SetValidValue(value);
+                this._IQI1 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI1");
             }
         }
@@ -2356,7 +2356,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI2");
-                this._IQI2 = base.SetValidValue(value);
+                this._IQI2 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI2");
             }
         }
@@ -2374,7 +2374,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI4");
-                this._IQI4 = base.SetValidValue(value);
+                this._IQI4 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI4");
             }
         }
@@ -2392,7 +2392,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI5");
-                this._IQI5 = base.SetValidValue(value);
+                this._IQI5 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI5");
             }
         }
@@ -2410,7 +2410,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI6");
-                this._IQI6 = base.SetValidValue(value);
+                this._IQI6 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI6");
             }
         }
@@ -2429,7 +2429,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI7");
-                this._IQI7 = base.SetValidValue(value);
+                this._IQI7 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI7");
             }
         }
@@ -2447,7 +2447,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI8");
-                this._IQI8 = base.SetValidValue(value);
+                this._IQI8 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI8");
             }
         }
@@ -2465,7 +2465,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI9");
-                this._IQI9 = base.SetValidValue(value);
+                this._IQI9 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI9");
             }
         }
@@ -2483,7 +2483,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI11");
-                this._IQI11 = base.SetValidValue(value);
+                this._IQI11 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI11");
             }
         }
@@ -2501,7 +2501,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI12");
-                this._IQI12 = base.SetValidValue(value);
+                this._IQI12 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI12");
             }
         }
@@ -2519,7 +2519,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI13");
-                this._IQI13 = base.SetValidValue(value);
+                this._IQI13 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI13");
             }
         }
@@ -2537,7 +2537,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI14");
-                this._IQI14 = base.SetValidValue(value);
+                this._IQI14 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI14");
             }
         }
@@ -2555,7 +2555,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI15");
-                this._IQI15 = base.SetValidValue(value);
+                this._IQI15 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI15");
             }
         }
@@ -2573,7 +2573,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI16");
-                this._IQI16 = base.SetValidValue(value);
+                this._IQI16 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI16");
             }
         }
@@ -2591,7 +2591,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI17");
-                this._IQI17 = base.SetValidValue(value);
+                this._IQI17 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI17");
             }
         }
@@ -2609,7 +2609,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI18");
-                this._IQI18 = base.SetValidValue(value);
+                this._IQI18 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI18");
             }
         }
@@ -2628,7 +2628,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI19");
-                this._IQI19 = base.SetValidValue(value);
+                this._IQI19 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI19");
             }
         }
@@ -2646,7 +2646,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI20");
-                this._IQI20 = base.SetValidValue(value);
+                this._IQI20 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI20");
             }
         }
@@ -2664,7 +2664,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI21");
-                this._IQI21 = base.SetValidValue(value);
+                this._IQI21 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI21");
             }
         }
@@ -2682,7 +2682,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI22");
-                this._IQI22 = base.SetValidValue(value);
+                this._IQI22 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI22");
             }
         }
@@ -2700,7 +2700,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI23");
-                this._IQI23 = base.SetValidValue(value);
+                this._IQI23 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI23");
             }
         }
@@ -2718,7 +2718,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI24");
-                this._IQI24 = base.SetValidValue(value);
+                this._IQI24 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI24");
             }
         }
@@ -2736,7 +2736,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI25");
-                this._IQI25 = base.SetValidValue(value);
+                this._IQI25 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI25");
             }
         }
@@ -2754,7 +2754,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI26");
-                this._IQI26 = base.SetValidValue(value);
+                this._IQI26 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI26");
             }
         }
@@ -2772,7 +2772,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI27");
-                this._IQI27 = base.SetValidValue(value);
+                this._IQI27 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI27");
             }
         }
@@ -2790,7 +2790,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI28");
-                this._IQI28 = base.SetValidValue(value);
+                this._IQI28 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI28");
             }
         }
@@ -2808,7 +2808,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI29");
-                this._IQI29 = base.SetValidValue(value);
+                this._IQI29 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI29");
             }
         }
@@ -2826,7 +2826,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI30");
-                this._IQI30 = base.SetValidValue(value);
+                this._IQI30 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI30");
             }
         }
@@ -2844,7 +2844,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI31");
-                this._IQI31 = base.SetValidValue(value);
+                this._IQI31 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI31");
             }
         }
@@ -2862,7 +2862,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI32");
-                this._IQI32 = base.SetValidValue(value);
+                this._IQI32 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI32");
             }
         }
@@ -2881,7 +2881,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI33");
-                this._IQI33 = base.SetValidValue(value);
+                this._IQI33 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI33");
             }
         }
@@ -2899,7 +2899,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI34");
-                this._IQI34 = base.SetValidValue(value);
+                this._IQI34 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI34");
             }
         }
@@ -2917,7 +2917,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI1");
-                this._PQI1 = base.SetValidValue(value);
+                this._PQI1 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI1");
             }
         }
@@ -2935,7 +2935,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI2");
-                this._PQI2 = base.SetValidValue(value);
+                this._PQI2 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI2");
             }
         }
@@ -2953,7 +2953,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI3");
-                this._PQI3 = base.SetValidValue(value);
+                this._PQI3 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI3");
             }
         }
@@ -2971,7 +2971,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI5");
-                this._PQI5 = base.SetValidValue(value);
+                this._PQI5 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI5");
             }
         }
@@ -2989,7 +2989,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI7");
-                this._PQI7 = base.SetValidValue(value);
+                this._PQI7 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI7");
             }
         }
@@ -3007,7 +3007,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI8");
-                this._PQI8 = base.SetValidValue(value);
+                this._PQI8 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI8");
             }
         }
@@ -3025,7 +3025,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI9");
-                this._PQI9 = base.SetValidValue(value);
+                this._PQI9 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI9");
             }
         }
@@ -3043,7 +3043,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI10");
-                this._PQI10 = base.SetValidValue(value);
+                this._PQI10 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI10");
             }
         }
@@ -3061,7 +3061,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI11");
-                this._PQI11 = base.SetValidValue(value);
+                this._PQI11 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI11");
             }
         }
@@ -3079,7 +3079,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI12");
-                this._PQI12 = base.SetValidValue(value);
+                this._PQI12 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI12");
             }
         }
@@ -3097,7 +3097,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI13");
-                this._PQI13 = base.SetValidValue(value);
+                this._PQI13 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI13");
             }
         }
@@ -3115,7 +3115,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI14");
-                this._PQI14 = base.SetValidValue(value);
+                this._PQI14 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI14");
             }
         }
@@ -3133,7 +3133,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI15");
-                this._PQI15 = base.SetValidValue(value);
+                this._PQI15 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI15");
             }
         }
@@ -3151,7 +3151,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI16");
-                this._PQI16 = base.SetValidValue(value);
+                this._PQI16 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI16");
             }
         }
@@ -3169,7 +3169,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI1");
-                this._PDI1 = base.SetValidValue(value);
+                this._PDI1 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI1");
             }
         }
@@ -3187,7 +3187,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI2");
-                this._PDI2 = base.SetValidValue(value);
+                this._PDI2 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI2");
             }
         }
@@ -3205,7 +3205,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI3");
-                this._PDI3 = base.SetValidValue(value);
+                this._PDI3 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI3");
             }
         }
@@ -3223,7 +3223,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI5");
-                this._PDI5 = base.SetValidValue(value);
+                this._PDI5 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI5");
             }
         }
@@ -3241,7 +3241,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI6");
-                this._PDI6 = base.SetValidValue(value);
+                this._PDI6 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI6");
             }
         }
@@ -3259,7 +3259,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI7");
-                this._PDI7 = base.SetValidValue(value);
+                this._PDI7 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI7");
             }
         }
@@ -3278,7 +3278,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI8");
-                this._PDI8 = base.SetValidValue(value);
+                this._PDI8 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI8");
             }
         }
@@ -3296,7 +3296,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI9");
-                this._PDI9 = base.SetValidValue(value);
+                this._PDI9 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI9");
             }
         }
@@ -3314,7 +3314,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI10");
-                this._PDI10 = base.SetValidValue(value);
+                this._PDI10 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI10");
             }
         }
@@ -3332,7 +3332,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI11");
-                this._PDI11 = base.SetValidValue(value);
+                this._PDI11 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI11");
             }
         }
@@ -3350,7 +3350,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI12");
-                this._PDI12 = base.SetValidValue(value);
+                this._PDI12 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI12");
             }
         }
@@ -3368,7 +3368,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI13");
-                this._PDI13 = base.SetValidValue(value);
+                this._PDI13 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI13");
             }
         }
@@ -3386,7 +3386,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI14");
-                this._PDI14 = base.SetValidValue(value);
+                this._PDI14 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI14");
             }
         }
@@ -3404,7 +3404,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI15");
-                this._PDI15 = base.SetValidValue(value);
+                this._PDI15 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI15");
             }
         }
@@ -3422,7 +3422,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI16");
-                this._PDI16 = base.SetValidValue(value);
+                this._PDI16 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI16");
             }
         }
@@ -3440,7 +3440,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI17");
-                this._PDI17 = base.SetValidValue(value);
+                this._PDI17 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI17");
             }
         }
@@ -3458,7 +3458,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI18");
-                this._PDI18 = base.SetValidValue(value);
+                this._PDI18 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI18");
             }
         }
@@ -3476,7 +3476,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("NQI1");
-                this._NQI1 = base.SetValidValue(value);
+                this._NQI1 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("NQI1");
             }
         }
@@ -3494,7 +3494,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("NQI2");
-                this._NQI2 = base.SetValidValue(value);
+                this._NQI2 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("NQI2");
             }
         }
@@ -3512,7 +3512,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("NQI3");
-                this._NQI3 = base.SetValidValue(value);
+                this._NQI3 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("NQI3");
             }
         }
@@ -3531,7 +3531,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("EXP1_noex");
-                this._EXP1_noex = base.SetValidValue(value);
+                this._EXP1_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("EXP1_noex");
             }
         }
@@ -3549,7 +3549,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("EXP2_noex");
-                this._EXP2_noex = base.SetValidValue(value);
+                this._EXP2_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("EXP2_noex");
             }
         }
@@ -3567,7 +3567,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI2_noex");
-                this._PSI2_noex = base.SetValidValue(value);
+                this._PSI2_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI2_noex");
             }
         }
@@ -3585,7 +3585,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI3_noex");
-                this._PSI3_noex = base.SetValidValue(value);
+                this._PSI3_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI3_noex");
             }
         }
@@ -3603,7 +3603,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI4_noex");
-                this._PSI4_noex = base.SetValidValue(value);
+                this._PSI4_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI4_noex");
             }
         }
@@ -3621,7 +3621,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI5_noex");
-                this._PSI5_noex = base.SetValidValue(value);
+                this._PSI5_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI5_noex");
             }
         }
@@ -3639,7 +3639,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI6_noex");
-                this._PSI6_noex = base.SetValidValue(value);
+                this._PSI6_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI6_noex");
             }
         }
@@ -3657,7 +3657,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI7_noex");
-                this._PSI7_noex = base.SetValidValue(value);
+                this._PSI7_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI7_noex");
             }
         }
@@ -3676,7 +3676,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI8_noex");
-                this._PSI8_noex = base.SetValidValue(value);
+                this._PSI8_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI8_noex");
             }
         }
@@ -3694,7 +3694,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI9_noex");
-                this._PSI9_noex = base.SetValidValue(value);
+                this._PSI9_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI9_noex");
             }
         }
@@ -3713,7 +3713,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI10_noex");
-                this._PSI10_noex = base.SetValidValue(value);
+                this._PSI10_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI10_noex");
             }
         }
@@ -3731,7 +3731,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI11_noex");
-                this._PSI11_noex = base.SetValidValue(value);
+                this._PSI11_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI11_noex");
             }
         }
@@ -3749,7 +3749,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI12_noex");
-                this._PSI12_noex = base.SetValidValue(value);
+                this._PSI12_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI12_noex");
             }
         }
@@ -3767,7 +3767,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI13_noex");
-                this._PSI13_noex = base.SetValidValue(value);
+                this._PSI13_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI13_noex");
             }
         }
@@ -3785,7 +3785,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI14_noex");
-                this._PSI14_noex = base.SetValidValue(value);
+                this._PSI14_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI14_noex");
             }
         }
@@ -3803,7 +3803,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI15_noex");
-                this._PSI15_noex = base.SetValidValue(value);
+                this._PSI15_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI15_noex");
             }
         }
@@ -3821,7 +3821,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI16_noex");
-                this._PSI16_noex = base.SetValidValue(value);
+                this._PSI16_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI16_noex");
             }
         }
@@ -3839,7 +3839,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI17_noex");
-                this._PSI17_noex = base.SetValidValue(value);
+                this._PSI17_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI17_noex");
             }
         }
@@ -3857,7 +3857,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI18_noex");
-                this._PSI18_noex = base.SetValidValue(value);
+                this._PSI18_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI18_noex");
             }
         }
@@ -3875,7 +3875,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI19_noex");
-                this._PSI19_noex = base.SetValidValue(value);
+                this._PSI19_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI19_noex");
             }
         }
@@ -3893,7 +3893,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI21_noex");
-                this._PSI21_noex = base.SetValidValue(value);
+                this._PSI21_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI21_noex");
             }
         }
@@ -3911,7 +3911,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI22_noex");
-                this._PSI22_noex = base.SetValidValue(value);
+                this._PSI22_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI22_noex");
             }
         }
@@ -3929,7 +3929,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI23_noex");
-                this._PSI23_noex = base.SetValidValue(value);
+                this._PSI23_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI23_noex");
             }
         }
@@ -3947,7 +3947,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI24_noex");
-                this._PSI24_noex = base.SetValidValue(value);
+                this._PSI24_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI24_noex");
             }
         }
@@ -3965,7 +3965,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI25_noex");
-                this._PSI25_noex = base.SetValidValue(value);
+                this._PSI25_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI25_noex");
             }
         }
@@ -3984,7 +3984,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI26_noex");
-                this._PSI26_noex = base.SetValidValue(value);
+                this._PSI26_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI26_noex");
             }
         }
@@ -4002,7 +4002,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI27_noex");
-                this._PSI27_noex = base.SetValidValue(value);
+                this._PSI27_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI27_noex");
             }
         }
@@ -4020,7 +4020,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI41_noex");
-                this._PSI41_noex = base.SetValidValue(value);
+                this._PSI41_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI41_noex");
             }
         }
@@ -4038,7 +4038,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI42_noex");
-                this._PSI42_noex = base.SetValidValue(value);
+                this._PSI42_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI42_noex");
             }
         }
@@ -4056,7 +4056,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI43_noex");
-                this._PSI43_noex = base.SetValidValue(value);
+                this._PSI43_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI43_noex");
             }
         }
@@ -4074,7 +4074,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI44_noex");
-                this._PSI44_noex = base.SetValidValue(value);
+                this._PSI44_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI44_noex");
             }
         }
@@ -4092,7 +4092,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI45_noex");
-                this._PSI45_noex = base.SetValidValue(value);
+                this._PSI45_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI45_noex");
             }
         }
@@ -4110,7 +4110,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI46_noex");
-                this._PSI46_noex = base.SetValidValue(value);
+                this._PSI46_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI46_noex");
             }
         }
@@ -4128,7 +4128,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI1_noex");
-                this._IQI1_noex = base.SetValidValue(value);
+                this._IQI1_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI1_noex");
             }
         }
@@ -4146,7 +4146,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI2_noex");
-                this._IQI2_noex = base.SetValidValue(value);
+                this._IQI2_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI2_noex");
             }
         }
@@ -4164,7 +4164,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI4_noex");
-                this._IQI4_noex = base.SetValidValue(value);
+                this._IQI4_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI4_noex");
             }
         }
@@ -4182,7 +4182,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI5_noex");
-                this._IQI5_noex = base.SetValidValue(value);
+                this._IQI5_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI5_noex");
             }
         }
@@ -4200,7 +4200,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI6_noex");
-                this._IQI6_noex = base.SetValidValue(value);
+                this._IQI6_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI6_noex");
             }
         }
@@ -4218,7 +4218,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI7_noex");
-                this._IQI7_noex = base.SetValidValue(value);
+                this._IQI7_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI7_noex");
             }
         }
@@ -4236,7 +4236,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI8_noex");
-                this._IQI8_noex = base.SetValidValue(value);
+                this._IQI8_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI8_noex");
             }
         }
@@ -4254,7 +4254,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI9_noex");
-                this._IQI9_noex = base.SetValidValue(value);
+                this._IQI9_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI9_noex");
             }
         }
@@ -4272,7 +4272,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI11_noex");
-                this._IQI11_noex = base.SetValidValue(value);
+                this._IQI11_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI11_noex");
             }
         }
@@ -4290,7 +4290,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI12_noex");
-                this._IQI12_noex = base.SetValidValue(value);
+                this._IQI12_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI12_noex");
             }
         }
@@ -4308,7 +4308,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI13_noex");
-                this._IQI13_noex = base.SetValidValue(value);
+                this._IQI13_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI13_noex");
             }
         }
@@ -4326,7 +4326,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI14_noex");
-                this._IQI14_noex = base.SetValidValue(value);
+                this._IQI14_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI14_noex");
             }
         }
@@ -4344,7 +4344,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI15_noex");
-                this._IQI15_noex = base.SetValidValue(value);
+                this._IQI15_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI15_noex");
             }
         }
@@ -4362,7 +4362,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI16_noex");
-                this._IQI16_noex = base.SetValidValue(value);
+                this._IQI16_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI16_noex");
             }
         }
@@ -4380,7 +4380,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI17_noex");
-                this._IQI17_noex = base.SetValidValue(value);
+                this._IQI17_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI17_noex");
             }
         }
@@ -4398,7 +4398,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI18_noex");
-                this._IQI18_noex = base.SetValidValue(value);
+                this._IQI18_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI18_noex");
             }
         }
@@ -4416,7 +4416,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI19_noex");
-                this._IQI19_noex = base.SetValidValue(value);
+                this._IQI19_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI19_noex");
             }
         }
@@ -4434,7 +4434,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI20_noex");
-                this._IQI20_noex = base.SetValidValue(value);
+                this._IQI20_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI20_noex");
             }
         }
@@ -4452,7 +4452,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI21_noex");
-                this._IQI21_noex = base.SetValidValue(value);
+                this._IQI21_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI21_noex");
             }
         }
@@ -4470,7 +4470,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI22_noex");
-                this._IQI22_noex = base.SetValidValue(value);
+                this._IQI22_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI22_noex");
             }
         }
@@ -4488,7 +4488,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI23_noex");
-                this._IQI23_noex = base.SetValidValue(value);
+                this._IQI23_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI23_noex");
             }
         }
@@ -4506,7 +4506,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI24_noex");
-                this._IQI24_noex = base.SetValidValue(value);
+                this._IQI24_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI24_noex");
             }
         }
@@ -4524,7 +4524,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI25_noex");
-                this._IQI25_noex = base.SetValidValue(value);
+                this._IQI25_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI25_noex");
             }
         }
@@ -4542,7 +4542,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI26_noex");
-                this._IQI26_noex = base.SetValidValue(value);
+                this._IQI26_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI26_noex");
             }
         }
@@ -4560,7 +4560,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI27_noex");
-                this._IQI27_noex = base.SetValidValue(value);
+                this._IQI27_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI27_noex");
             }
         }
@@ -4578,7 +4578,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI28_noex");
-                this._IQI28_noex = base.SetValidValue(value);
+                this._IQI28_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI28_noex");
             }
         }
@@ -4596,7 +4596,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI29_noex");
-                this._IQI29_noex = base.SetValidValue(value);
+                this._IQI29_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI29_noex");
             }
         }
@@ -4614,7 +4614,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI30_noex");
-                this._IQI30_noex = base.SetValidValue(value);
+                this._IQI30_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI30_noex");
             }
         }
@@ -4632,7 +4632,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI31_noex");
-                this._IQI31_noex = base.SetValidValue(value);
+                this._IQI31_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI31_noex");
             }
         }
@@ -4650,7 +4650,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI32_noex");
-                this._IQI32_noex = base.SetValidValue(value);
+                this._IQI32_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI32_noex");
             }
         }
@@ -4668,7 +4668,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI33_noex");
-                this._IQI33_noex = base.SetValidValue(value);
+                this._IQI33_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI33_noex");
             }
         }
@@ -4686,7 +4686,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI34_noex");
-                this._IQI34_noex = base.SetValidValue(value);
+                this._IQI34_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI34_noex");
             }
         }
@@ -4704,7 +4704,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI1_noex");
-                this._PQI1_noex = base.SetValidValue(value);
+                this._PQI1_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI1_noex");
             }
         }
@@ -4722,7 +4722,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI2_noex");
-                this._PQI2_noex = base.SetValidValue(value);
+                this._PQI2_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI2_noex");
             }
         }
@@ -4740,7 +4740,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI3_noex");
-                this._PQI3_noex = base.SetValidValue(value);
+                this._PQI3_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI3_noex");
             }
         }
@@ -4758,7 +4758,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI5_noex");
-                this._PQI5_noex = base.SetValidValue(value);
+                this._PQI5_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI5_noex");
             }
         }
@@ -4776,7 +4776,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI7_noex");
-                this._PQI7_noex = base.SetValidValue(value);
+                this._PQI7_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI7_noex");
             }
         }
@@ -4794,7 +4794,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI8_noex");
-                this._PQI8_noex = base.SetValidValue(value);
+                this._PQI8_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI8_noex");
             }
         }
@@ -4812,7 +4812,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI9_noex");
-                this._PQI9_noex = base.SetValidValue(value);
+                this._PQI9_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI9_noex");
             }
         }
@@ -4830,7 +4830,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI10_noex");
-                this._PQI10_noex = base.SetValidValue(value);
+                this._PQI10_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI10_noex");
             }
         }
@@ -4848,7 +4848,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI11_noex");
-                this._PQI11_noex = base.SetValidValue(value);
+                this._PQI11_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI11_noex");
             }
         }
@@ -4866,7 +4866,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI12_noex");
-                this._PQI12_noex = base.SetValidValue(value);
+                this._PQI12_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI12_noex");
             }
         }
@@ -4884,7 +4884,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI13_noex");
-                this._PQI13_noex = base.SetValidValue(value);
+                this._PQI13_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI13_noex");
             }
         }
@@ -4902,7 +4902,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI14_noex");
-                this._PQI14_noex = base.SetValidValue(value);
+                this._PQI14_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI14_noex");
             }
         }
@@ -4920,7 +4920,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI15_noex");
-                this._PQI15_noex = base.SetValidValue(value);
+                this._PQI15_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI15_noex");
             }
         }
@@ -4938,7 +4938,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI16_noex");
-                this._PQI16_noex = base.SetValidValue(value);
+                this._PQI16_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI16_noex");
             }
         }
@@ -4956,7 +4956,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI1_noex");
-                this._PDI1_noex = base.SetValidValue(value);
+                this._PDI1_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI1_noex");
             }
         }
@@ -4974,7 +4974,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI2_noex");
-                this._PDI2_noex = base.SetValidValue(value);
+                this._PDI2_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI2_noex");
             }
         }
@@ -4992,7 +4992,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI3_noex");
-                this._PDI3_noex = base.SetValidValue(value);
+                this._PDI3_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI3_noex");
             }
         }
@@ -5010,7 +5010,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI5_noex");
-                this._PDI5_noex = base.SetValidValue(value);
+                this._PDI5_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI5_noex");
             }
         }
@@ -5028,7 +5028,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI6_noex");
-                this._PDI6_noex = base.SetValidValue(value);
+                this._PDI6_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI6_noex");
             }
         }
@@ -5046,7 +5046,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI7_noex");
-                this._PDI7_noex = base.SetValidValue(value);
+                this._PDI7_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI7_noex");
             }
         }
@@ -5064,7 +5064,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI8_noex");
-                this._PDI8_noex = base.SetValidValue(value);
+                this._PDI8_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI8_noex");
             }
         }
@@ -5082,7 +5082,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI9_noex");
-                this._PDI9_noex = base.SetValidValue(value);
+                this._PDI9_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI9_noex");
             }
         }
@@ -5100,7 +5100,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI10_noex");
-                this._PDI10_noex = base.SetValidValue(value);
+                this._PDI10_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI10_noex");
             }
         }
@@ -5118,7 +5118,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI11_noex");
-                this._PDI11_noex = base.SetValidValue(value);
+                this._PDI11_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI11_noex");
             }
         }
@@ -5136,7 +5136,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI12_noex");
-                this._PDI12_noex = base.SetValidValue(value);
+                this._PDI12_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI12_noex");
             }
         }
@@ -5154,7 +5154,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI13_noex");
-                this._PDI13_noex = base.SetValidValue(value);
+                this._PDI13_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI13_noex");
             }
         }
@@ -5172,7 +5172,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI14_noex");
-                this._PDI14_noex = base.SetValidValue(value);
+                this._PDI14_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI14_noex");
             }
         }
@@ -5190,7 +5190,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI15_noex");
-                this._PDI15_noex = base.SetValidValue(value);
+                this._PDI15_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI15_noex");
             }
         }
@@ -5208,7 +5208,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI16_noex");
-                this._PDI16_noex = base.SetValidValue(value);
+                this._PDI16_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI16_noex");
             }
         }
@@ -5226,7 +5226,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI17_noex");
-                this._PDI17_noex = base.SetValidValue(value);
+                this._PDI17_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI17_noex");
             }
         }
@@ -5244,7 +5244,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI18_noex");
-                this._PDI18_noex = base.SetValidValue(value);
+                this._PDI18_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI18_noex");
             }
         }
@@ -5262,7 +5262,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("NQI1_noex");
-                this._NQI1_noex = base.SetValidValue(value);
+                this._NQI1_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("NQI1_noex");
             }
         }
@@ -5280,7 +5280,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("NQI2_noex");
-                this._NQI2_noex = base.SetValidValue(value);
+                this._NQI2_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("NQI2_noex");
             }
         }
@@ -5298,7 +5298,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("NQI3_noex");
-                this._NQI3_noex = base.SetValidValue(value);
+                this._NQI3_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("NQI3_noex");
             }
         }
@@ -5317,7 +5317,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI90");
-                this._PQI90 = base.SetValidValue(value);
+                this._PQI90 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI90");
             }
         }
@@ -5335,7 +5335,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI91");
-                this._PQI91 = base.SetValidValue(value);
+                this._PQI91 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI91");
             }
         }
@@ -5353,7 +5353,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI92");
-                this._PQI92 = base.SetValidValue(value);
+                this._PQI92 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI92");
             }
         }
@@ -5371,7 +5371,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI90_noex");
-                this._PQI90_noex = base.SetValidValue(value);
+                this._PQI90_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI90_noex");
             }
         }
@@ -5389,7 +5389,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI91_noex");
-                this._PQI91_noex = base.SetValidValue(value);
+                this._PQI91_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI91_noex");
             }
         }
@@ -5407,7 +5407,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PQI92_noex");
-                this._PQI92_noex = base.SetValidValue(value);
+                this._PQI92_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PQI92_noex");
             }
         }
@@ -5425,7 +5425,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI90");
-                this._PDI90 = base.SetValidValue(value);
+                this._PDI90 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI90");
             }
         }
@@ -5443,7 +5443,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI91");
-                this._PDI91 = base.SetValidValue(value);
+                this._PDI91 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI91");
             }
         }
@@ -5461,7 +5461,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI92");
-                this._PDI92 = base.SetValidValue(value);
+                this._PDI92 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI92");
             }
         }
@@ -5479,7 +5479,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI90_noex");
-                this._PDI90_noex = base.SetValidValue(value);
+                this._PDI90_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI90_noex");
             }
         }
@@ -5497,7 +5497,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI91_noex");
-                this._PDI91_noex = base.SetValidValue(value);
+                this._PDI91_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI91_noex");
             }
         }
@@ -5515,7 +5515,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI92_noex");
-                this._PDI92_noex = base.SetValidValue(value);
+                this._PDI92_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI92_noex");
             }
         }
@@ -5533,7 +5533,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI2_pal");
-                this._PSI2_pal = base.SetValidValue(value);
+                this._PSI2_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI2_pal");
             }
         }
@@ -5551,7 +5551,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI3_pal");
-                this._PSI3_pal = base.SetValidValue(value);
+                this._PSI3_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI3_pal");
             }
         }
@@ -5569,7 +5569,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI4_pal");
-                this._PSI4_pal = base.SetValidValue(value);
+                this._PSI4_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI4_pal");
             }
         }
@@ -5587,7 +5587,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI5_pal");
-                this._PSI5_pal = base.SetValidValue(value);
+                this._PSI5_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI5_pal");
             }
         }
@@ -5605,7 +5605,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI6_pal");
-                this._PSI6_pal = base.SetValidValue(value);
+                this._PSI6_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI6_pal");
             }
         }
@@ -5623,7 +5623,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI7_pal");
-                this._PSI7_pal = base.SetValidValue(value);
+                this._PSI7_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI7_pal");
             }
         }
@@ -5641,7 +5641,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI8_pal");
-                this._PSI8_pal = base.SetValidValue(value);
+                this._PSI8_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI8_pal");
             }
         }
@@ -5659,7 +5659,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI9_pal");
-                this._PSI9_pal = base.SetValidValue(value);
+                this._PSI9_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI9_pal");
             }
         }
@@ -5677,7 +5677,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI10_pal");
-                this._PSI10_pal = base.SetValidValue(value);
+                this._PSI10_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI10_pal");
             }
         }
@@ -5695,7 +5695,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI11_pal");
-                this._PSI11_pal = base.SetValidValue(value);
+                this._PSI11_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI11_pal");
             }
         }
@@ -5713,7 +5713,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI12_pal");
-                this._PSI12_pal = base.SetValidValue(value);
+                this._PSI12_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI12_pal");
             }
         }
@@ -5731,7 +5731,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI13_pal");
-                this._PSI13_pal = base.SetValidValue(value);
+                this._PSI13_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI13_pal");
             }
         }
@@ -5749,7 +5749,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI14_pal");
-                this._PSI14_pal = base.SetValidValue(value);
+                this._PSI14_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI14_pal");
             }
         }
@@ -5767,7 +5767,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI15_pal");
-                this._PSI15_pal = base.SetValidValue(value);
+                this._PSI15_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI15_pal");
             }
         }
@@ -5785,7 +5785,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PSI16_pal");
-                this._PSI16_pal = base.SetValidValue(value);
+                this._PSI16_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PSI16_pal");
             }
         }
@@ -5803,7 +5803,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI8_pal");
-                this._IQI8_pal = base.SetValidValue(value);
+                this._IQI8_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI8_pal");
             }
         }
@@ -5821,7 +5821,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI9_pal");
-                this._IQI9_pal = base.SetValidValue(value);
+                this._IQI9_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI9_pal");
             }
         }
@@ -5839,7 +5839,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI11_pal");
-                this._IQI11_pal = base.SetValidValue(value);
+                this._IQI11_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI11_pal");
             }
         }
@@ -5857,7 +5857,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI12_pal");
-                this._IQI12_pal = base.SetValidValue(value);
+                this._IQI12_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI12_pal");
             }
         }
@@ -5875,7 +5875,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI13_pal");
-                this._IQI13_pal = base.SetValidValue(value);
+                this._IQI13_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI13_pal");
             }
         }
@@ -5893,7 +5893,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI14_pal");
-                this._IQI14_pal = base.SetValidValue(value);
+                this._IQI14_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI14_pal");
             }
         }
@@ -5911,7 +5911,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI1_pal");
-                this._PDI1_pal = base.SetValidValue(value);
+                this._PDI1_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI1_pal");
             }
         }
@@ -5929,7 +5929,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI2_pal");
-                this._PDI2_pal = base.SetValidValue(value);
+                this._PDI2_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI2_pal");
             }
         }
@@ -5947,7 +5947,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI3_pal");
-                this._PDI3_pal = base.SetValidValue(value);
+                this._PDI3_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI3_pal");
             }
         }
@@ -5965,7 +5965,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI5_pal");
-                this._PDI5_pal = base.SetValidValue(value);
+                this._PDI5_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI5_pal");
             }
         }
@@ -5983,7 +5983,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI6_pal");
-                this._PDI6_pal = base.SetValidValue(value);
+                this._PDI6_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI6_pal");
             }
         }
@@ -6001,7 +6001,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI8_pal");
-                this._PDI8_pal = base.SetValidValue(value);
+                this._PDI8_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI8_pal");
             }
         }
@@ -6019,7 +6019,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI9_pal");
-                this._PDI9_pal = base.SetValidValue(value);
+                this._PDI9_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI9_pal");
             }
         }
@@ -6037,7 +6037,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI10_pal");
-                this._PDI10_pal = base.SetValidValue(value);
+                this._PDI10_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI10_pal");
             }
         }
@@ -6055,7 +6055,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI11_pal");
-                this._PDI11_pal = base.SetValidValue(value);
+                this._PDI11_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI11_pal");
             }
         }
@@ -6073,7 +6073,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI12_pal");
-                this._PDI12_pal = base.SetValidValue(value);
+                this._PDI12_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI12_pal");
             }
         }
@@ -6091,7 +6091,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("PDI13_pal");
-                this._PDI13_pal = base.SetValidValue(value);
+                this._PDI13_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("PDI13_pal");
             }
         }
@@ -6109,7 +6109,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("NQI1_pal");
-                this._NQI1_pal = base.SetValidValue(value);
+                this._NQI1_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("NQI1_pal");
             }
         }
@@ -6127,7 +6127,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("NQI2_pal");
-                this._NQI2_pal = base.SetValidValue(value);
+                this._NQI2_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("NQI2_pal");
             }
         }
@@ -6145,7 +6145,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("NQI3_pal");
-                this._NQI3_pal = base.SetValidValue(value);
+                this._NQI3_pal = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("NQI3_pal");
             }
         }
@@ -6163,7 +6163,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("import_cms_drg");
-                this._import_cms_drg = base.SetValidValue(value);
+                this._import_cms_drg = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("import_cms_drg");
             }
         }
@@ -6181,7 +6181,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("import_cms_mdc");
-                this._import_cms_mdc = base.SetValidValue(value);
+                this._import_cms_mdc = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("import_cms_mdc");
             }
         }
@@ -6199,7 +6199,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI90");
-                this._IQI90 = base.SetValidValue(value);
+                this._IQI90 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI90");
             }
         }
@@ -6217,7 +6217,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI91");
-                this._IQI91 = base.SetValidValue(value);
+                this._IQI91 = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI91");
             }
         }
@@ -6235,7 +6235,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI90_noex");
-                this._IQI90_noex = base.SetValidValue(value);
+                this._IQI90_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI90_noex");
             }
         }
@@ -6253,7 +6253,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("IQI91_noex");
-                this._IQI91_noex = base.SetValidValue(value);
+                this._IQI91_noex = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("IQI91_noex");
             }
         }
@@ -6271,7 +6271,7 @@ namespace QUALANIX
             set
             {
                 this.ReportPropertyChanging("rates_drg");
-                this._rates_drg = base.SetValidValue(value);
+                this._rates_drg = StructuralObject.SetValidValue(value);
                 this.ReportPropertyChanged("rates_drg");
             }
         }

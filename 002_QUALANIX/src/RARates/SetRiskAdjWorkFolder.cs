@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using QUALANIX;
-using CPHRE;
 using CPHRE.RijndaelEncryption;
 
 namespace RARates

@@ -2,7 +2,7 @@ using System;
 using System.Data.Common;
 using System.Windows.Forms;
 using System.Xml.XPath;
-using QUALANIX.@global;
+using static QUALANIX.global;
 
 namespace Util
 {

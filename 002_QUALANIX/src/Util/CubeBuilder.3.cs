@@ -1,10 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Data.SqlClient;
-using MonahrqSys;
-using Util.DbUtil;
-using DbUtil;
-using CommonUtil;
 
 
 namespace Util

@@ -2,7 +2,7 @@ using System;
 using System.Data.SqlClient;
 using System.Data.Sql;
 using System.Data.OleDb;
-using QUALANIX.global;
+using static QUALANIX.global;
 
 namespace Util
 {

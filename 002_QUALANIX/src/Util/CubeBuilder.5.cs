@@ -1,8 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
-using QUALANIX.global;
-using QUALANIX.MONAHRQ;
+using static QUALANIX.global;
 
 namespace Util {
     public partial class CubeBuilder

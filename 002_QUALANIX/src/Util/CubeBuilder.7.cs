@@ -1,5 +1,5 @@
 using System;
-using QUALANIX.global;
+using static QUALANIX.global;
 
 namespace Util
 {

@@ -3,8 +3,7 @@ using System.Windows.Forms;
 using System.Data.Odbc;
 using System.Data.Sql;
 using System.Data.Common;
-using ODBC_Methods;
-using QUALANIX.global;
+using static QUALANIX.global;
 
 namespace Util
 {

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.IO;
 using System.Data;
 using System.Data.SqlClient;
-using QUALANIX.global;
+using static QUALANIX.global;
 
 namespace Util
 {

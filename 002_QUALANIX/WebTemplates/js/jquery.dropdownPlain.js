@@ -1,0 +1,1 @@
+/* Kept for the pages that link it; the site needs nothing from it. */
