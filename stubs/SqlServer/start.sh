@@ -20,9 +20,15 @@ flock 9
 
 # 1. build
 DLL="$HERE/bin/Release/net10.0/QxSqlServer.dll"
-if [ ! -f "$DLL" ] || [ -n "$(find "$HERE/src" "$HERE/QxSqlServer.csproj" -newer "$DLL" -print -quit)" ]; then
-  echo "start.sh: building the SQL Server stand-in" >&2
-  (cd "$HERE" && dotnet build -c Release -nologo -v q >&2)
+needs_build() { [ ! -f "$DLL" ] || [ -n "$(find "$HERE/src" "$HERE/QxSqlServer.csproj" -newer "$DLL" -print -quit)" ]; }
+if needs_build; then
+  exec 8>/tmp/qualanix-sqlserver-build.lock
+  flock 8
+  if needs_build; then
+    echo "start.sh: building the SQL Server stand-in" >&2
+    (cd "$HERE" && dotnet build -c Release -nologo -v q >&2)
+  fi
+  exec 8>&-
 fi
 
 # 2. PostgreSQL cluster
@@ -34,12 +40,18 @@ if [ ! -f "$PGDATA/PG_VERSION" ]; then
 fi
 if ! as_pg "$PGBIN/pg_ctl" -D "$PGDATA" status >/dev/null 2>&1; then
   as_pg "$PGBIN/pg_ctl" -D "$PGDATA" -l "$PGDATA/server.log" -w -t 60 \
-    -o "-p $PGPORT -k $PGDATA -c listen_addresses=127.0.0.1 -c max_connections=300 -c fsync=off -c synchronous_commit=off -c full_page_writes=off" start >/dev/null
+    -o "-p $PGPORT -k $PGDATA -c listen_addresses=127.0.0.1 -c max_connections=300 -c fsync=off -c synchronous_commit=off -c full_page_writes=off" start >/dev/null 8>&- 9>&-
 fi
 
-# 3. the stand-in
-if port_open "$SQLPORT"; then exit 0; fi
-QX_SQLPORT="$SQLPORT" QX_PGPORT="$PGPORT" setsid nohup dotnet "$DLL" >>"$LOG" 2>&1 < /dev/null &
+# 3. the stand-in (restarted when it was started by this script from an older build)
+if port_open "$SQLPORT"; then
+  if [ -f "$PIDFILE" ] && [ "$DLL" -nt "$PIDFILE" ] && kill -0 "$(cat "$PIDFILE")" 2>/dev/null; then
+    kill "$(cat "$PIDFILE")"; for _ in $(seq 1 40); do port_open "$SQLPORT" || break; sleep 0.25; done
+  else
+    exit 0
+  fi
+fi
+QX_SQLPORT="$SQLPORT" QX_PGPORT="$PGPORT" setsid nohup dotnet "$DLL" >>"$LOG" 2>&1 < /dev/null 8>&- 9>&- &
 echo $! > "$PIDFILE"
 for _ in $(seq 1 120); do
   if port_open "$SQLPORT"; then echo "start.sh: SQL Server stand-in on 127.0.0.1,$SQLPORT (log $LOG)" >&2; exit 0; fi

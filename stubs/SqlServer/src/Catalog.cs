@@ -173,7 +173,7 @@ WHERE c.oid = ANY($1) ORDER BY c.oid, a.attnum", conn);
         finally { Run("SELECT pg_advisory_unlock(4711)"); }
     }
 
-    const string BootstrapVersion = "7";
+    const string BootstrapVersion = "11";
 
     /// <summary>The views every database (schema) has: sysobjects, syscolumns, systypes.</summary>
     public static string SchemaViews(string s)
@@ -210,13 +210,6 @@ CREATE OR REPLACE VIEW {q}.systypes AS SELECT * FROM qx.systypes_data;
     const string BootstrapSql = @"
 CREATE EXTENSION IF NOT EXISTS citext SCHEMA qx;
 --;;
-CREATE TABLE IF NOT EXISTS qx.meta (k text PRIMARY KEY, v text);
-CREATE TABLE IF NOT EXISTS qx.tables (sch text, tbl text, name text, PRIMARY KEY (sch, tbl));
-CREATE TABLE IF NOT EXISTS qx.columns (sch text, tbl text, col text, name text, ord int, sqltype text, PRIMARY KEY (sch, tbl, col));
-CREATE SEQUENCE IF NOT EXISTS qx.proc_ids START 1900000001;
-CREATE TABLE IF NOT EXISTS qx.procs (sch text, name text, lname text, params text, body text, id int DEFAULT nextval('qx.proc_ids')::int, PRIMARY KEY (sch, lname));
-CREATE TABLE IF NOT EXISTS qx.systypes_data (name qx.citext, xtype qx.tinyint, xusertype smallint, length smallint, prec smallint, scale qx.tinyint);
---;;
 DO $$ BEGIN
   IF to_regtype('qx.tinyint') IS NULL THEN CREATE DOMAIN qx.tinyint AS smallint CHECK (VALUE BETWEEN 0 AND 255); END IF;
   IF to_regtype('qx.tsql_money') IS NULL THEN CREATE DOMAIN qx.tsql_money AS numeric(19,4); END IF;
@@ -224,6 +217,13 @@ DO $$ BEGIN
   IF to_regtype('qx.datetime') IS NULL THEN CREATE DOMAIN qx.datetime AS timestamp(3); END IF;
   IF to_regtype('qx.smalldatetime') IS NULL THEN CREATE DOMAIN qx.smalldatetime AS timestamp(0); END IF;
 END $$;
+--;;
+CREATE TABLE IF NOT EXISTS qx.meta (k text PRIMARY KEY, v text);
+CREATE TABLE IF NOT EXISTS qx.tables (sch text, tbl text, name text, PRIMARY KEY (sch, tbl));
+CREATE TABLE IF NOT EXISTS qx.columns (sch text, tbl text, col text, name text, ord int, sqltype text, PRIMARY KEY (sch, tbl, col));
+CREATE SEQUENCE IF NOT EXISTS qx.proc_ids START 1900000001;
+CREATE TABLE IF NOT EXISTS qx.procs (sch text, name text, lname text, params text, body text, id int DEFAULT nextval('qx.proc_ids')::int, PRIMARY KEY (sch, lname));
+CREATE TABLE IF NOT EXISTS qx.systypes_data (name qx.citext, xtype qx.tinyint, xusertype smallint, length smallint, prec smallint, scale qx.tinyint);
 --;;
 TRUNCATE qx.systypes_data;
 INSERT INTO qx.systypes_data VALUES ('bit',104,104,1,1,0),('tinyint',48,48,1,3,0),('smallint',52,52,2,5,0),('int',56,56,4,10,0),
@@ -275,7 +275,7 @@ CREATE OR REPLACE FUNCTION qx.tsql_money_style1(numeric) RETURNS text LANGUAGE s
 CREATE OR REPLACE FUNCTION qx.tsql_identity() RETURNS numeric LANGUAGE plpgsql VOLATILE AS $$BEGIN RETURN lastval(); EXCEPTION WHEN OTHERS THEN RETURN NULL; END$$;
 CREATE OR REPLACE FUNCTION qx.tsql_datepart(text, timestamp) RETURNS integer LANGUAGE sql IMMUTABLE AS $$
   SELECT CASE lower($1) WHEN 'weekday' THEN extract(dow FROM $2)::int + 1 WHEN 'dayofyear' THEN extract(doy FROM $2)::int
-   WHEN 'millisecond' THEN (extract(milliseconds FROM $2)::int % 1000) ELSE extract(lower($1) FROM $2)::int END $$;
+   WHEN 'millisecond' THEN (extract(milliseconds FROM $2)::int % 1000) ELSE date_part(lower($1), $2)::int END $$;
 CREATE OR REPLACE FUNCTION qx.tsql_dateadd(text, integer, timestamp) RETURNS qx.datetime LANGUAGE sql IMMUTABLE AS $$
   SELECT ($3 + CASE lower($1) WHEN 'quarter' THEN make_interval(months => 3 * $2) WHEN 'week' THEN make_interval(days => 7 * $2)
    WHEN 'dayofyear' THEN make_interval(days => $2) WHEN 'weekday' THEN make_interval(days => $2) WHEN 'millisecond' THEN make_interval(secs => $2 / 1000.0)
@@ -318,6 +318,11 @@ CREATE OR REPLACE FUNCTION qx.tsql_col_length(text, text) RETURNS integer LANGUA
   LEFT JOIN pg_class c ON c.oid = a.attrelid LEFT JOIN pg_namespace n ON n.oid = c.relnamespace
   LEFT JOIN qx.columns qc ON qc.sch = n.nspname AND qc.tbl = c.relname AND qc.col = a.attname
   WHERE a.attrelid = qx.tsql_object_id($1)::oid AND a.attname = lower($2) AND NOT a.attisdropped $$;
+CREATE OR REPLACE FUNCTION qx.tsql_db_id(text) RETURNS integer LANGUAGE sql STABLE AS 'SELECT oid::int FROM pg_namespace WHERE nspname = lower($1)';
+CREATE OR REPLACE FUNCTION qx.tsql_db_id() RETURNS integer LANGUAGE sql STABLE AS 'SELECT oid::int FROM pg_namespace WHERE nspname = current_schema()';
+CREATE OR REPLACE FUNCTION qx.sign(integer) RETURNS integer LANGUAGE sql IMMUTABLE AS 'SELECT CASE WHEN $1 > 0 THEN 1 WHEN $1 < 0 THEN -1 ELSE $1 END';
+CREATE OR REPLACE FUNCTION qx.sign(smallint) RETURNS integer LANGUAGE sql IMMUTABLE AS 'SELECT CASE WHEN $1 > 0 THEN 1 WHEN $1 < 0 THEN -1 ELSE $1 END';
+CREATE OR REPLACE FUNCTION qx.sign(bigint) RETURNS bigint LANGUAGE sql IMMUTABLE AS 'SELECT CASE WHEN $1 > 0 THEN 1 WHEN $1 < 0 THEN -1 ELSE $1 END';
 CREATE OR REPLACE FUNCTION qx.uuid_bytes(uuid) RETURNS bytea LANGUAGE sql IMMUTABLE AS 'SELECT uuid_send($1)';
 CREATE OR REPLACE FUNCTION qx.bytes_int(bytea) RETURNS integer LANGUAGE sql IMMUTABLE AS
   'SELECT (get_byte($1, length($1)-4)::bigint << 24 | get_byte($1, length($1)-3) << 16 | get_byte($1, length($1)-2) << 8 | get_byte($1, length($1)-1))::bit(32)::integer';
@@ -344,6 +349,17 @@ DO $$ BEGIN
   END IF;
 END $$;
 --;;
+CREATE OR REPLACE FUNCTION qx.trunc_f8_i4(double precision) RETURNS integer LANGUAGE sql IMMUTABLE STRICT AS 'SELECT pg_catalog.int4(pg_catalog.trunc($1))';
+CREATE OR REPLACE FUNCTION qx.trunc_f8_i2(double precision) RETURNS smallint LANGUAGE sql IMMUTABLE STRICT AS 'SELECT pg_catalog.int2(pg_catalog.trunc($1))';
+CREATE OR REPLACE FUNCTION qx.trunc_f8_i8(double precision) RETURNS bigint LANGUAGE sql IMMUTABLE STRICT AS 'SELECT pg_catalog.int8(pg_catalog.trunc($1))';
+CREATE OR REPLACE FUNCTION qx.trunc_f4_i4(real) RETURNS integer LANGUAGE sql IMMUTABLE STRICT AS 'SELECT pg_catalog.int4(pg_catalog.trunc(pg_catalog.float8($1)))';
+CREATE OR REPLACE FUNCTION qx.trunc_f4_i2(real) RETURNS smallint LANGUAGE sql IMMUTABLE STRICT AS 'SELECT pg_catalog.int2(pg_catalog.trunc(pg_catalog.float8($1)))';
+CREATE OR REPLACE FUNCTION qx.trunc_n_i4(numeric) RETURNS integer LANGUAGE sql IMMUTABLE STRICT AS 'SELECT pg_catalog.int4(pg_catalog.trunc($1))';
+CREATE OR REPLACE FUNCTION qx.trunc_n_i2(numeric) RETURNS smallint LANGUAGE sql IMMUTABLE STRICT AS 'SELECT pg_catalog.int2(pg_catalog.trunc($1))';
+CREATE OR REPLACE FUNCTION qx.trunc_n_i8(numeric) RETURNS bigint LANGUAGE sql IMMUTABLE STRICT AS 'SELECT pg_catalog.int8(pg_catalog.trunc($1))';
+CREATE OR REPLACE FUNCTION qx.cat_cc(qx.citext, qx.citext) RETURNS text LANGUAGE sql IMMUTABLE AS 'SELECT $1::text || $2::text';
+CREATE OR REPLACE FUNCTION qx.cat_ct(qx.citext, text) RETURNS text LANGUAGE sql IMMUTABLE AS 'SELECT $1::text || $2';
+CREATE OR REPLACE FUNCTION qx.cat_tc(text, qx.citext) RETURNS text LANGUAGE sql IMMUTABLE AS 'SELECT $1 || $2::text';
 CREATE OR REPLACE FUNCTION qx.bool_eq_int(boolean, integer) RETURNS boolean LANGUAGE sql IMMUTABLE AS 'SELECT $1 = ($2 <> 0)';
 CREATE OR REPLACE FUNCTION qx.bool_ne_int(boolean, integer) RETURNS boolean LANGUAGE sql IMMUTABLE AS 'SELECT $1 <> ($2 <> 0)';
 CREATE OR REPLACE FUNCTION qx.int_eq_bool(integer, boolean) RETURNS boolean LANGUAGE sql IMMUTABLE AS 'SELECT $2 = ($1 <> 0)';
@@ -360,6 +376,24 @@ BEGIN
     CREATE OPERATOR qx.= (LEFTARG = integer, RIGHTARG = boolean, FUNCTION = qx.int_eq_bool, COMMUTATOR = OPERATOR(qx.=));
     CREATE OPERATOR qx.<> (LEFTARG = boolean, RIGHTARG = integer, FUNCTION = qx.bool_ne_int);
     CREATE OPERATOR qx.<> (LEFTARG = integer, RIGHTARG = boolean, FUNCTION = qx.int_ne_bool);
+  END IF;
+  -- SQL Server truncates when it converts a fractional number to an integer type
+  FOR i IN 1..1 LOOP
+    UPDATE pg_cast SET castfunc = 'qx.trunc_f8_i4'::regproc WHERE castsource = 'double precision'::regtype AND casttarget = 'integer'::regtype;
+    UPDATE pg_cast SET castfunc = 'qx.trunc_f8_i2'::regproc WHERE castsource = 'double precision'::regtype AND casttarget = 'smallint'::regtype;
+    UPDATE pg_cast SET castfunc = 'qx.trunc_f8_i8'::regproc WHERE castsource = 'double precision'::regtype AND casttarget = 'bigint'::regtype;
+    UPDATE pg_cast SET castfunc = 'qx.trunc_f4_i4'::regproc WHERE castsource = 'real'::regtype AND casttarget = 'integer'::regtype;
+    UPDATE pg_cast SET castfunc = 'qx.trunc_f4_i2'::regproc WHERE castsource = 'real'::regtype AND casttarget = 'smallint'::regtype;
+    UPDATE pg_cast SET castfunc = 'qx.trunc_n_i4'::regproc WHERE castsource = 'numeric'::regtype AND casttarget = 'integer'::regtype;
+    UPDATE pg_cast SET castfunc = 'qx.trunc_n_i2'::regproc WHERE castsource = 'numeric'::regtype AND casttarget = 'smallint'::regtype;
+    UPDATE pg_cast SET castfunc = 'qx.trunc_n_i8'::regproc WHERE castsource = 'numeric'::regtype AND casttarget = 'bigint'::regtype;
+  END LOOP;
+  -- '+' between strings concatenates (for expressions whose type the translator could not see)
+  IF NOT EXISTS (SELECT 1 FROM pg_operator WHERE oprname = '+' AND oprleft = 'text'::regtype AND oprright = 'text'::regtype) THEN
+    CREATE OPERATOR qx.+ (LEFTARG = text, RIGHTARG = text, FUNCTION = textcat);
+    CREATE OPERATOR qx.+ (LEFTARG = qx.citext, RIGHTARG = qx.citext, FUNCTION = qx.cat_cc);
+    CREATE OPERATOR qx.+ (LEFTARG = qx.citext, RIGHTARG = text, FUNCTION = qx.cat_ct);
+    CREATE OPERATOR qx.+ (LEFTARG = text, RIGHTARG = qx.citext, FUNCTION = qx.cat_tc);
   END IF;
   UPDATE pg_cast SET castcontext = 'a' WHERE castsource = 'integer'::regtype AND casttarget = 'boolean'::regtype;
   UPDATE pg_cast SET castcontext = 'a' WHERE castsource = 'boolean'::regtype AND casttarget = 'integer'::regtype;

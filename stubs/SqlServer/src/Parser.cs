@@ -17,8 +17,10 @@ public sealed class Parser
     static readonly HashSet<string> Starts = new(StringComparer.OrdinalIgnoreCase)
     {
         "SELECT","INSERT","UPDATE","DELETE","CREATE","DROP","ALTER","TRUNCATE","DECLARE","SET","EXEC","EXECUTE","USE","IF","ELSE",
-        "WHILE","BEGIN","END","PRINT","RETURN","WITH","GO","RAISERROR","COMMIT","ROLLBACK","BREAK","CONTINUE","GRANT","DBCC","SAVE","DEALLOCATE","OPEN","CLOSE","FETCH"
+        "WHILE","BEGIN","END","PRINT","RETURN","WITH","GO","RAISERROR","COMMIT","ROLLBACK","BREAK","CONTINUE","GRANT","DBCC","SAVE","DEALLOCATE","OPEN","CLOSE","FETCH","DENY","REVOKE","CHECKPOINT","WAITFOR","MERGE"
     };
+
+    public static bool IsStart(string w) => Starts.Contains(w);
 
     public static List<Stmt> Parse(string sql)
     {

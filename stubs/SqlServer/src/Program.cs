@@ -38,13 +38,14 @@ public sealed class Server
                 using (var cr = new NpgsqlCommand($"CREATE DATABASE \"{pgDb}\" TEMPLATE template0 ENCODING 'UTF8' LC_COLLATE 'C.UTF-8' LC_CTYPE 'C.UTF-8'", c)) cr.ExecuteNonQuery();
         }
         string conn = $"Host=127.0.0.1;Port={pgPort};Username=postgres;Database={pgDb};Pooling=true;Maximum Pool Size=500;Timeout=30;Command Timeout=0;Include Error Detail=true;No Reset On Close=false";
-        using (var c = new NpgsqlConnection(conn))
+        // (a connection string of its own: the sessions' type cache must be loaded after citext exists)
+        using (var c = new NpgsqlConnection(conn + ";Application Name=qx-bootstrap;Pooling=false"))
         {
             c.Open();
             Catalog.Bootstrap(c);
             using var cmd = new NpgsqlCommand(Catalog.SchemaViews("master"), c); cmd.ExecuteNonQuery();
         }
-        NpgsqlConnection.ClearAllPools();
+        using (var c = new NpgsqlConnection(conn)) { c.Open(); c.ReloadTypes(); }
         var srv = new Server(conn);
         var listener = new TcpListener(IPAddress.Loopback, port);
         listener.Start(512);

@@ -53,7 +53,8 @@ public sealed partial class Session : IHost
                     var done = await Task.WhenAny(exec, read);
                     if (done == exec) break;
                     var next = await read;
-                    if (next == null) { _attn = true; CancelCurrent(); await exec; return; }
+                    if (next == null) { _srv.Trace(_spid, "client closed the connection during a request: cancelling"); _attn = true; CancelCurrent(); await exec; return; }
+                    _srv.Trace(_spid, $"message type {next.Type} during a request");
                     if (next.Type == Tds.Attention) { _attn = true; CancelCurrent(); await exec; read = null; break; }
                     pending = next; read = null; await exec; break;
                 }
@@ -174,7 +175,7 @@ public sealed partial class Session : IHost
         }
         catch (Exception e) when (e is not IOException)
         {
-            _srv.Log($"session {_spid}: {e}");
+            if (e is not (SqlError or PostgresException)) _srv.Log($"session {_spid}: {e}");
             Error(e);
         }
         bool attn = _attn;
@@ -221,11 +222,21 @@ public sealed partial class Session : IHost
 
     void Error(Exception e)
     {
+        AbortedTransaction(e);
+        if (_attn) return; // an attention ends the request without an error
         var (num, cls, msg) = MapError(e);
         _lastError = num; _lastErrorMsg = msg;
         FlushPending();
         W.Message(true, num, 1, cls, msg);
         Done(TdsWriter.TokDone, TdsWriter.DoneError, 0, 0);
+    }
+
+    /// <summary>A PostgreSQL error aborts the open transaction; roll it back so the session stays usable.</summary>
+    void AbortedTransaction(Exception e)
+    {
+        if (_tranCount == 0 || e is not PostgresException) return;
+        try { using var c = new NpgsqlCommand("ROLLBACK", Pg); c.ExecuteNonQuery(); } catch { }
+        _tranCount = 0;
     }
 
     void Info(string msg) { FlushPending(); W.Message(false, 0, 1, 0, msg); }
@@ -235,12 +246,16 @@ public sealed partial class Session : IHost
     {
         // a line holding only GO separates batches
         var parts = System.Text.RegularExpressions.Regex.Split(text, @"^\s*GO\s*;?\s*$", System.Text.RegularExpressions.RegexOptions.Multiline | System.Text.RegularExpressions.RegexOptions.IgnoreCase);
-        foreach (var part in parts)
+        foreach (var p0 in parts)
         {
+            var part = p0;
             if (part.Trim().Length == 0) continue;
             var toks = Lexer.Lex(part);
             if (toks.Count >= 2 && toks[0].Is("insert") && toks[1].Is("bulk")) { InsertBulk(toks); continue; }
             List<Stmt> stmts;
+            // a procedure name as the first word of a batch is an EXEC
+            if (toks.Count > 0 && (toks[0].K == TK.QIdent || toks[0].K == TK.Word && !Parser.IsStart(toks[0].V)) && !(toks.Count > 1 && (toks[1].K == TK.Dot && toks.Count > 2 && toks[2].K == TK.Dot)))
+                part = "EXEC " + part;
             try { stmts = Parser.Parse(part); }
             catch (SqlError e) { Error(e); return; }
             try { Exec(stmts, f); }
@@ -276,6 +291,7 @@ public sealed partial class Session : IHost
                 catch (Exception e) when (e is SqlError or PostgresException or NpgsqlException)
                 {
                     var (num, _, msg) = MapError(e); _lastError = num; _lastErrorMsg = msg;
+                    AbortedTransaction(e);
                     Exec(t.Catch.Body, f);
                 }
                 break;
@@ -295,7 +311,7 @@ public sealed partial class Session : IHost
         var tr = new Translator(new HostFor(this, f)).Translate(toks);
         using var cmd = Command(tr, f);
         _current = cmd;
-        try { using var rd = cmd.ExecuteReader(); return rd.Read() ? (rd.IsDBNull(0) ? null : rd.GetValue(0)) : null; }
+        try { using var rd = ExecReader(cmd, tr, f); return rd.Read() ? (rd.IsDBNull(0) ? null : rd.GetValue(0)) : null; }
         finally { _current = null; }
     }
 
@@ -376,8 +392,19 @@ public sealed partial class Session : IHost
             case "nocount": _noCount = val == "on"; break;
             case "fmtonly": _fmtOnly = val == "on"; break;
             case "no_browsetable": _browse = val == "on"; break;
+            case "identity_insert": { int i = 2; var (sch, name) = Name(t, ref i); ResyncIdentity(sch, name); break; }
         }
         StmtDoneNoCount(f);
+    }
+
+    /// <summary>After explicit values went into an identity column, the next generated value follows the largest one.</summary>
+    void ResyncIdentity(string sch, string name)
+    {
+        var rel = FindRel(sch, name.ToLowerInvariant());
+        var col = rel?.Cols.FirstOrDefault(c => c.Identity);
+        if (col == null) return;
+        string q = Catalog.Quote(rel.Schema) + "." + Catalog.Quote(rel.PgName);
+        RunPg($"SELECT setval(pg_get_serial_sequence('{q.Replace("'", "''")}', '{col.PgName.Replace("'", "''")}'), coalesce((SELECT max({Catalog.Quote(col.PgName)}) FROM {q}), 0) + 1, false)");
     }
 
     void Declare(List<Tok> t, Frame f)
@@ -430,7 +457,8 @@ public sealed partial class Session : IHost
         return cmd;
     }
 
-    static NpgsqlParameter PgParam(Var v, bool textForStrings = false)
+    /// <summary>Strings go as citext (case-insensitive comparisons); mode 1 sends them untyped, mode 2 as text.</summary>
+    static NpgsqlParameter PgParam(Var v, int stringMode = 0)
     {
         var p = new NpgsqlParameter();
         var val = v.Value ?? DBNull.Value;
@@ -441,7 +469,7 @@ public sealed partial class Session : IHost
             "real" => NpgsqlDbType.Real, "float" => NpgsqlDbType.Double, "decimal" or "numeric" or "money" or "smallmoney" => NpgsqlDbType.Numeric,
             "datetime" or "smalldatetime" or "datetime2" => NpgsqlDbType.Timestamp, "date" => NpgsqlDbType.Date, "uniqueidentifier" => NpgsqlDbType.Uuid,
             "varbinary" or "binary" or "image" or "timestamp" => NpgsqlDbType.Bytea, "time" => NpgsqlDbType.Time,
-            _ => textForStrings ? NpgsqlDbType.Text : NpgsqlDbType.Unknown
+            _ => stringMode == 0 ? NpgsqlDbType.Citext : stringMode == 1 ? NpgsqlDbType.Unknown : NpgsqlDbType.Text
         };
         if (val != DBNull.Value)
         {
@@ -453,7 +481,7 @@ public sealed partial class Session : IHost
                     NpgsqlDbType.Boolean => TdsWriter.ToBool(val), NpgsqlDbType.Real => Convert.ToSingle(val), NpgsqlDbType.Double => Convert.ToDouble(val),
                     NpgsqlDbType.Numeric => Convert.ToDecimal(val), NpgsqlDbType.Timestamp => DateTime.SpecifyKind(TdsWriter.ToDateTime(val), DateTimeKind.Unspecified),
                     NpgsqlDbType.Date => TdsWriter.ToDateTime(val).Date, NpgsqlDbType.Uuid => val is Guid ? val : Guid.Parse(val.ToString()),
-                    NpgsqlDbType.Unknown or NpgsqlDbType.Text => val is string ? val : TdsWriter.ToText(val),
+                    NpgsqlDbType.Unknown or NpgsqlDbType.Text or NpgsqlDbType.Citext => (val is string sv ? sv : TdsWriter.ToText(val)).TrimEnd(' '),
                     _ => val
                 };
             }
@@ -464,32 +492,53 @@ public sealed partial class Session : IHost
         return p;
     }
 
+    readonly Dictionary<List<Tok>, (int gen, string db, string sig, Translated tr)> _trCache = new(ReferenceEqualityComparer.Instance);
+
+    /// <summary>Translates a statement, reusing the translation while the catalog, database and variable types are unchanged.</summary>
+    Translated Translate(List<Tok> t, Frame f)
+    {
+        string sig = string.Join(",", f.Vars.Select(v => v.Key + ":" + v.Value.Type));
+        if (_trCache.TryGetValue(t, out var c) && c.gen == Catalog.Generation && c.db == _db && c.sig == sig) return c.tr;
+        var tr = new Translator(new HostFor(this, f)).Translate(t);
+        if (tr.NoCache) return tr;
+        if (_trCache.Count > 2000) _trCache.Clear();
+        _trCache[t] = (Catalog.Generation, _db, sig, tr);
+        return tr;
+    }
+
+    /// <summary>Runs a command; when PostgreSQL cannot type a string parameter sent as citext, retries it untyped, then as text.</summary>
+    NpgsqlDataReader ExecReader(NpgsqlCommand cmd, Translated tr, Frame f, CommandBehavior b = CommandBehavior.Default)
+    {
+        for (int mode = 0; ; mode++)
+        {
+            try { return cmd.ExecuteReader(b); }
+            catch (PostgresException e) when (mode < 2 && _tranCount == 0 && e.SqlState is "42883" or "42804" or "42P18" or "42725" && tr.Params.Any(p => f.Vars[p].Type?.IsString != false))
+            {
+                cmd.Parameters.Clear();
+                foreach (var p in tr.Params) cmd.Parameters.Add(PgParam(f.Vars[p], mode + 1));
+            }
+        }
+    }
+
     void RunTranslated(List<Tok> t, Frame f)
     {
-        var tr = new Translator(new HostFor(this, f)).Translate(t);
+        var tr = Translate(t, f);
         _srv.Trace(_spid, "  pg: " + tr.Sql);
         if (_fmtOnly)
         {
-            if (tr.Kind == "SELECT") { using var c = Command(tr, f); using var rd = c.ExecuteReader(CommandBehavior.SchemaOnly); SendResult(rd, tr, f, true); }
+            if (tr.Kind == "SELECT") { using var c = Command(tr, f); using var rd = ExecReader(c, tr, f, CommandBehavior.SchemaOnly); SendResult(rd, tr, f, true); }
             return;
         }
         using var cmd = Command(tr, f);
         _current = cmd;
         try
         {
-            NpgsqlDataReader rd;
-            try { rd = cmd.ExecuteReader(); }
-            catch (PostgresException e) when (e.SqlState == "42P18")
-            {
-                cmd.Parameters.Clear();
-                foreach (var p in tr.Params) cmd.Parameters.Add(PgParam(f.Vars[p], true));
-                rd = cmd.ExecuteReader();
-            }
+            NpgsqlDataReader rd = ExecReader(cmd, tr, f);
             using (rd)
             {
                 if (rd.FieldCount > 0 && tr.Items != null && tr.Items.Any(i => i.Assign)) { AssignSelect(rd, tr, f); return; }
                 if (rd.FieldCount > 0) { SendResult(rd, tr, f, false); return; }
-                long n = rd.RecordsAffected;
+                long n = tr.Kind == "SELECTINTO" ? (long)rd.Rows : rd.RecordsAffected;
                 _rowCount = Math.Max(0, n);
                 int cmdCode = tr.Kind switch { "INSERT" => 0xC3, "UPDATE" => 0xC5, "DELETE" => 0xC4, "SELECTINTO" => 0xC3, _ => 0 };
                 StmtDone(f, cmdCode, Math.Max(0, n), tr.Kind is "INSERT" or "UPDATE" or "DELETE" or "SELECTINTO");
@@ -542,6 +591,16 @@ public sealed partial class Session : IHost
         {
             var parts = rel.Split('.'); var info = parts.Length > 1 ? FindRel(parts[0], parts[1]) : FindRel(null, parts[0]);
             if (info == null) return;
+            // strings compare case-insensitively: make text columns citext
+            using (var q = new NpgsqlCommand("SELECT attname FROM pg_attribute WHERE attrelid = $1::bigint::oid AND attnum > 0 AND NOT attisdropped AND atttypid IN ('text'::regtype, 'varchar'::regtype, 'bpchar'::regtype)", Pg))
+            {
+                q.Parameters.Add(new NpgsqlParameter { Value = info.Oid });
+                var cols = new List<string>();
+                using (var rd = q.ExecuteReader()) while (rd.Read()) cols.Add(rd.GetString(0));
+                string qn = Catalog.Quote(info.Schema) + "." + Catalog.Quote(info.PgName);
+                foreach (var col in cols) RunPg($"ALTER TABLE {qn} ALTER COLUMN {Catalog.Quote(col)} TYPE qx.citext");
+                if (cols.Count > 0) { Catalog.Invalidate(); info = parts.Length > 1 ? FindRel(parts[0], parts[1]) : FindRel(null, parts[0]); }
+            }
             using var c = new NpgsqlCommand("INSERT INTO qx.columns (sch, tbl, col, name, ord, sqltype) VALUES ($1,$2,$3,$4,$5,$6) ON CONFLICT (sch, tbl, col) DO UPDATE SET name = excluded.name, sqltype = excluded.sqltype, ord = excluded.ord", Pg);
             foreach (var col in info.Cols)
             {
@@ -578,11 +637,15 @@ public sealed partial class Session : IHost
             var sc = schema[k]; var it = ItemFor(k);
             RelInfo rel = sc.TableOID != 0 ? rels.GetValueOrDefault(sc.TableOID) : null;
             var bc = rel?.ByAtt(sc.ColumnAttributeNumber ?? 0);
+            ColInfo guess = null; // a column of the same name in a table of the statement (set operations, CTEs)
+            if (bc == null && (it == null || it.Star) && tr.Rels != null)
+                foreach (var r in tr.Rels) { guess = r.Col(sc.ColumnName); if (guess != null) break; }
             SqlType pgType = Catalog.FromPgOid(sc.TypeOID, sc.NumericPrecision, sc.NumericScale, sc.ColumnSize);
             if (sc.DataTypeName == "citext" || sc.DataTypeName == "qx.citext") pgType = SqlType.VarcharMax;
             SqlType type = bc?.Type ?? (it?.Hint != null && Compatible(it.Hint, pgType) ? it.Hint : pgType);
             if (bc != null && !Compatible(type, pgType)) type = pgType;
-            string name = it != null && !it.Star ? (it.ColRef && bc != null && string.Equals(it.Name, bc.PgName, StringComparison.OrdinalIgnoreCase) ? bc.Name : it.Name) : bc?.Name ?? sc.ColumnName;
+            if (guess != null && bc == null && guess.Type.Name != "tinyint" && Compatible(guess.Type, pgType)) type = guess.Type;
+            string name = it != null && !it.Star ? (it.ColRef && bc != null && string.Equals(it.Name, bc.PgName, StringComparison.OrdinalIgnoreCase) ? bc.Name : it.Name) : bc?.Name ?? guess?.Name ?? sc.ColumnName;
             var col = new TdsWriter.Column { Name = name ?? "", Type = type, Nullable = bc?.Nullable ?? true, Identity = bc?.Identity ?? false };
             if (bc != null)
             {
@@ -612,8 +675,11 @@ public sealed partial class Session : IHost
                 {
                     object v;
                     try { v = rd.IsDBNull(k) ? null : rd.GetValue(k); }
-                    catch (InvalidCastException) { v = rd.GetFieldValue<string>(k); }
-                    W.Value(types[k], v);
+                    catch (Exception e) when (e is InvalidCastException or OverflowException or NotSupportedException)
+                    {
+                        try { v = types[k].IsNumeric ? Convert.ToDecimal(Math.Round(rd.GetDouble(k), 10)) : rd.GetFieldValue<string>(k); } catch { v = null; }
+                    }
+                    W.Value(types[k], TdsWriter.Fit(types[k], v));
                 }
                 rows++;
             }
@@ -701,10 +767,18 @@ public sealed partial class Session : IHost
                     default: return (50000, 16, $"{p.MessageText} [{p.SqlState}]");
                 }
             case NpgsqlException n: return (50000, 16, n.Message);
+            case ArgumentException or IndexOutOfRangeException or InvalidOperationException or NullReferenceException or FormatException:
+                return (102, 15, $"Incorrect syntax in the statement ({e.Message}).");
             default: return (50000, 16, e.Message);
         }
     }
-    static string ExtractQuoted(string s) { var m = System.Text.RegularExpressions.Regex.Match(s ?? "", "\"([^\"]*)\""); return m.Success ? m.Groups[1].Value : s; }
+    static string ExtractQuoted(string s)
+    {
+        var m = System.Text.RegularExpressions.Regex.Match(s ?? "", "\"([^\"]*)\"");
+        if (m.Success) return m.Groups[1].Value;
+        m = System.Text.RegularExpressions.Regex.Match(s ?? "", @"(?:column|relation) (\S+) does not exist");
+        return m.Success ? m.Groups[1].Value.Split('.')[^1] : s;
+    }
     static string SyntaxNear(PostgresException p)
     {
         var m = System.Text.RegularExpressions.Regex.Match(p.MessageText ?? "", "at or near \"([^\"]*)\"");

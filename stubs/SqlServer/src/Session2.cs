@@ -503,9 +503,9 @@ FROM pg_attribute a LEFT JOIN pg_attrdef d ON d.adrelid = a.attrelid AND d.adnum
             Batch(sql, new Frame { InProc = f.InProc, Depth = f.Depth + 1 });
             return;
         }
-        string pname;
+        string pname, pdb = null;
         if (i < t.Count && t[i].K == TK.Var) { pname = f.Vars.TryGetValue(t[i].V, out var pv) ? pv.Value?.ToString() : t[i].V; i++; }
-        else { var (_, n) = Name(t, ref i); pname = n; }
+        else { var (sch, n) = Name(t, ref i); pname = n; pdb = sch; }
         var args = new List<Arg>();
         foreach (var e in Split(t, i, t.Count))
         {
@@ -526,13 +526,13 @@ FROM pg_attribute a LEFT JOIN pg_attrdef d ON d.adrelid = a.attrelid AND d.adnum
             else { a.Value = Scalar(Prepend("select", v), f); a.Type = a.Value switch { int => SqlType.Int, long => SqlType.BigInt, decimal => new SqlType("decimal", 0, 38, 10), double => SqlType.Float, bool => SqlType.Bit, DateTime => SqlType.DateTime, null => null, _ => SqlType.VarcharMax }; }
             args.Add(a);
         }
-        int rc = Proc(pname, args, f, false);
+        int rc = Proc(pname, args, f, false, pdb);
         foreach (var a in args.Where(a => a.Output && a.VarRef != null)) f.Vars[a.VarRef].Value = Coerce(a.Value, f.Vars[a.VarRef].Type);
         if (rcVar != null && f.Vars.TryGetValue(rcVar, out var rv)) rv.Value = rc;
     }
 
     /// <summary>Runs a procedure (system or user); writes RETURNSTATUS/RETURNVALUE/DONEPROC. Returns the status.</summary>
-    int Proc(string name, List<Arg> args, Frame caller, bool rpc)
+    int Proc(string name, List<Arg> args, Frame caller, bool rpc, string db = null)
     {
         string ln = name.ToLowerInvariant();
         int status = 0;
@@ -567,12 +567,12 @@ FROM pg_attribute a LEFT JOIN pg_attrdef d ON d.adrelid = a.attrelid AND d.adnum
                 }
             case "sp_unprepare": if (args.Count > 0 && args[0].Value != null) _prepared.Remove(Convert.ToInt32(args[0].Value)); break;
             case "sp_reset_connection": break;
-            case "sp_tablecollations_100": case "sp_tablecollations_90": case "sp_tablecollations": TableCollations(args.Count > 0 ? args[0].Value?.ToString() : "", caller); break;
+            case "sp_tablecollations_100": case "sp_tablecollations_90": case "sp_tablecollations": TableCollations(args.Count > 0 ? args[0].Value?.ToString() : "", caller, db); break;
             case "sp_helpfile": HelpFile(caller); break;
             case "sp_spaceused": SpaceUsed(args.Count > 0 ? args[0].Value?.ToString() : null, caller); break;
             default:
                 {
-                    var def = LoadProc(_db, ln) ?? (ln.Contains('.') ? null : null);
+                    var def = LoadProc(db ?? _db, ln);
                     if (def == null) throw new SqlError(2812, $"Could not find stored procedure '{name}'.");
                     var f = new Frame { InProc = true, Depth = caller.Depth + 1 };
                     if (f.Depth > 32) throw new SqlError(217, "Maximum stored procedure, function, trigger, or view nesting level exceeded (limit 32).");
@@ -589,8 +589,10 @@ FROM pg_attribute a LEFT JOIN pg_attrdef d ON d.adrelid = a.attrelid AND d.adnum
                     }
                     foreach (var a in args.Where(a => !string.IsNullOrEmpty(a.Name) && !def.Params.Any(p => p.name.Equals(a.Name, StringComparison.OrdinalIgnoreCase))))
                         throw new SqlError(8145, $"{a.Name} is not a parameter for procedure {def.Name}.");
+                    bool noCount = _noCount; // SET options made in a procedure end with it
                     try { Exec(def.Body, f); }
                     catch (ReturnSignal r) { status = r.Code; }
+                    finally { _noCount = noCount; }
                     for (int k = 0; k < def.Params.Count; k++)
                     {
                         var (pn, _, _, _) = def.Params[k];
@@ -609,6 +611,8 @@ FROM pg_attribute a LEFT JOIN pg_attrdef d ON d.adrelid = a.attrelid AND d.adnum
         return status;
     }
 
+    readonly Dictionary<string, List<Stmt>> _parseCache = new();
+
     void ExecuteSql(string stmt, string decl, List<Arg> values, Frame caller)
     {
         var f = new Frame { InProc = true, Depth = caller.Depth + 1 };
@@ -620,9 +624,16 @@ FROM pg_attribute a LEFT JOIN pg_attrdef d ON d.adrelid = a.attrelid AND d.adnum
             f.Vars[pn] = new Var { Type = pt, Value = a == null ? null : Coerce(a.Value, pt) };
         }
         _srv.Trace(_spid, stmt);
-        var parts = Parser.Parse(stmt);
+        if (!_parseCache.TryGetValue(stmt, out var parts))
+        {
+            parts = Parser.Parse(stmt);
+            if (_parseCache.Count > 500) _parseCache.Clear();
+            _parseCache[stmt] = parts;
+        }
+        bool noCount = _noCount;
         try { Exec(parts, f); }
         catch (ReturnSignal) { }
+        finally { _noCount = noCount; }
         foreach (var a in values.Where(a => a.Output && !string.IsNullOrEmpty(a.Name)))
             if (f.Vars.TryGetValue(a.Name, out var v)) a.Value = v.Value;
     }
@@ -644,11 +655,11 @@ FROM pg_attribute a LEFT JOIN pg_attrdef d ON d.adrelid = a.attrelid AND d.adnum
         return parts[^1].Trim().Trim('[', ']', '"');
     }
 
-    void TableCollations(string table, Frame f)
+    void TableCollations(string table, Frame f, string db)
     {
         var raw = table ?? ""; var parts = raw.Split('.').Select(p => p.Trim().Trim('[', ']', '"')).Where(p => p.Length > 0).ToList();
         string name = parts.Count > 0 ? parts[^1] : raw;
-        string schema = parts.Count >= 3 ? parts[0].ToLowerInvariant() : null;
+        string schema = parts.Count >= 3 ? parts[0].ToLowerInvariant() : db;
         var rel = name.StartsWith('#') ? FindRel(null, name.ToLowerInvariant()) : FindRel(schema, name.ToLowerInvariant());
         if (rel == null) throw new SqlError(208, $"Invalid object name '{raw}'.");
         var rows = rel.Cols.OrderBy(c => c.AttNum).Select((c, k) => new object[]
@@ -794,7 +805,7 @@ FROM pg_attribute a LEFT JOIN pg_attrdef d ON d.adrelid = a.attrelid AND d.adnum
                 case "date": return (TdsWriter.ToDateTime(v).Date, NpgsqlDbType.Date);
                 case "uniqueidentifier": return (v is Guid ? v : Guid.Parse(v.ToString()), NpgsqlDbType.Uuid);
                 case "varbinary": case "binary": case "image": case "timestamp": return (v as byte[] ?? Encoding.UTF8.GetBytes(v.ToString()), NpgsqlDbType.Bytea);
-                default: return (v is string s ? s : TdsWriter.ToText(v), NpgsqlDbType.Text);
+                default: return ((v is string s ? s : TdsWriter.ToText(v)).TrimEnd(' '), NpgsqlDbType.Text);
             }
         }
         catch (Exception e) when (e is FormatException or InvalidCastException or OverflowException)

@@ -102,6 +102,7 @@ public static class Tds
 public sealed class TdsWriter
 {
     readonly Stream _s; readonly object _lock = new();
+    static readonly bool Dump = Environment.GetEnvironmentVariable("QX_SQLDUMP") == "1";
     byte[] _buf; int _pos = 8; byte _packetId = 1;
     public int PacketSize { get => _buf.Length; set { Flush(false); _buf = new byte[value]; } }
     public TdsWriter(Stream s, int packetSize = 4096) { _s = s; _buf = new byte[packetSize]; }
@@ -112,6 +113,7 @@ public sealed class TdsWriter
         _buf[0] = Tds.TabularResult; _buf[1] = (byte)(eom ? 1 : 0);
         BinaryPrimitives.WriteUInt16BigEndian(_buf.AsSpan(2), (ushort)_pos);
         _buf[4] = 0; _buf[5] = 0x33; _buf[6] = _packetId++; _buf[7] = 0;
+        if (Dump) Console.Error.WriteLine("OUT " + Convert.ToHexString(_buf, 0, _pos));
         lock (_lock) _s.Write(_buf, 0, _pos);
         _pos = 8;
     }
@@ -189,7 +191,7 @@ public sealed class TdsWriter
         foreach (var c in cols)
         {
             UInt(0);
-            int flags = (c.Nullable ? 0x1 : 0) | (c.Updatable ? 0x4 : 0) | (c.Identity ? 0x10 : 0) | (c.Key ? 0x4000 : 0);
+            int flags = 0x1 | /* always nullable: the client reads NOT NULL columns as fixed-length types */ (c.Updatable ? 0x8 : 0) | (c.Identity ? 0x10 : 0) | (c.Key ? 0x4000 : 0);
             UShort(flags);
             TypeInfo(c.Type);
             BVarChar(c.Name);
@@ -340,6 +342,25 @@ public sealed class TdsWriter
                 }
                 break;
         }
+    }
+
+    /// <summary>Converts a value to the column's type before anything is written (NULL when it does not fit).</summary>
+    public static object Fit(SqlType t, object v)
+    {
+        if (v == null || v is DBNull) return null;
+        try
+        {
+            return t.Name switch
+            {
+                "tinyint" => Convert.ToByte(v is bool b0 ? (b0 ? 1 : 0) : v), "smallint" => Convert.ToInt16(v is bool b1 ? (b1 ? 1 : 0) : v),
+                "int" => Convert.ToInt32(v is bool b2 ? (b2 ? 1 : 0) : v), "bigint" => Convert.ToInt64(v is bool b3 ? (b3 ? 1 : 0) : v),
+                "bit" => ToBool(v), "real" => Convert.ToSingle(v), "float" => Convert.ToDouble(v),
+                "money" or "smallmoney" or "decimal" or "numeric" => Convert.ToDecimal(v),
+                "datetime" or "smalldatetime" or "date" or "datetime2" => ToDateTime(v),
+                _ => v
+            };
+        }
+        catch (Exception e) when (e is OverflowException or FormatException or InvalidCastException) { return null; }
     }
 
     public static bool ToBool(object v) => v switch { bool b => b, string s => s == "1" || s.Equals("true", StringComparison.OrdinalIgnoreCase), _ => Convert.ToInt64(v) != 0 };

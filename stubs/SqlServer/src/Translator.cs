@@ -16,7 +16,7 @@ public sealed class Translated
 {
     public string Sql; public List<string> Params = new(); public string Kind = "OTHER";
     public List<SelItem> Items; public RelInfo Target; public string CreatedRel; public List<(string col, string name, SqlType type)> CreatedCols;
-    public List<Tok> TopDml;
+    public List<Tok> TopDml; public bool NoCache; public List<RelInfo> Rels;
     public bool Returns => Kind == "SELECT";
 }
 
@@ -54,6 +54,7 @@ public sealed class Translator
         string k = main < t.Count ? t[main].Lower : "";
         if (k == "select") { _r.Kind = "SELECT"; _r.Items = SelectItems(t, main); if (IntoPos(t, main) >= 0) { _r.Kind = "SELECTINTO"; } }
         t = X(t);
+        NullsOrder(t);
         main = MainStart(t);
         switch (k)
         {
@@ -64,6 +65,7 @@ public sealed class Translator
             case "truncate": t.Add(Tok.W("restart")); t.Add(Tok.W("identity")); _r.Kind = "DDL"; break;
         }
         _r.Sql = Lexer.Render(t);
+        _r.Rels = _rels;
         return _r;
     }
 
@@ -183,8 +185,16 @@ public sealed class Translator
             {
                 case TK.Str: return x.N ? new SqlType("nvarchar", Math.Max(1, x.V.Length)) : new SqlType("varchar", Math.Max(1, x.V.Length));
                 case TK.Num: return x.V.Contains('e') || x.V.Contains('E') ? SqlType.Float : x.V.Contains('.') ? new SqlType("numeric", 0, 38, 10) : SqlType.Int;
-                case TK.Var: return x.V.StartsWith("@@") ? null : _h.VarType(x.V);
+                case TK.Var: return x.V.Equals("@@identity", StringComparison.OrdinalIgnoreCase) ? new SqlType("numeric", 0, 38, 0) : x.V.StartsWith("@@") ? null : _h.VarType(x.V);
             }
+        }
+        if (x.Is("select"))
+        {
+            int k = s + 1, dd = 0;
+            while (k < e && (t[k].Is("distinct") || t[k].Is("all"))) k++;
+            int st = k;
+            while (k < e && !(dd == 0 && (t[k].K == TK.Comma || t[k].Is("from") || t[k].Is("as") || t[k].Is("where")))) { if (t[k].K == TK.LParen) dd++; else if (t[k].K == TK.RParen) dd--; k++; }
+            return k > st ? TypeOf(t, st, k) : null;
         }
         if (x.K == TK.Word && x.V is "case")
         {
@@ -219,7 +229,10 @@ public sealed class Translator
                     return a < 0 ? null : ParseType(t, a + 1, e);
                 }
             case "convert": return args.Count > 0 ? ParseType(t, args[0].s, args[0].e) : null;
-            case "isnull": case "coalesce": case "nullif": case "min": case "max": case "abs": case "round": case "floor": case "ceiling":
+            case "isnull": case "coalesce":
+                foreach (var a in args) { var ty = TypeOf(t, a.s, a.e); if (ty != null) return ty; }
+                return null;
+            case "nullif": case "min": case "max": case "abs": case "round": case "floor": case "ceiling":
                 return args.Count > 0 ? TypeOf(t, args[0].s, args[0].e) : null;
             case "sum": case "avg":
                 {
@@ -232,6 +245,7 @@ public sealed class Translator
             case "getdate": case "dateadd": case "getutcdate": return SqlType.DateTime;
             case "square": case "sqrt": case "power": case "rand": case "log": case "exp": case "log10": return SqlType.Float;
             case "newid": return new SqlType("uniqueidentifier");
+            case "scope_identity": case "ident_current": return new SqlType("numeric", 0, 38, 0);
         }
         if (StrFns.Contains(fn)) return SqlType.VarcharMax;
         if (IntFns.Contains(fn)) return SqlType.Int;
@@ -328,14 +342,38 @@ public sealed class Translator
                 if (t[e].K == TK.LParen) d++;
                 else if (t[e].K == TK.RParen) { if (d == 0) break; d--; }
                 else if (d == 0 && (t[e].Is("union") || t[e].Is("except") || t[e].Is("intersect") || t[e].K == TK.Semi)) break;
-                else if (d == 0 && e > i && IsStatementStartAfterSelect(t, e)) break;
             }
             var lim = new List<Tok> { Tok.W("limit") }; lim.AddRange(n.Select(x => x.Clone()));
             t.InsertRange(e, lim);
             i--;
         }
     }
-    static bool IsStatementStartAfterSelect(List<Tok> t, int e) => false;
+
+    /// <summary>SQL Server sorts NULLs first ascending and last descending.</summary>
+    static void NullsOrder(List<Tok> t)
+    {
+        for (int i = 0; i + 1 < t.Count; i++)
+        {
+            if (!(t[i].Is("order") && t[i + 1].Is("by"))) continue;
+            int d = 0, k = i + 2, itemStart = k;
+            var ends = new List<int>();
+            for (; k < t.Count; k++)
+            {
+                var x = t[k];
+                if (x.K == TK.LParen) d++;
+                else if (x.K == TK.RParen) { if (d == 0) break; d--; }
+                else if (d == 0 && (x.K == TK.Semi || x.K == TK.Word && x.V is "limit" or "offset" or "fetch" or "for" or "option" or "union" or "except" or "intersect" or "rows" or "range" or "groups")) break;
+                else if (d == 0 && x.K == TK.Comma) ends.Add(k);
+            }
+            ends.Add(k);
+            for (int q = ends.Count - 1; q >= 0; q--)
+            {
+                int end = ends[q]; var last = t[end - 1];
+                if (last.Is("first") || last.Is("last")) continue;
+                t.InsertRange(end, new[] { Tok.W("nulls"), Tok.W(last.Is("desc") ? "last" : "first") });
+            }
+        }
+    }
 
     int MainStart(List<Tok> t)
     {
@@ -409,28 +447,29 @@ public sealed class Translator
     };
     static readonly Dictionary<string, string> Renames = new()
     {
-        ["isnull"] = "qx.tsql_isnull", ["len"] = "qx.tsql_len", ["newid"] = "gen_random_uuid", ["getdate"] = "qx.tsql_getdate", ["getutcdate"] = "qx.tsql_getdate",
+        ["len"] = "qx.tsql_len", ["newid"] = "gen_random_uuid", ["getdate"] = "qx.tsql_getdate", ["getutcdate"] = "qx.tsql_getdate",
         ["sysdatetime"] = "qx.tsql_getdate", ["rand"] = "qx.tsql_rand", ["checksum"] = "qx.tsql_checksum", ["charindex"] = "qx.tsql_charindex", ["space"] = "qx.tsql_space",
         ["replicate"] = "repeat", ["datalength"] = "octet_length", ["isnumeric"] = "qx.tsql_isnumeric", ["round"] = "qx.tsql_round", ["str"] = "qx.tsql_str",
         ["stuff"] = "qx.tsql_stuff", ["quotename"] = "qx.tsql_quotename", ["ceiling"] = "ceil", ["log10"] = "log", ["count"] = "qx.tsql_count", ["count_big"] = "count",
         ["sum"] = "qx.tsql_sum", ["avg"] = "qx.tsql_avg", ["stdev"] = "stddev_samp", ["stdevp"] = "stddev_pop", ["var"] = "var_samp", ["varp"] = "var_pop",
         ["object_id"] = "qx.tsql_object_id", ["objectproperty"] = "qx.tsql_objectproperty", ["col_length"] = "qx.tsql_col_length", ["scope_identity"] = "qx.tsql_identity",
         ["ident_current"] = "qx.tsql_identity", ["db_name"] = "current_schema", ["char"] = "chr", ["nchar"] = "chr", ["unicode"] = "ascii", ["datename"] = "qx.tsql_datename",
-        ["datepart"] = "qx.tsql_datepart", ["dateadd"] = "qx.tsql_dateadd", ["datediff"] = "qx.tsql_datediff"
+        ["db_id"] = "qx.tsql_db_id", ["datepart"] = "qx.tsql_datepart", ["dateadd"] = "qx.tsql_dateadd", ["datediff"] = "qx.tsql_datediff"
     };
 
     List<Tok> X(List<Tok> t) => X(t, 0, t.Count);
 
     List<Tok> X(List<Tok> t, int s, int e)
     {
-        var o = new List<Tok>();
+        var o = new List<Tok>(); var inList = new Stack<bool>();
         for (int i = s; i < e; i++)
         {
             var x = t[i];
             switch (x.K)
             {
                 case TK.Var:
-                    if (x.V.StartsWith("@@")) { o.Add(Literal(_h.AtAt(x.V.ToLowerInvariant()), x.Space)); break; }
+                    if (x.V.Equals("@@identity", StringComparison.OrdinalIgnoreCase)) { o.Add(new Tok(TK.Word, "qx.tsql_identity()") { Space = x.Space }); break; }
+                    if (x.V.StartsWith("@@")) { _r.NoCache = true; o.Add(Literal(_h.AtAt(x.V.ToLowerInvariant()), x.Space)); break; }
                     {
                         string n = x.V.ToLowerInvariant(); int idx = _r.Params.IndexOf(n);
                         if (idx < 0) { _r.Params.Add(n); idx = _r.Params.Count - 1; }
@@ -443,12 +482,26 @@ public sealed class Translator
                     if (x.V == "!<") { o.Add(new Tok(TK.Op, ">=") { Space = true }); break; }
                     if (x.V == "!>") { o.Add(new Tok(TK.Op, "<=") { Space = true }); break; }
                     o.Add(x); break;
-                case TK.Str: x.N = false; o.Add(x); break;
+                case TK.Str:
+                    x.N = false;
+                    {
+                        var pv = i > s ? t[i - 1] : null; var nx = i + 1 < e ? t[i + 1] : null;
+                        bool cmp = pv != null && pv.K == TK.Op && pv.V is "=" or "<>" or "!=" or "<" or ">" or "<=" or ">="
+                                || nx != null && nx.K == TK.Op && nx.V is "=" or "<>" or "!=" or "<" or ">" or "<=" or ">="
+                                || pv != null && (pv.K == TK.LParen || pv.K == TK.Comma) && inList.Count > 0 && inList.Peek();
+                        if (cmp && x.V.EndsWith(' ')) { x = x.Clone(); x.V = x.V.TrimEnd(' '); }
+                    }
+                    o.Add(x); break;
                 case TK.Word:
                     {
                         var v = x.V;
                         var prev = i > s ? t[i - 1] : null;
                         if (v == "collate" && i + 1 < e) { i++; break; }
+                        if (v == "like" && i + 1 < e && t[i + 1].K == TK.Str && t[i + 1].V.Contains('['))
+                        {   // T-SQL LIKE character classes: use a case-insensitive regular expression
+                            bool not = o.Count > 0 && o[^1].Is("not"); if (not) o.RemoveAt(o.Count - 1);
+                            o.Add(Tok.O(not ? "!~*" : "~*")); o.Add(new Tok(TK.Str, LikeToRegex(t[i + 1].V)) { Space = true }); i++; break;
+                        }
                         if (v is "current_timestamp") { o.Add(Tok.W("qx.tsql_getdate()")); break; }
                         if (v is "system_user" or "current_user" or "session_user") { o.Add(new Tok(TK.Str, "qi") { Space = true }); break; }
                         if (v == "with" && i + 1 < e && t[i + 1].K == TK.LParen && i + 2 < e && t[i + 2].K == TK.Word && Hints.Contains(t[i + 2].V)) { i = Lexer.Match(t, i + 1); break; }
@@ -464,14 +517,31 @@ public sealed class Translator
                         if (i + 1 < e && t[i + 1].K == TK.LParen && !(prev != null && prev.K == TK.Word && prev.V is "into" or "table" or "update" or "join" or "from" or "view" or "exists" or "index" or "insert" or "as") && Fn(t, i, o)) { i = Lexer.Match(t, i + 1); break; }
                         o.Add(x); break;
                     }
+                case TK.RParen: if (inList.Count > 0) inList.Pop(); o.Add(x); break;
                 case TK.LParen:
                     // a table hint without WITH: name (NOLOCK)
                     if (i + 2 < e && t[i + 1].K == TK.Word && Hints.Contains(t[i + 1].V) && t[i + 2].K == TK.RParen && i > s && t[i - 1].IsName) { i += 2; break; }
+                    inList.Push(i > s && t[i - 1].Is("in"));
                     o.Add(x); break;
                 default: o.Add(x); break;
             }
         }
         return o;
+    }
+
+    static string LikeToRegex(string p)
+    {
+        var sb = new System.Text.StringBuilder("^");
+        for (int k = 0; k < p.Length; k++)
+        {
+            char c = p[k];
+            if (c == '%') sb.Append(".*");
+            else if (c == '_') sb.Append('.');
+            else if (c == '[') { int j = p.IndexOf(']', k + 1); if (j < 0) { sb.Append("\\["); continue; } sb.Append('[').Append(p.Substring(k + 1, j - k - 1).Replace("\\", "\\\\")).Append(']'); k = j; }
+            else if ("\\.^$|?*+(){}".Contains(c)) sb.Append('\\').Append(c);
+            else sb.Append(c);
+        }
+        return sb.Append('$').ToString();
     }
 
     static Tok Literal(object v, bool space) => v switch
@@ -529,6 +599,14 @@ public sealed class Translator
                     if (ty == null) return false;
                     o.AddRange(Cast(inner, ty, srcType, t[i].Space)); return true;
                 }
+            case "isnull":
+                {
+                    if (args.Count != 2) return false;
+                    var a0 = TypeOf(t, args[0].s, args[0].e);
+                    var b = A(1);
+                    if (a0?.Name == "bit") { b.Insert(0, Tok.W("cast")); b.Insert(1, new Tok(TK.LParen, "(")); b.Add(Tok.W("as")); b.Add(Tok.W("boolean")); b.Add(new Tok(TK.RParen, ")")); }
+                    Call("coalesce", new[] { A(0), b }); return true;
+                }
             case "square": Call("power", new[] { A(0), new List<Tok> { new Tok(TK.Num, "2") { Space = true } } }); return true;
             case "log": if (args.Count == 1) { Call("ln", All()); return true; } Call("log", new[] { A(1), A(0) }); return true;
             case "iif":
@@ -546,8 +624,8 @@ public sealed class Translator
                     Call(Renames[name], rest); return true;
                 }
             case "user_name": case "suser_sname": case "suser_name": o.Add(new Tok(TK.Str, "qi") { Space = true }); return true;
-            case "error_message": o.Add(Literal(_h.AtAt("error_message"), true)); return true;
-            case "error_number": o.Add(Literal(_h.AtAt("@@error"), true)); return true;
+            case "error_message": _r.NoCache = true; o.Add(Literal(_h.AtAt("error_message"), true)); return true;
+            case "error_number": _r.NoCache = true; o.Add(Literal(_h.AtAt("@@error"), true)); return true;
             case "count":
                 if (args.Count == 1 && args[0].e - args[0].s == 1 && t[args[0].s].IsOp("*")) { o.Add(new Tok(TK.Word, "qx.tsql_count") { Space = t[i].Space }); o.Add(new Tok(TK.LParen, "(")); o.Add(new Tok(TK.Op, "*")); o.Add(new Tok(TK.RParen, ")")); return true; }
                 break;
@@ -613,7 +691,7 @@ public sealed class Translator
                 if (d != 0) continue;
                 if (t[k].Is("on") && st < 0) { st = k + 1; continue; }
                 if (t[k].K == TK.Comma) { nextJoin = ","; break; }
-                if (t[k].K == TK.Word && t[k].V is "join" or "inner" or "left" or "right" or "full" or "cross")
+                if (t[k].K == TK.Word && t[k].V is "join" or "inner" or "left" or "right" or "full" or "cross" && !(k + 1 < t.Count && t[k + 1].K == TK.LParen))
                 {
                     int j = k; var sb = new List<string>();
                     while (j < t.Count && t[j].K == TK.Word && t[j].V is "inner" or "left" or "right" or "full" or "cross" or "outer") { sb.Add(t[j].V); j++; }
