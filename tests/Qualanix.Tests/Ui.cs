@@ -26,9 +26,11 @@ namespace Qualanix.Tests
                 idle = (s, e) =>
                 {
                     if (finished) return;
+                    Form[] open = Application.OpenForms.Cast<Form>().ToArray();
+                    if (open.Length == 0 || !open.All(f => f.Visible && f.IsHandleCreated)) return;
                     try
                     {
-                        if (onIdle(Application.OpenForms.Cast<Form>().ToArray()))
+                        if (onIdle(open))
                             finished = true;
                     }
                     catch (Exception ex) { failure = ex; finished = true; }
@@ -36,7 +38,8 @@ namespace Qualanix.Tests
                     {
                         Application.Idle -= idle;
                         foreach (Form f in Application.OpenForms.Cast<Form>().Reverse().ToArray())
-                            f.Close();
+                            if (f.IsHandleCreated)
+                                f.BeginInvoke((Action)f.Close);
                     }
                 };
                 Application.Idle += idle;

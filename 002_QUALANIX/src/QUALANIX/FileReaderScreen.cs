@@ -194,6 +194,7 @@ namespace QUALANIX
             KBRead.Update();
             RecordsRead.Text = rowsRead.ToString("n0");
             RecordsRead.Update();
+            UpdateStatsDisplay(rowsRead);
             Application.DoEvents();
         }
 

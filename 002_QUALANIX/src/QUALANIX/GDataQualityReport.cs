@@ -41,8 +41,8 @@ namespace QUALANIX
 			this.ReportBox.SelectionTabs = new int[] {15, 250, 400};
 			ReportBox.BackColor = WorkArea.BackColor;
 			Buttons.SaveBtn.Visible = true;
-			System.Threading.Thread thR = new System.Threading.Thread(new ThreadStart(callreport)); 
-			thR.Start();
+			// built on the screen's own thread when it loads: the report box can't be filled from another thread
+			this.Load += delegate { callreport(); };
 		}
 
 		protected bool SaveToFile(string filename)

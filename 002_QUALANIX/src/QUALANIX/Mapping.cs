@@ -115,7 +115,7 @@ namespace QUALANIX
          public string inputValue;
          /// <summary>
          /// Kept as text here but already checked by the reader to parse as an integer from -1 to
-         /// 255.
+         /// 255, or 1099 (keep the input value).
          /// </summary>
          public string targetValue;
 
@@ -358,7 +358,7 @@ namespace QUALANIX
                         global.Logger.ShowError("Invalid mapping file crosswalk: " + t.inputValue + " -> "
                               + t.targetValue + ". Target value must be -1 or higher.  Perhaps this is an old mapping file?");
                      }
-                     else if (targetValue > 255)
+                     else if (targetValue > 255 && targetValue != 1099)   // 1099: keep the input value (SaveMapping writes it)
                      {
                         global.Logger.ShowError("Invalid mapping file crosswalk entry: " + t.inputValue + " -> "
                               + t.targetValue + ". Target value cannot exceed 255.  Perhaps this is an old mapping file?");
@@ -589,8 +589,8 @@ namespace QUALANIX
 
                try
                {
-                  // Values read by ReadMappingFromFile already lie between -1 and 255, so they fit
-                  // in a smallint.
+                  // Values read by ReadMappingFromFile already lie between -1 and 255 or are 1099,
+                  // so they fit in a smallint.
                   dataset_value_id.Value = Convert.ToInt16(t.targetValue);
                }
                catch (FormatException e)

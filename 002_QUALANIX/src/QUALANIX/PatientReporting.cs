@@ -536,10 +536,12 @@ namespace QUALANIX
 			catch(SqlException sex)
 			{
 				global.Logger.ShowError(sex);
+				BatchErrorOccurred = true;
 			}
 			catch(IOException ioe)
 			{
 				global.Logger.ShowError(ioe);
+				BatchErrorOccurred = true;
 			}
 			catch(Exception e)
 			{

@@ -499,7 +499,7 @@ namespace QUALANIX
                         }
                         else
                         {
-                            if (lineCount > 100)
+                            if (lineCount > 100 || sr.Peek() < 0)
                             {
                                 this.LogBold("Cannot recognize CSV file!");
                                 break;

@@ -10,7 +10,8 @@ namespace QUALANIX
 		/// Split the current line into vals/numvals on the text separator of the
 		/// options (comma or tab).  When quotedText is set, a value may be enclosed
 		/// in double quotes: separators inside are kept and a doubled quote stands
-		/// for one quote.  Values are trimmed.  Returns false for an empty row.
+		/// for one quote.  Values are trimmed; an empty value is null.  Returns false
+		/// for an empty row.
 		/// </summary>
 		////////////////////////////////////////////////////////////////////////////
 		private bool GetValsFromLine()
@@ -34,7 +35,8 @@ namespace QUALANIX
 							global.Logger.ShowError("Row has more than " + vals.Length + " columns; the rest of the row is ignored: " + line);
 						break;
 					}
-					vals[numvals++] = wasQuoted ? val.ToString() : val.ToString().Trim();
+					string v = wasQuoted ? val.ToString() : val.ToString().Trim();
+					vals[numvals++] = v.Length == 0 ? null : v;   // an empty value is missing (null), as the other readers give it
 					val.Length = 0;
 					wasQuoted = false;
 				}

@@ -90,7 +90,7 @@ namespace QUALANIX
             Status1.Update();
             reader.LoopThroughFile();
 
-            return true;
+            return !StopMe;
         }
 
         private void GetMappingForColumn(int columnIndex)
@@ -773,6 +773,7 @@ namespace QUALANIX
                             if (cmsgrouper_result == -99)
                             {
                                 //  Error June 2008.  CancelPressed is tested often, but it's already out of the loop I believe.  
+                                StopMe = true;  // the load is aborted, as by the Stop button
                                 CancelScreen();
                             }
                             @global.Logger.ShowError(rowsRead.ToString() + " CMS Grouper Error.  Data load stopped" + cmsgrouper.LastError);

@@ -55,6 +55,9 @@ namespace QUALANIX
 
 			if (global.options.LoadedInputFilename == null)
 			{
+				if (global.BatchMode)   // nobody at the screen: the log tells
+					global.Logger.ShowWarning("You don't have any data loaded.");
+				else
 				MessageBox.Show("You don't have any data loaded.");
 
 				BrowseDataBtn.Enabled = false;
@@ -900,6 +903,8 @@ namespace QUALANIX
 			}
 			finally
 			{
+				if (this.ExitAfterSave && this.DialogResult != DialogResult.Yes)
+					this.DialogResult = DialogResult.Cancel;   // the command line's export failed: close, don't wait
 				if (conn != null && conn.State == System.Data.ConnectionState.Open)
 					conn.Close();
 				if (procConn != null && procConn.State == System.Data.ConnectionState.Open)

@@ -50,7 +50,8 @@ namespace Util
         private string[] ageAggWhere = { "AGEGRP = 1", "AGEGRP = 2", "AGEGRP = 3", "AGEGRP = 4", "AGEGRP = 5" };
 
         private string[] medFields = { "MEDLOS", "MEDCHG", "MEDCOS", "MEDAGE" };
-        private string[] medValues = { "LOS", "TOTCHG", "TOTCHG * cost_charge_ratio", "AGE" };
+        // as float, so that AVG of the two middle values keeps its fraction
+        private string[] medValues = { "LOS * 1.0", "TOTCHG", "TOTCHG * cost_charge_ratio", "AGE * 1.0" };
 
         /// <summary>
         /// Outcome columns: name, type, aggregate over discharge rows, aggregate over rows already

@@ -6,12 +6,13 @@
  *
  * Utilization (when the web options ask for utilization pages): u_ALL.html (all discharges by
  * patient group, region and hospital), u_<dim>.html (one row per code of the dimension) and
- * u_<dim>_<code>.html (that code by patient group, region and hospital).
+ * u_<dim>_<code>.html (that code by patient group, region and hospital); a dimension without
+ * data (e.g. CCS when no ICD-to-CCS table is loaded) gets no pages.
  * County rates (when the web options ask for rates pages): r_ALL.html (all discharges by county
  * and patient group), r_<dim>.html and r_<dim>_<code>.html (that code by county). A rate is
  * discharges per WebRatesDenom people; it shows "-" where no population is loaded.
- * Counts above zero and below the numerator suppression threshold show "c", with what derives
- * from them.
+ * Counts above zero and up to the numerator suppression threshold show "c", with what derives
+ * from them (as the footnote global.suppressionMessage says).
  */
 using System;
 using System.Collections.Generic;
@@ -152,8 +153,10 @@ namespace Util
             {
                 string dim = dims[d, 0];
                 if (!hasTable("UT_" + dim)) continue;
+                DataTable codes = query("SELECT " + dim + " FROM UT_" + dim + " WHERE CATVAR = 0 ORDER BY " + dim);
+                if (codes.Rows.Count == 0) continue;
                 pages.Add("std/u_" + dim);
-                foreach (DataRow r in query("SELECT " + dim + " FROM UT_" + dim + " WHERE CATVAR = 0 ORDER BY " + dim).Rows)
+                foreach (DataRow r in codes.Rows)
                     pages.Add("std/u_" + dim + "_" + r[0]);
             }
             if (rates && hasTable("UT_CNTY"))
@@ -162,8 +165,10 @@ namespace Util
             {
                 string dim = dims[d, 0];
                 if (!hasTable("UT_INSTATE" + dim) || !hasTable("UT_CNTY" + dim)) continue;
+                DataTable codes = query("SELECT DISTINCT " + dim + " FROM UT_CNTY" + dim + " WHERE CATVAR = 0 ORDER BY " + dim);
+                if (codes.Rows.Count == 0) continue;
                 pages.Add("rav/r_" + dim);
-                foreach (DataRow r in query("SELECT DISTINCT " + dim + " FROM UT_CNTY" + dim + " WHERE CATVAR = 0 ORDER BY " + dim).Rows)
+                foreach (DataRow r in codes.Rows)
                     pages.Add("rav/r_" + dim + "_" + r[0]);
             }
             Logger.Log(pages.Count + " utilization and rates pages to write");
@@ -408,7 +413,7 @@ namespace Util
         {
             if (n == DBNull.Value || numSuppr <= 0) return false;
             double v = Convert.ToDouble(n);
-            return v > 0 && v < numSuppr;
+            return v > 0 && v <= numSuppr;
         }
 
         private string count(object n)
