@@ -39,6 +39,11 @@ namespace QUALANIX
             mDataCmd.Connection.Close();
             //building the query for all grouped maps by get the measure codes first
             string[] MeasureCodes = this.GetMeasureCodes().Split(',');
+            if (MeasureCodes[0].Length == 0)
+            {
+                global.Logger.ShowWarning("No area measures are selected, so no maps are drawn.");
+                return;
+            }
             global.Logger.ShowWarning("Map Titles for PHC");
             foreach (DataRow titleRow in mDataTable.Rows)
             {
@@ -119,6 +124,7 @@ namespace QUALANIX
             }
             mReader.Close();
             mCode.Connection.Close();
+            if (codeStr.Length == 0) return "";
             return codeStr.ToString().Substring(0, codeStr.Length - 1);
         }
     }//-----[endOf class MapMaker]
