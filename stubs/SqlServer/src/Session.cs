@@ -645,7 +645,7 @@ public sealed partial class Session : IHost
             SqlType type = bc?.Type ?? (it?.Hint != null && Compatible(it.Hint, pgType) ? it.Hint : pgType);
             if (bc != null && !Compatible(type, pgType)) type = pgType;
             if (guess != null && bc == null && guess.Type.Name != "tinyint" && Compatible(guess.Type, pgType)) type = guess.Type;
-            string name = it != null && !it.Star ? (it.ColRef && bc != null && string.Equals(it.Name, bc.PgName, StringComparison.OrdinalIgnoreCase) ? bc.Name : it.Name) : bc?.Name ?? guess?.Name ?? sc.ColumnName;
+            string name = it != null && !it.Star ? (it.ColRef && bc != null && string.Equals(it.Name, bc.PgName, StringComparison.OrdinalIgnoreCase) ? bc.Name : it.Name) : (bc != null && string.Equals(bc.PgName, sc.ColumnName, StringComparison.OrdinalIgnoreCase) ? bc.Name : null) ?? (bc == null ? guess?.Name : null) ?? sc.ColumnName;
             var col = new TdsWriter.Column { Name = name ?? "", Type = type, Nullable = bc?.Nullable ?? true, Identity = bc?.Identity ?? false };
             if (bc != null)
             {
