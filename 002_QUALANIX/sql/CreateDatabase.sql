@@ -880,7 +880,7 @@ CREATE VIEW MT_COUNTY AS
 SELECT County_FIPS AS COUNTY_FIPS, County_Name AS COUNTY
 FROM Lookup_County;
 GO
--- ===== CrunchCMS: called by CMS_MeasureLoader after the load, with @States like 'MD','VA' =====
+-- ===== CrunchCMS: called by CMS_MeasureLoader after the load, with @States like MD,VA =====
 -- Turns the loaded Data_Hospital_Compare rows of the CMS measures into web_data rows:
 -- one row per hospital of the selected states (Strat_ID = CMS provider id, or the hospid of the
 -- discharge hospital linked to it through discharge_hospital.provid), national rows US and TOP10,
@@ -911,7 +911,7 @@ BEGIN
   FROM Data_Hospital_Compare d
   JOIN Hospitals_CMS h ON h.provid = d.Provider_ID
   JOIN web_measures m ON m.Code = d.MeasureCode AND m.Source = 'CMS'
-  WHERE @States LIKE '%''' + h.ST + '''%'
+  WHERE ',' + @States + ',' LIKE '%,' + h.ST + ',%'
   GROUP BY d.MeasureCode, h.provid;
 
   INSERT INTO web_data (MeasureCode, Strat_ID, observed_rate, risk_adjusted_rate, Peer_Rating, Nat_Rating)

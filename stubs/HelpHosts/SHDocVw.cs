@@ -18,7 +18,7 @@ namespace SHDocVw
 
         public void Navigate(string URL, ref object Flags, ref object TargetFrameName, ref object PostData, ref object Headers)
         {
-            Process.Start(URL);
+            QUALANIX.global.OpenWithSystem(URL);
         }
 
         public void Quit() { }

@@ -29,6 +29,7 @@ namespace QUALANIX
         private System.Data.DataTable ImportDT = new System.Data.DataTable();
 
         private string ValidRegions = ",";
+        private System.Data.DataTable dtReg = new System.Data.DataTable();
 
         public CMSHospitalEditor()
         {
@@ -42,7 +43,6 @@ namespace QUALANIX
                 SqlCommand cmdRegion = new SqlCommand("SELECT region_id as RID, region_title + ', ' + state_abbr " +
                                                       "As [RNAME] FROM web_regions", conn);
                 rdr = cmdRegion.ExecuteReader();
-                System.Data.DataTable dtReg = new System.Data.DataTable();
                 dtReg.Load(rdr);
                 StringBuilder sbValid = new StringBuilder(",");
                 foreach(System.Data.DataRow r in dtReg.Rows)
@@ -55,6 +55,9 @@ namespace QUALANIX
                 cmd = new SqlCommand(FetchQuery, conn);
                 ImportDA = new SqlDataAdapter(cmd);
                 ImportDA.Fill(ImportDT);
+                // the grid edits the region by name (Mono's combo cells keep the shown text as value)
+                ImportDT.Columns.Add("region_name", typeof(string));
+                ImportDT.ColumnChanged += new System.Data.DataColumnChangeEventHandler(ImportDT_ColumnChanged);
 
                 foreach (System.Data.DataRow r in ImportDT.Rows)
                 {
@@ -68,7 +71,10 @@ namespace QUALANIX
                         r["region_id"] = 0;
                     }
                 }
+                SetRegionNames();
 
+                // set up once shown: Mono drops grid column settings made before
+                Load += delegate {
                 dgvCMShopsital.DataSource = ImportDT;
                 dgvCMShopsital.Columns[0].ReadOnly = true;
                 dgvCMShopsital.Columns[0].Width = 95;
@@ -88,12 +94,13 @@ namespace QUALANIX
                 {
                     DataGridViewComboBoxColumn col = new DataGridViewComboBoxColumn();
                     col.DataSource = dtReg;
-                    col.ValueMember = "RID";
+                    col.ValueMember = "RNAME";
                     col.DisplayMember = "RNAME";
+                    col.DataPropertyName = "region_name";
                     dgvCMShopsital.Columns.Add(col);
-                    dgvCMShopsital.Columns[4].DataPropertyName = "region_id";
-                    dgvCMShopsital.Columns[4].HeaderText = "Region";
-                    dgvCMShopsital.Columns[4].Width = 155;
+                    dgvCMShopsital.Columns[5].HeaderText = "Region";
+                    dgvCMShopsital.Columns[5].Width = 155;
+                    dgvCMShopsital.Columns.Remove(dgvCMShopsital.Columns[4].Name);
                     dgvCMShopsital.Columns.Remove(dgvCMShopsital.Columns[3].Name);
                 }
                 catch
@@ -103,6 +110,8 @@ namespace QUALANIX
 
 
                 dgvCMShopsital.ClipboardCopyMode = DataGridViewClipboardCopyMode.EnableWithoutHeaderText;
+                dgvCMShopsital.EditingControlShowing += new DataGridViewEditingControlShowingEventHandler(dgvCMShopsital_EditingControlShowing);
+                };
                 cmd.CommandText = UpdateQuery;
                 cmd.Connection.Close();
             }
@@ -121,6 +130,34 @@ namespace QUALANIX
             }
         }
 
+        private void SetRegionNames()
+        {
+            foreach (System.Data.DataRow r in ImportDT.Rows)
+            {
+                foreach (System.Data.DataRow g in dtReg.Select("RID = " + (int)r["region_id"]))
+                    r["region_name"] = g["RNAME"];
+            }
+        }
+
+        private void ImportDT_ColumnChanged(object sender, System.Data.DataColumnChangeEventArgs e)
+        {
+            if (e.Column.ColumnName != "region_name")
+                return;
+            foreach (System.Data.DataRow g in dtReg.Rows)
+            {
+                if (g["RNAME"].Equals(e.ProposedValue))
+                    e.Row["region_id"] = g["RID"];
+            }
+        }
+
+        private void dgvCMShopsital_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
+        {
+            // Mono opens the region list on its first entry; show the cell's own region
+            ComboBox cb = e.Control as ComboBox;
+            if (cb != null)
+                cb.SelectedValue = dgvCMShopsital.CurrentCell.Value;
+        }
+
         private void dgvHosp_CellEnter(object sender, DataGridViewCellEventArgs e)
         {
             dgvHosp.BeginEdit(true);
@@ -135,6 +172,8 @@ namespace QUALANIX
         {
             try
             {
+                dgvCMShopsital.EndEdit();
+                BindingContext[ImportDT].EndCurrentEdit();
                 SqlCommandBuilder cb = new SqlCommandBuilder(ImportDA);
                 System.Data.DataTable dtTemp = ImportDT.GetChanges();
                 if (dtTemp != null)
@@ -164,6 +203,7 @@ namespace QUALANIX
                 cmd.CommandText = FetchQuery;
                 ImportDT.Clear();
                 ImportDA.Fill(ImportDT);
+                SetRegionNames();
                 dgvCMShopsital.Refresh();
                 cmd.CommandText = UpdateQuery;
             }

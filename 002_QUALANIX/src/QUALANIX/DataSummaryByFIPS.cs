@@ -80,7 +80,7 @@ namespace QUALANIX
             this.lblWait.Name = "lblWait";
             this.lblWait.Size = new System.Drawing.Size(318, 16);
             this.lblWait.TabIndex = 3;
-            this.lblWait.Text = "Please wait while the country summary is produced...";
+            this.lblWait.Text = "Please wait while the county summary is produced...";
             // 
             // DataSummaryByFIPS
             // 

@@ -26,7 +26,7 @@ namespace QUALANIX
         private Label lblCount;
         private System.ComponentModel.IContainer components = null;
 
-        // discharge hospitals: hospid, name, zip, provid ("" when not linked)
+        // discharge hospitals: hospid, name, zip, provid ("" when not linked), cms (label of the linked CMS hospital)
         private DataTable dtLinks = new DataTable();
         // choices of the CMS Hospital column: provid, label
         private DataTable dtCMS = new DataTable();
@@ -69,6 +69,7 @@ namespace QUALANIX
                 dtLinks.Columns.Add("name", typeof(string));
                 dtLinks.Columns.Add("zip", typeof(string));
                 dtLinks.Columns.Add("provid", typeof(string));
+                dtLinks.Columns.Add("cms", typeof(string));
 
                 sqlcode = "SELECT hospid, name, zip, provid FROM discharge_hospital ORDER BY name, hospid";
                 cmd = new SqlCommand(sqlcode, conn);
@@ -77,11 +78,12 @@ namespace QUALANIX
                 while (rdr.Read())
                 {
                     string provid = (rdr["provid"] == DBNull.Value) ? "" : rdr["provid"].ToString().Trim();
-                    dtLinks.Rows.Add(new object[] { rdr["hospid"], rdr["name"], rdr["zip"], provid });
 
                     // a link to a CMS hospital outside the list must still be shown
-                    if (provid.Length > 0 && dtCMS.Select("provid = '" + provid.Replace("'", "''") + "'").Length == 0)
-                        dtCMS.Rows.Add(new object[] { provid, provid + "  (not in the CMS data of the selected states)" });
+                    DataRow[] cms = dtCMS.Select("provid = '" + provid.Replace("'", "''") + "'");
+                    if (cms.Length == 0)
+                        cms = new DataRow[] { dtCMS.Rows.Add(new object[] { provid, provid + "  (not in the CMS data of the selected states)" }) };
+                    dtLinks.Rows.Add(new object[] { rdr["hospid"], rdr["name"], rdr["zip"], provid, cms[0]["label"] });
                 }
                 rdr.Close();
                 dtLinks.AcceptChanges();
@@ -92,10 +94,11 @@ namespace QUALANIX
                 dgvLinks.Columns.Add(TextColumn("zip", "ZIP", 55));
 
                 DataGridViewComboBoxColumn col = new DataGridViewComboBoxColumn();
-                col.DataPropertyName = "provid";
+                // the cell holds the label: Mono's combo cells neither show DisplayMember nor store ValueMember
+                col.DataPropertyName = "cms";
                 col.HeaderText = "CMS Hospital";
                 col.DataSource = dtCMS;
-                col.ValueMember = "provid";
+                col.ValueMember = "label";
                 col.DisplayMember = "label";
                 col.Width = 320;
                 col.FlatStyle = FlatStyle.Flat;
@@ -130,12 +133,23 @@ namespace QUALANIX
             return col;
         }
 
+        /// <summary> CMS provider ID of a label of the CMS Hospital column; "" for (not linked). </summary>
+        private string ProvidOf(object label)
+        {
+            foreach (DataRow c in dtCMS.Rows)
+            {
+                if (c["label"].Equals(label))
+                    return c["provid"].ToString();
+            }
+            return "";
+        }
+
         private void ShowCount()
         {
             int linked = 0;
             foreach (DataRow r in dtLinks.Rows)
             {
-                if (r["provid"].ToString().Length > 0)
+                if (ProvidOf(r["cms"]).Length > 0)
                     linked++;
             }
             lblCount.Text = linked + " of " + dtLinks.Rows.Count + " discharge hospitals are linked to CMS hospitals.";
@@ -154,13 +168,21 @@ namespace QUALANIX
                 dgvLinks.CommitEdit(DataGridViewDataErrorContexts.Commit);
         }
 
+        private void dgvLinks_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
+        {
+            // Mono opens the list on its first entry; show the cell's own choice
+            ComboBox cb = e.Control as ComboBox;
+            if (cb != null)
+                cb.SelectedValue = dgvLinks.CurrentCell.Value;
+        }
+
         public override bool ValidateUserInput()
         {
             dgvLinks.EndEdit();
             System.Collections.Hashtable seen = new System.Collections.Hashtable();
             foreach (DataRow r in dtLinks.Rows)
             {
-                string provid = r["provid"].ToString();
+                string provid = ProvidOf(r["cms"]);
                 if (provid.Length == 0)
                     continue;
                 if (seen.ContainsKey(provid))
@@ -195,11 +217,10 @@ namespace QUALANIX
                 int n = 0;
                 foreach (DataRow r in dtLinks.Rows)
                 {
-                    if (r.RowState != DataRowState.Modified)
+                    string provid = ProvidOf(r["cms"]);
+                    if (provid == r["provid"].ToString())
                         continue;
-                    string provid = r["provid"].ToString();
-                    if (provid == r["provid", DataRowVersion.Original].ToString())
-                        continue;
+                    r["provid"] = provid;
                     provParam.Value = (provid.Length == 0) ? (object)DBNull.Value : provid;
                     hospParam.Value = r["hospid"];
                     cmd.ExecuteNonQuery();
@@ -312,6 +333,7 @@ namespace QUALANIX
             this.dgvLinks.TabIndex = 2;
             this.dgvLinks.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgvLinks_CellValueChanged);
             this.dgvLinks.CurrentCellDirtyStateChanged += new System.EventHandler(this.dgvLinks_CurrentCellDirtyStateChanged);
+            this.dgvLinks.EditingControlShowing += new System.Windows.Forms.DataGridViewEditingControlShowingEventHandler(this.dgvLinks_EditingControlShowing);
             // 
             // lblCount
             // 

@@ -179,6 +179,13 @@ namespace QUALANIX
                 dgvHospitals.CommitEdit(DataGridViewDataErrorContexts.Commit);
         }
 
+        private void dgvHospitals_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+            // Mono raises no dirty-state change for a tick; ending the edit commits it
+            if (e.RowIndex >= 0 && e.ColumnIndex == 0)
+                dgvHospitals.EndEdit();
+        }
+
         public override bool ValidateUserInput()
         {
             dgvHospitals.EndEdit();
@@ -326,6 +333,7 @@ namespace QUALANIX
             this.dgvHospitals.TabIndex = 2;
             this.dgvHospitals.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgvHospitals_CellValueChanged);
             this.dgvHospitals.CurrentCellDirtyStateChanged += new System.EventHandler(this.dgvHospitals_CurrentCellDirtyStateChanged);
+            this.dgvHospitals.CellContentClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgvHospitals_CellContentClick);
             // 
             // btnSelectAll
             // 

@@ -458,7 +458,7 @@ namespace QUALANIX {
         private void btn_BrowseWebsite_Click(object sender, EventArgs e) {
             if (global.options.WebTargetFolder.Length > 1) {
                 try {
-                    System.Diagnostics.Process.Start(global.options.WebTargetFolder + "\\index.html");
+                    global.OpenWithSystem(System.IO.Path.Combine(global.options.WebTargetFolder, "index.html"));
 
                 } catch {
                     MessageBox.Show("The cannot be found.", "Important");

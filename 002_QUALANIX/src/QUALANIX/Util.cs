@@ -148,6 +148,18 @@ namespace QUALANIX
         }
 
         /// <summary>
+        /// Opens a file (a web page) with the system's opener. On Linux, Mono's Process.Start
+        /// hands a document to no opener (it throws "Access denied"), so there xdg-open gets it.
+        /// </summary>
+        public static void OpenWithSystem(string file)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                System.Diagnostics.Process.Start("xdg-open", "\"" + file + "\"");
+            else
+                System.Diagnostics.Process.Start(file);
+        }
+
+        /// <summary>
         /// Gets suppression text for discharges.
         /// </summary>
         public static string suppressionMessage(int nSupp)

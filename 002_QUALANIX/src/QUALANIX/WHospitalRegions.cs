@@ -62,7 +62,8 @@ namespace QUALANIX
             rbCustom.CheckedChanged += new EventHandler(GroupingChanged);
             GroupingChanged(null, null);
 
-            ShowRegions();
+            // once the screen is shown: Mono drops the grid's column settings made before
+            Load += delegate { ShowRegions(); };
         }
 
         private void GetStates()

@@ -759,7 +759,7 @@ namespace QUALANIX
             {
                 try
                 {
-                    System.Diagnostics.Process IE = System.Diagnostics.Process.Start(tbxTargetFolder.Text +@"\index.html");
+                    global.OpenWithSystem(Path.Combine(tbxTargetFolder.Text, "index.html"));
                 }
                 catch
                 {

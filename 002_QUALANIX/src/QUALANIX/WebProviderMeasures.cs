@@ -447,19 +447,20 @@ namespace QUALANIX
         private void btnOK_Click(object sender, EventArgs e)
         {
             // Saving runs before the log line, so an exception from SaveSelections skips both the
-            // log and the Hide call.
+            // log and the end of the dialog.
             SaveSelections();
             global.Logger.Log("Provider Measure Selections Saved.");
 			
-            // Hiding rather than closing keeps this instance and its checkbox states for reuse.
-            this.Hide();
+            // DialogResult ends ShowDialog and hides this instance (hiding it directly would leave
+            // the owner disabled under Mono); the instance and its checkbox states stay for reuse.
+            this.DialogResult = DialogResult.OK;
         }
 
         private void btnCancel_Click(object sender, EventArgs e)
         {
             // Cancel hides without saving, and any checkbox changes remain visible if this
             // instance is shown again.
-            this.Hide();
+            this.DialogResult = DialogResult.Cancel;
         }
     }
 }

@@ -190,7 +190,7 @@ namespace QUALANIX
             // 
             this.lblStates.Location = new System.Drawing.Point(4, 1);
             this.lblStates.Name = "lblStates";
-            this.lblStates.Size = new System.Drawing.Size(145, 16);
+            this.lblStates.Size = new System.Drawing.Size(145, 18);
             this.lblStates.TabIndex = 1031;
             this.lblStates.Text = "Choose State(s):";
             // 
@@ -199,7 +199,7 @@ namespace QUALANIX
             this.lblYear.ImageAlign = System.Drawing.ContentAlignment.MiddleRight;
             this.lblYear.Location = new System.Drawing.Point(24, 224);
             this.lblYear.Name = "lblYear";
-            this.lblYear.Size = new System.Drawing.Size(110, 16);
+            this.lblYear.Size = new System.Drawing.Size(110, 18);
             this.lblYear.TabIndex = 1037;
             this.lblYear.Text = "Reporting Year:";
             this.lblYear.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
@@ -255,7 +255,7 @@ namespace QUALANIX
             // 
             this.lblRadii.Location = new System.Drawing.Point(4, 5);
             this.lblRadii.Name = "lblRadii";
-            this.lblRadii.Size = new System.Drawing.Size(145, 16);
+            this.lblRadii.Size = new System.Drawing.Size(145, 18);
             this.lblRadii.TabIndex = 1031;
             this.lblRadii.Text = "Select ZIP Code Radii:";
             // 
@@ -477,7 +477,7 @@ namespace QUALANIX
             // 
             this.lblTimeFrame.Location = new System.Drawing.Point(200, 226);
             this.lblTimeFrame.Name = "lblTimeFrame";
-            this.lblTimeFrame.Size = new System.Drawing.Size(160, 16);
+            this.lblTimeFrame.Size = new System.Drawing.Size(160, 18);
             this.lblTimeFrame.TabIndex = 1027;
             this.lblTimeFrame.Text = "Timeframe Description:";
             this.lblTimeFrame.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
@@ -505,7 +505,7 @@ namespace QUALANIX
             // 
             this.lblAreaName.Location = new System.Drawing.Point(200, 254);
             this.lblAreaName.Name = "lblAreaName";
-            this.lblAreaName.Size = new System.Drawing.Size(160, 16);
+            this.lblAreaName.Size = new System.Drawing.Size(160, 18);
             this.lblAreaName.TabIndex = 1013;
             this.lblAreaName.Text = "Area Description:";
             this.lblAreaName.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
@@ -514,7 +514,7 @@ namespace QUALANIX
             // 
             this.lblBrowserTitle.Location = new System.Drawing.Point(10, 139);
             this.lblBrowserTitle.Name = "lblBrowserTitle";
-            this.lblBrowserTitle.Size = new System.Drawing.Size(160, 16);
+            this.lblBrowserTitle.Size = new System.Drawing.Size(160, 18);
             this.lblBrowserTitle.TabIndex = 1011;
             this.lblBrowserTitle.Text = "Browser Title:";
             this.lblBrowserTitle.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
@@ -548,7 +548,7 @@ namespace QUALANIX
             // 
             this.lblImageSize.Location = new System.Drawing.Point(10, 196);
             this.lblImageSize.Name = "lblImageSize";
-            this.lblImageSize.Size = new System.Drawing.Size(160, 16);
+            this.lblImageSize.Size = new System.Drawing.Size(160, 18);
             this.lblImageSize.TabIndex = 1014;
             this.lblImageSize.Text = "Logo Image - Height:";
             this.lblImageSize.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
@@ -601,7 +601,7 @@ namespace QUALANIX
             // 
             this.lblEntityName.Location = new System.Drawing.Point(10, 167);
             this.lblEntityName.Name = "lblEntityName";
-            this.lblEntityName.Size = new System.Drawing.Size(160, 16);
+            this.lblEntityName.Size = new System.Drawing.Size(160, 18);
             this.lblEntityName.TabIndex = 1000;
             this.lblEntityName.Text = "Name in Site Header:";
             this.lblEntityName.TextAlign = System.Drawing.ContentAlignment.MiddleRight;

@@ -489,7 +489,7 @@ public sealed class Translator
                         bool cmp = pv != null && pv.K == TK.Op && pv.V is "=" or "<>" or "!=" or "<" or ">" or "<=" or ">="
                                 || nx != null && nx.K == TK.Op && nx.V is "=" or "<>" or "!=" or "<" or ">" or "<=" or ">="
                                 || pv != null && (pv.K == TK.LParen || pv.K == TK.Comma) && inList.Count > 0 && inList.Peek();
-                        if (cmp && x.V.EndsWith(' ')) { x = x.Clone(); x.V = x.V.TrimEnd(' '); }
+                        if (cmp && !(nx != null && nx.K == TK.Op && nx.V == "+") && x.V.EndsWith(' ')) { x = x.Clone(); x.V = x.V.TrimEnd(' '); }
                     }
                     o.Add(x); break;
                 case TK.Word:

@@ -1,8 +1,9 @@
 /*
  * A modal prompt offering Delete, Overwrite or Cancel for a target folder that is not empty. Each
- * button records its choice in mChoice and hides the form, which ends ShowDialog, so the caller
- * reads Choice afterwards. The choice starts as "cancel", so on first use closing the window
- * without pressing a button also reads as cancel.
+ * button records its choice in mChoice and sets DialogResult, which ends ShowDialog (hiding the
+ * form would leave its owner disabled under Mono), so the caller reads Choice afterwards. The
+ * choice starts as "cancel", so on first use closing the window without pressing a button also
+ * reads as cancel.
  */
 namespace QUALANIX.Website_Maker
 {
@@ -21,19 +22,19 @@ namespace QUALANIX.Website_Maker
         private void btnCancel_Click(object sender, EventArgs e)
         {
             this.mChoice = "cancel";
-            base.Hide();
+            base.DialogResult = DialogResult.Cancel;
         }
 
         private void btnDelete_Click(object sender, EventArgs e)
         {
             this.mChoice = "delete";
-            base.Hide();
+            base.DialogResult = DialogResult.OK;
         }
 
         private void btnOverwrite_Click(object sender, EventArgs e)
         {
             this.mChoice = "overwrite";
-            base.Hide();
+            base.DialogResult = DialogResult.OK;
         }
 
         protected override void Dispose(bool disposing)
