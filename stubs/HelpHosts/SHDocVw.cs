@@ -1,7 +1,6 @@
 // Stand-in for the Internet Explorer COM automation types (SHDocVw) that RoboHelpAPI/CRoboHelpAPI.cs
 // uses to show .htm help pages. There is no COM or Internet Explorer here: Navigate hands the page
 // to the system's default browser, and the window handle is 0.
-using System.Diagnostics;
 
 namespace SHDocVw
 {
