@@ -167,6 +167,7 @@ namespace Qualanix.Tests
             Saved saved = new Saved();
             try
             {
+                Db.Execute("UPDATE discharge_hospital SET selected = 'Y'");   // as the import leaves them, whatever ran before
                 // the Hospital Compare load (Access files, which Mono can't open) as it leaves the database
                 foreach (string h in CmsHospitals)
                 {
