@@ -14,27 +14,22 @@ namespace QUALANIX
     public class WDataLoadReport : GDataQualityReport
     {
         private string rtfFilename;
-        private volatile bool reportDone = false;
 
         public WDataLoadReport()
         {
             helpPage = Help.Data_Load_Report;
             this.Text = "Data Load Report";
             DefaultFilename = "data_load";
-            // in batch mode nobody is at the screen: close once the report is done
-            Timer whenDone = new Timer();
-            whenDone.Interval = 200;
-            whenDone.Tick += delegate
+            // in batch mode nobody is at the screen: the report is built on Load, so when shown it is done
+            this.Shown += delegate
             {
-                if (!reportDone)
+                if (!global.BatchMode && this.rtfFilename == null)
                     return;
-                whenDone.Stop();
                 if (this.rtfFilename != null && SaveToFile(this.rtfFilename))
                     global.Logger.Log("Saved data load report " + this.rtfFilename);
                 this.DialogResult = DialogResult.OK;
                 this.Close();
             };
-            this.Shown += delegate { if (global.BatchMode || this.rtfFilename != null) whenDone.Start(); };
         }
 
         public WDataLoadReport(string rtfFilename)
@@ -65,10 +60,6 @@ namespace QUALANIX
             catch (SqlException exception)
             {
                 global.Logger.ShowError(exception);
-            }
-            finally
-            {
-                reportDone = true;
             }
         }
     }
