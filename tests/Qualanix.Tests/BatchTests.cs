@@ -77,19 +77,22 @@ namespace Qualanix.Tests
         }
 
         [Fact]
-        public void DummyFileIsCreated()
+        public void ImportAndExportRunInOneCommandLine()
         {
-            string f = Temp("dummy.txt");
-            Assert.Equal(0, Batch.Run("-DUMMYFILE", f));
-            Assert.StartsWith("dummy file created by qualanix quality indicators on ", File.ReadAllText(f));
+            string csv = Temp("imported.csv");
+            Assert.Equal(0, Batch.Run("-IMPORT", Db.DataFile("discharges.csv"), Db.DataFile("discharges.qim"), "-EXPORT", "data", csv));
+            string[] lines = CsvLines(csv);
+            Assert.Equal(12, lines.Length);                      // heading and the eleven imported discharges
+            Assert.StartsWith("K001,210001,67,", lines[1]);
         }
 
         [Fact]
         public void ChangeLogFileMovesTheSessionLog()
         {
-            string log = Temp("moved.log");
-            Assert.Equal(0, Batch.Run("-CHANGELOGFILE", log, "-DUMMYFILE", Temp("dummy2.txt")));
+            string log = Temp("moved.log"), dummy = Temp("dummy.txt");
+            Assert.Equal(0, Batch.Run("-CHANGELOGFILE", log, "-DUMMYFILE", dummy));
             Assert.Contains("Creating dummy file", File.ReadAllText(log));
+            Assert.StartsWith("dummy file created by qualanix quality indicators on ", File.ReadAllText(dummy));
         }
 
         [Fact]
@@ -98,6 +101,7 @@ namespace Qualanix.Tests
             string log = Temp("bad.log");
             Assert.Equal(1, Batch.Run("-CHANGELOGFILE", log, "-HELP"));
             Assert.Equal(1, Batch.Run("-CHANGELOGFILE", log, "bogus", "-NOSUCH"));
+            Assert.Equal(1, Batch.Run("-CHANGELOGFILE", log, "-DUMMYFILE", Path.Combine(Temp("no-such-folder"), "dummy.txt")));
             string text = File.ReadAllText(log);
             Assert.Contains("Invalid option #2: bogus", text);
             Assert.Contains("I don't know this command: -NOSUCH", text);

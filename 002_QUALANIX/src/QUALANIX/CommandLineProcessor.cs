@@ -176,7 +176,10 @@ namespace QUALANIX
 						}
 						else
 						{
-							BatchDummyFile (args[index+1]);
+							if (BatchDummyFile (args[index+1]) == false)
+							{
+								ErrorOccurred = true;
+							}
 						}
 						index += 2;
 					}

@@ -208,6 +208,11 @@ namespace QUALANIX
 		void RunSave(object sender, EventArgs e)
 		{
 			DataSaved.Visible = true;
+			if (this.ExitAfterSave)   // command line: saved on the screen's thread, which also draws the session log
+			{
+				SaveQIDFile();
+				return;
+			}
 			Thread saveThread = new Thread(new ThreadStart(SaveQIDFile));
 			saveThread.Start();
 		}
