@@ -1,13 +1,11 @@
 // Stand-in for SQL Server, for this project's tests and runs: splits a T-SQL batch into statements (with or without semicolons)
-// and builds the control-flow tree (IF/ELSE, WHILE, BEGIN..END, TRY/CATCH).
+// and builds the control-flow tree (IF/ELSE, BEGIN..END).
 namespace QxSqlServer;
 
 public abstract class Stmt { }
 public sealed class SimpleStmt : Stmt { public List<Tok> T; public SimpleStmt(List<Tok> t) { T = t; } public override string ToString() => Lexer.Render(T); }
 public sealed class IfStmt : Stmt { public List<Tok> Cond; public Stmt Then, Else; }
-public sealed class WhileStmt : Stmt { public List<Tok> Cond; public Stmt Body; }
 public sealed class BlockStmt : Stmt { public List<Stmt> Body = new(); }
-public sealed class TryStmt : Stmt { public BlockStmt Try, Catch; }
 
 public sealed class Parser
 {
@@ -17,7 +15,7 @@ public sealed class Parser
     static readonly HashSet<string> Starts = new(StringComparer.OrdinalIgnoreCase)
     {
         "SELECT","INSERT","UPDATE","DELETE","CREATE","DROP","ALTER","TRUNCATE","DECLARE","SET","EXEC","EXECUTE","USE","IF","ELSE",
-        "WHILE","BEGIN","END","PRINT","RETURN","WITH","GO","RAISERROR","COMMIT","ROLLBACK","BREAK","CONTINUE","GRANT","DBCC","SAVE","DEALLOCATE","OPEN","CLOSE","FETCH","DENY","REVOKE","CHECKPOINT","WAITFOR","MERGE"
+        "BEGIN","END","RETURN","WITH","GO","COMMIT","ROLLBACK"
     };
 
     public static bool IsStart(string w) => Starts.Contains(w);
@@ -37,12 +35,11 @@ public sealed class Parser
         while (_i < _t.Count && (_t[_i].K == TK.Semi || _t[_i].Is("GO"))) _i++;
         if (_i >= _t.Count) return null;
         var t = _t[_i];
-        if (t.Is("IF") || t.Is("WHILE"))
+        if (t.Is("IF"))
         {
             _i++;
             var cond = Until(stopAtSelect: true);
             var body = Statement() ?? throw new SqlError(102, "Incorrect syntax near the end of the batch.");
-            if (t.Is("WHILE")) return new WhileStmt { Cond = cond, Body = body };
             var st = new IfStmt { Cond = cond, Then = body };
             int save = _i;
             while (_i < _t.Count && _t[_i].K == TK.Semi) _i++;
@@ -51,15 +48,8 @@ public sealed class Parser
         }
         if (t.Is("BEGIN") && !(Peek(1)?.Is("TRAN") == true || Peek(1)?.Is("TRANSACTION") == true || Peek(1)?.Is("DISTRIBUTED") == true))
         {
-            if (Peek(1)?.Is("TRY") == true)
-            {
-                _i += 2; var tr = Block("TRY");
-                if (!(Peek()?.Is("BEGIN") == true && Peek(1)?.Is("CATCH") == true)) throw new SqlError(102, "Incorrect syntax near 'END TRY'.");
-                _i += 2; var ca = Block("CATCH");
-                return new TryStmt { Try = tr, Catch = ca };
-            }
             _i++;
-            return Block(null);
+            return Block();
         }
         if ((t.Is("CREATE") || t.Is("ALTER")) && (Peek(1)?.Is("PROC") == true || Peek(1)?.Is("PROCEDURE") == true || Peek(1)?.Is("FUNCTION") == true || Peek(1)?.Is("TRIGGER") == true))
         {
@@ -72,19 +62,14 @@ public sealed class Parser
         return new SimpleStmt(rest);
     }
 
-    BlockStmt Block(string kind)
+    BlockStmt Block()
     {
         var b = new BlockStmt();
         while (true)
         {
             while (_i < _t.Count && _t[_i].K == TK.Semi) _i++;
             if (_i >= _t.Count) throw new SqlError(102, "Incorrect syntax near the end of the batch (missing END).");
-            if (_t[_i].Is("END"))
-            {
-                _i++;
-                if (kind != null && Peek()?.Is(kind) == true) _i++;
-                return b;
-            }
+            if (_t[_i].Is("END")) { _i++; return b; }
             b.Body.Add(Statement());
         }
     }
@@ -122,17 +107,16 @@ public sealed class Parser
                 else if (w is "INSERT" or "UPDATE" or "DELETE")
                 {
                     if (!cteMain) { absorb = true; cteMain = true; kind = w; }
-                    else absorb = p is "ON" or "FOR" or "AFTER" or "OF" || kind == "GRANT" || (w == "DELETE" && p == ",") || (w == "UPDATE" && p == ",");
+                    else absorb = p is "ON" or "FOR" or "AFTER" or "OF" || (w == "DELETE" && p == ",") || (w == "UPDATE" && p == ",");
                 }
                 else if (w == "WITH")
                 {
                     var n1 = _i + 1 < _t.Count ? _t[_i + 1] : null; var n2 = _i + 2 < _t.Count ? _t[_i + 2] : null;
                     absorb = !(n1 != null && n1.IsName && n2 != null && (n2.Is("AS") || n2.K == TK.LParen)) || kind == "CREATE";
                 }
-                else if (w is "EXEC" or "EXECUTE") absorb = (kind == "INSERT" && !sawBody) || kind == "GRANT" || p == "WITH";
+                else if (w is "EXEC" or "EXECUTE") absorb = (kind == "INSERT" && !sawBody) || p == "WITH";
                 else if (w is "ALTER" or "DROP") absorb = kind == "ALTER" && (_i + 1 < _t.Count && (_t[_i + 1].Is("COLUMN") || _t[_i + 1].Is("CONSTRAINT") || _t[_i + 1].IsName && w == "DROP" && !_t[_i + 1].Is("TABLE")));
                 else if (w == "IF") absorb = p is "TABLE" or "VIEW" or "PROCEDURE" or "PROC" or "INDEX" or "FUNCTION" or "DATABASE" or "SCHEMA";
-                else if (w is "OPEN" or "CLOSE" or "FETCH") absorb = true;
                 if (!absorb) break;
                 if (w == "SET") sawSet = true;
             }

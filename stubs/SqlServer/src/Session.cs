@@ -17,7 +17,7 @@ public sealed partial class Session : IHost
     NpgsqlConnection Pg;
     string _db = "master", _loginDb = "master";
     bool _noCount, _fmtOnly, _browse;
-    long _rowCount; int _tranCount; int _lastError; string _lastErrorMsg;
+    long _rowCount; int _tranCount; int _lastError;
     volatile bool _attn; volatile NpgsqlCommand _current;
     readonly Dictionary<int, (string stmt, string decl)> _prepared = new(); int _nextHandle = 1;
     RelInfo _bulkTarget; List<string> _bulkCols;
@@ -225,7 +225,7 @@ public sealed partial class Session : IHost
         AbortedTransaction(e);
         if (_attn) return; // an attention ends the request without an error
         var (num, cls, msg) = MapError(e);
-        _lastError = num; _lastErrorMsg = msg;
+        _lastError = num;
         FlushPending();
         W.Message(true, num, 1, cls, msg);
         Done(TdsWriter.TokDone, TdsWriter.DoneError, 0, 0);
@@ -238,8 +238,6 @@ public sealed partial class Session : IHost
         try { using var c = new NpgsqlCommand("ROLLBACK", Pg); c.ExecuteNonQuery(); } catch { }
         _tranCount = 0;
     }
-
-    void Info(string msg) { FlushPending(); W.Message(false, 0, 1, 0, msg); }
 
     // ---------------- SQL batch ----------------
     void Batch(string text, Frame f)
@@ -266,7 +264,6 @@ public sealed partial class Session : IHost
     }
 
     sealed class ReturnSignal : Exception { public int Code; }
-    sealed class BreakSignal : Exception { public bool Continue; }
 
     void Exec(List<Stmt> stmts, Frame f) { foreach (var s in stmts) { if (_attn) return; ExecStmt(s, f); } }
 
@@ -278,22 +275,6 @@ public sealed partial class Session : IHost
             case BlockStmt b: Exec(b.Body, f); break;
             case IfStmt i:
                 if (Cond(i.Cond, f)) ExecStmt(i.Then, f); else if (i.Else != null) ExecStmt(i.Else, f);
-                break;
-            case WhileStmt w:
-                for (int n = 0; n < 10_000_000 && !_attn && Cond(w.Cond, f); n++)
-                {
-                    try { ExecStmt(w.Body, f); }
-                    catch (BreakSignal b) { if (!b.Continue) break; }
-                }
-                break;
-            case TryStmt t:
-                try { Exec(t.Try.Body, f); }
-                catch (Exception e) when (e is SqlError or PostgresException or NpgsqlException)
-                {
-                    var (num, _, msg) = MapError(e); _lastError = num; _lastErrorMsg = msg;
-                    AbortedTransaction(e);
-                    Exec(t.Catch.Body, f);
-                }
                 break;
         }
     }
@@ -326,22 +307,12 @@ public sealed partial class Session : IHost
             case "set": SetStmt(t, f); return;
             case "declare": Declare(t, f); return;
             case "exec": case "execute": ExecCall(t, f); return;
-            case "print": { var v = Scalar(Prepend("select", t.GetRange(1, t.Count - 1)), f); Info(v?.ToString() ?? ""); return; }
-            case "raiserror": Raiserror(t, f); return;
             case "return":
                 {
                     int code = 0; if (t.Count > 1) code = Convert.ToInt32(Scalar(Prepend("select", t.GetRange(1, t.Count - 1)), f) ?? 0);
                     throw new ReturnSignal { Code = code };
                 }
-            case "break": throw new BreakSignal();
-            case "continue": throw new BreakSignal { Continue = true };
-            case "grant": case "deny": case "revoke": case "dbcc": case "checkpoint": case "deallocate": case "open": case "close": StmtDoneNoCount(f); return;
-            case "waitfor":
-                {
-                    var v = t.Count > 2 ? t[2].V : "00:00:00"; var ts = TimeSpan.TryParse(v, out var x) ? x : TimeSpan.Zero;
-                    RunPg($"SELECT pg_sleep({ts.TotalSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture)})"); StmtDoneNoCount(f); return;
-                }
-            case "begin": case "commit": case "rollback": case "save": Tran(k, k1, f); return;
+            case "begin": case "commit": case "rollback": Tran(k, k1, f); return;
             case "create": case "alter": case "drop":
                 if (Ddl(k, t, f)) return;
                 break;
@@ -429,20 +400,6 @@ public sealed partial class Session : IHost
             if (i < t.Count && t[i].K == TK.Comma) i++;
         }
         StmtDoneNoCount(f);
-    }
-
-    void Raiserror(List<Tok> t, Frame f)
-    {
-        int m = t[1].K == TK.LParen ? Lexer.Match(t, 1) : t.Count;
-        var inner = t.GetRange(2, Math.Max(0, m - 2));
-        var parts = new List<List<Tok>>(); var cur = new List<Tok>(); int d = 0;
-        foreach (var x in inner) { if (x.K == TK.LParen) d++; else if (x.K == TK.RParen) d--; if (d == 0 && x.K == TK.Comma) { parts.Add(cur); cur = new(); } else cur.Add(x); }
-        parts.Add(cur);
-        var msg = Scalar(Prepend("select", parts[0]), f)?.ToString() ?? "";
-        int sev = parts.Count > 1 ? Convert.ToInt32(Scalar(Prepend("select", parts[1]), f)) : 16;
-        if (parts.Count > 3) { var args = parts.Skip(3).Select(p => Scalar(Prepend("select", p), f)).ToArray(); int ai = 0; msg = System.Text.RegularExpressions.Regex.Replace(msg, "%[-+ 0#]*\\d*[dsiuxXo]", _ => ai < args.Length ? args[ai++]?.ToString() ?? "(null)" : ""); }
-        if (sev > 10) throw new SqlError(50000, msg, (byte)Math.Min(sev, 18));
-        Info(msg); StmtDoneNoCount(f);
     }
 
     // ---------------- translated statements ----------------
@@ -714,8 +671,8 @@ public sealed partial class Session : IHost
     {
         "@@rowcount" => (int)_rowCount, "@@trancount" => _tranCount, "@@error" => _lastError, "@@spid" => _spid, "@@identity" => null,
         "@@version" => "Microsoft SQL Server 2016 (SP1) - 13.0.4001.0 (X64) QUALANIX stand-in on PostgreSQL", "@@servername" => "QXSQL",
-        "@@language" => "us_english", "@@fetch_status" => -1, "@@max_precision" => 38, "@@textsize" => 2147483647, "@@options" => 5496,
-        "error_message" => _lastErrorMsg, _ => null
+        "@@language" => "us_english", "@@max_precision" => 38, "@@textsize" => 2147483647, "@@options" => 5496,
+        _ => null
     };
 
     /// <summary>Host view of the session with the variables of one frame.</summary>

@@ -624,8 +624,6 @@ public sealed class Translator
                     Call(Renames[name], rest); return true;
                 }
             case "user_name": case "suser_sname": case "suser_name": o.Add(new Tok(TK.Str, "qi") { Space = true }); return true;
-            case "error_message": _r.NoCache = true; o.Add(Literal(_h.AtAt("error_message"), true)); return true;
-            case "error_number": _r.NoCache = true; o.Add(Literal(_h.AtAt("@@error"), true)); return true;
             case "count":
                 if (args.Count == 1 && args[0].e - args[0].s == 1 && t[args[0].s].IsOp("*")) { o.Add(new Tok(TK.Word, "qx.tsql_count") { Space = t[i].Space }); o.Add(new Tok(TK.LParen, "(")); o.Add(new Tok(TK.Op, "*")); o.Add(new Tok(TK.RParen, ")")); return true; }
                 break;
