@@ -669,18 +669,19 @@ FROM pg_attribute a LEFT JOIN pg_attrdef d ON d.adrelid = a.attrelid AND d.adnum
         SendRows(new() { ("colid", SqlType.Int), ("name", SqlType.NVarchar128), ("tds_collation_100", new SqlType("binary", 5)), ("collation_100", SqlType.NVarchar128) }, rows, f);
     }
 
+    // size of the schema's tables and where PostgreSQL keeps them; no maxsize/growth, and no log row (the WAL is the cluster's)
     void HelpFile(Frame f)
     {
-        long size;
-        using (var c = new NpgsqlCommand("SELECT coalesce(sum(pg_total_relation_size(c.oid)), 0)::int8 FROM pg_class c JOIN pg_namespace n ON n.oid = c.relnamespace WHERE n.nspname = $1 AND c.relkind = 'r'", Pg))
-        { c.Parameters.Add(new NpgsqlParameter { Value = _db }); size = Convert.ToInt64(c.ExecuteScalar()) / 1024; }
-        var cols = new List<(string, SqlType)> { ("name", SqlType.NVarchar128), ("fileid", SqlType.SmallInt), ("filename", new SqlType("nchar", 260)), ("filegroup", SqlType.NVarchar128), ("size", new SqlType("nvarchar", 18)), ("maxsize", new SqlType("nvarchar", 18)), ("growth", new SqlType("nvarchar", 18)), ("usage", new SqlType("varchar", 9)) };
-        var rows = new List<object[]>
+        object[] row;
+        using (var c = new NpgsqlCommand("SELECT (SELECT coalesce(sum(pg_total_relation_size(c.oid)), 0) FROM pg_class c JOIN pg_namespace n ON n.oid = c.relnamespace WHERE n.nspname = $1 AND c.relkind = 'r')::int8 / 1024, " +
+            "current_setting('data_directory') || '/base/' || d.oid, t.spcname FROM pg_database d JOIN pg_tablespace t ON t.oid = d.dattablespace WHERE d.datname = current_database()", Pg))
         {
-            new object[] { _db, (short)1, $"/var/lib/qualanix/{_db}.mdf", "PRIMARY", $"{Math.Max(size, 1024)} KB", "Unlimited", "10%", "data only" },
-            new object[] { _db + "_log", (short)2, $"/var/lib/qualanix/{_db}_log.ldf", null, "1024 KB", "2147483648 KB", "10%", "log only" }
-        };
-        SendRows(cols, rows, f);
+            c.Parameters.Add(new NpgsqlParameter { Value = _db });
+            using var rd = c.ExecuteReader(); rd.Read();
+            row = new object[] { _db, (short)1, rd.GetString(1), rd.GetString(2), $"{rd.GetInt64(0)} KB", null, null, "data only" };
+        }
+        var cols = new List<(string, SqlType)> { ("name", SqlType.NVarchar128), ("fileid", SqlType.SmallInt), ("filename", new SqlType("nchar", 260)), ("filegroup", SqlType.NVarchar128), ("size", new SqlType("nvarchar", 18)), ("maxsize", new SqlType("nvarchar", 18)), ("growth", new SqlType("nvarchar", 18)), ("usage", new SqlType("varchar", 9)) };
+        SendRows(cols, new List<object[]> { row }, f);
     }
 
     void SpaceUsed(string table, Frame f)
