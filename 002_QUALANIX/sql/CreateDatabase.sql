@@ -543,14 +543,6 @@ CREATE TABLE indicator_rules (
   proc_date_offset smallint NULL
 );
 GO
-CREATE TABLE indicator_sql (
-  module varchar(3) NULL,
-  indicator_number smallint NULL,
-  sql text NULL,
-  rule_id smallint NULL,
-  sort_order int NOT NULL
-);
-GO
 CREATE TABLE indicator_rates (
   indicator_id tinyint NOT NULL,
   module varchar(3) NOT NULL,
@@ -874,11 +866,6 @@ GO
 CREATE VIEW lookup_hospital AS
 SELECT hospid, hospstco, name, num_discharges, selected AS is_selected, zip, region_id, provid
 FROM discharge_hospital;
-GO
--- Older indicator run reads the county names as MT_COUNTY.
-CREATE VIEW MT_COUNTY AS
-SELECT County_FIPS AS COUNTY_FIPS, County_Name AS COUNTY
-FROM Lookup_County;
 GO
 -- ===== CrunchCMS: called by CMS_MeasureLoader after the load, with @States like MD,VA =====
 -- Turns the loaded Data_Hospital_Compare rows of the CMS measures into web_data rows:
