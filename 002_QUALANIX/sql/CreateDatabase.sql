@@ -561,14 +561,6 @@ CREATE TABLE ra_parameters (
   has_poa char(1) NOT NULL
 );
 GO
-CREATE TABLE ra_formats (
-  module varchar(3) NOT NULL,
-  indicator_number smallint NOT NULL,
-  format varchar(10) NOT NULL,
-  key_value varchar(10) NOT NULL,
-  ra_value int NULL
-);
-GO
 CREATE TABLE icd9cm_sets (
   name varchar(20) NOT NULL PRIMARY KEY,
   description varchar(255) NULL
@@ -632,11 +624,6 @@ GO
 CREATE TABLE lookup_birthweight_cat (
   id tinyint NOT NULL PRIMARY KEY,
   name varchar(50) NULL
-);
-GO
-CREATE TABLE lookup_age (
-  age tinyint NOT NULL PRIMARY KEY,
-  age_cat_id tinyint NULL
 );
 GO
 CREATE TABLE lookup_year_quarter (
