@@ -412,7 +412,7 @@ CREATE TABLE web_topic_measures (
 GO
 CREATE TABLE web_data (
   MeasureCode varchar(30) NOT NULL,
-  Strat_ID varchar(12) NULL,
+  Strat_ID varchar(12) NOT NULL,
   provider_ID varchar(12) NULL,
   observed_numerator int NULL,
   observed_denominator int NULL,
@@ -429,7 +429,8 @@ CREATE TABLE web_data (
   Peer_Benchmark_Rate real NULL,
   Nat_Benchmark_Rate real NULL,
   Peer_Rating varchar(5) NULL,
-  Nat_Rating varchar(5) NULL
+  Nat_Rating varchar(5) NULL,
+  PRIMARY KEY (MeasureCode, Strat_ID)
 );
 GO
 CREATE TABLE web_indicators (
@@ -1258,6 +1259,13 @@ INSERT INTO Lookup_County (County_FIPS, State_FIPS, County_Name, [State], fips_s
   ('51153', '51', 'Prince William County', 'VA', '51153', 'VA: Prince William County', 'Virginia', -77.74, -77.22, 38.52, 38.95),
   ('51510', '51', 'Alexandria city', 'VA', '51510', 'VA: Alexandria city', 'Virginia', -77.14, -77.04, 38.79, 38.85),
   ('51760', '51', 'Richmond city', 'VA', '51760', 'VA: Richmond city', 'Virginia', -77.6, -77.38, 37.45, 37.6);
+GO
+-- Population of each county above (2010 census), for the county rates: the all-patients category only (CATVAL 0).
+INSERT INTO UT_POPCNTYCAT (STCO, CATVAL, POP) VALUES
+  (11001, 0, 601723), (24001, 0, 75087), (24003, 0, 537656), (24005, 0, 805029),
+  (24021, 0, 233385), (24027, 0, 287085), (24031, 0, 971777), (24033, 0, 863420),
+  (24510, 0, 620961), (51013, 0, 207627), (51059, 0, 1081726), (51087, 0, 306935),
+  (51107, 0, 312311), (51153, 0, 402002), (51510, 0, 139966), (51760, 0, 204214);
 GO
 -- Hospital service and referral areas for a few ZIP codes (sample rows), and cost-to-charge ratios.
 INSERT INTO lookup_HRR (HRRnum, HRRcity, HRRstate) VALUES

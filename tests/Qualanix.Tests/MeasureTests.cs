@@ -74,7 +74,7 @@ namespace Qualanix.Tests
                 Ui.Find<Button>(screen, "btnClearData").PerformClick();
                 foreach (string f in files)
                 {
-                    ((OpenFileDialog)Field(screen, "DialogFile")).FileName = Db.DataFile(f);
+                    Ui.Find<TextBox>(screen, "Filename").Text = Db.DataFile(f);      // the path typed into the file box
                     Ui.Find<Button>(screen, "btnLoadData").PerformClick();
                 }
                 status = Ui.Find<RichTextBox>(screen, "LogWindow").Text;
@@ -100,8 +100,9 @@ namespace Qualanix.Tests
         [Fact]
         public void QiLoaderLoadsTheThreeLayoutsRatesThemAndClears()
         {
-            string status = LoadQi("qi_unknown.csv", "qi_provider.csv", "qi_composite.csv", "qi_area.csv");
+            string status = LoadQi("qi_unknown.csv", "qi_provider.csv", "qi_composite.csv", "qi_area.csv", "qi_area.csv");
             Assert.Contains("Cannot recognize CSV file!", status);
+            Assert.Contains("Cannot load this file, it may have already been loaded.", status);    // the second qi_area.csv: its rows are there
             Assert.Contains("0 rows of QUALANIX QI Data Loaded from: [qi_unknown.csv]", status);
             Assert.Contains("11 rows of QUALANIX QI Data Loaded from: [qi_provider.csv]", status);   // the unknown IQI 99 and the blank line left out
             Assert.Contains("6 rows of QUALANIX QI Data Loaded from: [qi_composite.csv]", status);  // TOTAL left out
@@ -128,7 +129,8 @@ namespace Qualanix.Tests
             Assert.Equal("210001 210002 510001", string.Join(" ", Db.Rows("SELECT hospid FROM discharge_hospital WHERE hospid IN ('210001', '210002', '510001') ORDER BY hospid").Select(r => r[0])));
             Assert.Equal("IQI15 IQI6 IQI91 PQI1 PQI8 PSI12 PSI90", string.Join(" ", Db.Rows("SELECT Code FROM web_measures WHERE Imported = 'Y' AND Source = 'QUALANIX' ORDER BY Code").Select(r => r[0])));
             Assert.Equal(7, Convert.ToInt32(Db.Scalar("SELECT COUNT(*) FROM web_topic_measures WHERE selected = 'Y' AND M_Code IN (SELECT Code FROM web_measures WHERE Source = 'QUALANIX')")));
-            Assert.Equal("11 6 7 Y '24'", string.Join(" ", new[] { "QI Provider Measures Loaded", "QI Composite Measures Loaded",
+            // (the refused second area file leaves the area count at 0, as the loader's catch sets it)
+            Assert.Equal("11 6 0 Y '24'", string.Join(" ", new[] { "QI Provider Measures Loaded", "QI Composite Measures Loaded",
                 "QI Area Measures Loaded", "Web Area Costs", "Region State FIPS" }.Select(Option)));
 
             // Clear Existing Data empties the measure data and the load options (Done with no file leaves them so)

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using QUALANIX;
 using QUALANIX.Website_Maker;
@@ -59,12 +58,10 @@ namespace Qualanix.Tests
             {
                 QUALANIXMeasureLoader loader = forms.OfType<QUALANIXMeasureLoader>().FirstOrDefault();
                 if (loader == null) return false;
-                OpenFileDialog dialog = (OpenFileDialog)typeof(QUALANIXMeasureLoader)
-                    .GetField("DialogFile", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(loader);
                 Ui.Find<Button>(loader, "btnClearData").PerformClick();
                 foreach (string file in new[] { "qi_provider.csv", "qi_area.csv" })
                 {
-                    dialog.FileName = Db.DataFile(file);
+                    Ui.Find<TextBox>(loader, "Filename").Text = Db.DataFile(file);
                     Ui.Find<Button>(loader, "btnLoadData").PerformClick();
                 }
                 loader.Buttons.NextBtn.PerformClick();      // Done
@@ -109,6 +106,7 @@ namespace Qualanix.Tests
                         Ui.Find<TextBox>(wm, "tbNumeratorSuppress").Text = "1";
                         Ui.Find<TextBox>(wm, "tbDenominatorSuppress").Text = "0";
                         Ui.Find<Button>(wm, "btnAllRadii").PerformClick();
+                        Ui.Find<RadioButton>(wm, "rbPerDenom3").Checked = true;          // rates per 100,000
                         foreach (string pages in new[] { "ckHome", "ckQualPages", "ckPHCmaps", "ckUtilPages", "ckRatesPages" })
                             Ui.Find<CheckBox>(wm, pages).Checked = true;
                     }
@@ -135,7 +133,7 @@ namespace Qualanix.Tests
                 Assert.Contains("<td class='lft'>Capitol Hospital</td><td>2</td>", util);
                 Assert.DoesNotContain("Fairfax Community", util);
                 string rates = Page(site, "util/rav/r_ALL.html");
-                Assert.Contains("24005 Baltimore County</td><td>2</td>", rates);
+                Assert.Contains("24005 Baltimore County</td><td>2</td><td>805,029</td><td>0.25</td>", rates);   // the county's population of the schema
                 // a count up to the numerator suppression threshold shows "c", as the footnote says
                 Assert.Contains("51013 Arlington County</td><td>c</td>", rates);
                 Assert.Contains("Values based on 1 or fewer discharges are suppressed", rates);

@@ -398,8 +398,8 @@ namespace QUALANIX
         {
             StreamReader sr = null;
 
-            string theFileName = DialogFile.FileName;
-            string safeName = DialogFile.SafeFileName;
+            string theFileName = Filename.Text;
+            string safeName = Path.GetFileName(theFileName);
             int lineCount = 0;
             int rowsLoaded = 0;
             bool loadingComposite = false;
@@ -534,7 +534,7 @@ namespace QUALANIX
                             }
 
                             param1.Value = measCode; /// varchar(30)
-                            param2.Value = codes[1]; /// varchar(12)
+                            param2.Value = tmpStrat; /// varchar(12)
                             param3.Value = DBNull.Value;
                             param4.Value = DBNull.Value; // no value in qualanix10 or qualanix20
                             param5.Value = DBNull.Value; // no value in qualanix10 or qualanix20
@@ -895,6 +895,8 @@ namespace QUALANIX
 
 
                 //Le sigh ... we don't know the source stratum for nationals! US designated manually???
+                cmd.CommandText = "DELETE FROM web_data WHERE Strat_ID = 'US' AND MeasureCode IN (SELECT Code FROM web_measures WHERE MeasureType = 'QIprovider')";
+                cmd.ExecuteNonQuery();   // those of an earlier Done: one national row per measure
                 cmd.CommandText =
                 @"INSERT into web_data (MeasureCode,Strat_ID,Risk_Adjusted_Rate,Observed_Rate,Nat_Rating,Peer_Rating, 
 				  observed_numerator,observed_denominator,observed_ci_high,observed_ci_low) 
@@ -926,6 +928,9 @@ namespace QUALANIX
             SqlCommand cmd = null;
             try
             {
+                // the benchmarks of an earlier Done are made anew from the hospital rows
+                cmd = new SqlCommand("DELETE FROM web_data WHERE Strat_ID IN ('AVG', 'US') AND MeasureCode IN (SELECT Code FROM web_measures WHERE MeasureType = 'QIcomposite')", conn);
+                cmd.ExecuteNonQuery();
                 string sql =
                 @"INSERT into web_data (MeasureCode,Strat_ID,risk_adjusted_rate,Nat_Rating,Peer_Rating) 
                 SELECT MeasureCode, 'AVG' as Strat_ID, AVG([Risk_Adjusted_Rate]) as Risk_Adjusted_Rate," +

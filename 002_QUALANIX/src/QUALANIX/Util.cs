@@ -149,10 +149,13 @@ namespace QUALANIX
 
         /// <summary>
         /// Opens a file (a web page) with the system's opener. On Linux, Mono's Process.Start
-        /// hands a document to no opener (it throws "Access denied"), so there xdg-open gets it.
+        /// hands a document to no opener (it throws "Access denied"), so there xdg-open gets it;
+        /// a missing file fails as Process.Start fails for it.
         /// </summary>
         public static void OpenWithSystem(string file)
         {
+            if (Environment.OSVersion.Platform == PlatformID.Unix && !System.IO.File.Exists(file))
+                throw new System.ComponentModel.Win32Exception(2);   // "The system cannot find the file specified"
             if (Environment.OSVersion.Platform == PlatformID.Unix)
                 System.Diagnostics.Process.Start("xdg-open", "\"" + file + "\"");
             else
