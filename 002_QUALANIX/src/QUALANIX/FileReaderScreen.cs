@@ -270,7 +270,7 @@ namespace QUALANIX
         {
         }
 
-        // called after each row has been loaded, after ProcessRow is completed
+        // called with the progress display (every 1000 rows and at the end of the file), after ProcessRow
         public virtual void UpdateStatsDisplay(long numrows)
         {
         }

@@ -58,6 +58,29 @@ namespace QUALANIX
                 c2cEdited = true;
         }
 
+        // the factor that the screen's autoscaling gave the rows it held when it was first shown
+        private static SizeF screenScale = new SizeF(1F, 1F);
+
+        protected override void ScaleCore(float dx, float dy)
+        {
+            screenScale = new SizeF(dx, dy);
+            base.ScaleCore(dx, dy);
+        }
+
+        // a row made after its screen was shown (Load From File, Mask, Assign Cost to Charge Ratio)
+        // gets that scaling too, so that it lines up with the headings
+        protected override void OnParentChanged(EventArgs e)
+        {
+            base.OnParentChanged(e);
+            Form screen = FindForm();
+            if (screen != null && screen.Created)
+            {
+                Point at = Location;
+                Scale(screenScale);
+                Location = at;
+            }
+        }
+
         // trimmed text, or null when empty
         private static string Blank(string s)
         {

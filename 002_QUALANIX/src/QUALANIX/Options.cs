@@ -262,7 +262,7 @@ namespace QUALANIX
                             }
                             else if (i == 3)
                             {
-                                strV = Str.Trim();
+                                strV = Str.Trim(' ');
                             }
                             else
                             {

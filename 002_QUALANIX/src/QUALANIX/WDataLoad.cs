@@ -772,7 +772,6 @@ namespace QUALANIX
                         {
                             if (cmsgrouper_result == -99)
                             {
-                                //  Error June 2008.  CancelPressed is tested often, but it's already out of the loop I believe.  
                                 StopMe = true;  // the load is aborted, as by the Stop button
                                 CancelScreen();
                             }

@@ -161,6 +161,9 @@ namespace QUALANIX
                                         // this is brute force replication of Back logic to allow continue
                                         // on same screen if error arises
                                         s++;
+                                        // a screen that passed the skip on (Check Readability on the skip path) is passed by Back too
+                                        if (OneScreen.KeepSkipping && global.SkipNextScreen)
+                                            OneScreen.SkipWhenBackIsPressed = true;
                                     }
 
                                     if (Stage == BackResult)
