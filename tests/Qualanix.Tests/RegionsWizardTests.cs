@@ -168,6 +168,7 @@ namespace Qualanix.Tests
             try
             {
                 Db.Execute("UPDATE discharge_hospital SET selected = 'Y'");   // as the import leaves them, whatever ran before
+                Db.Execute("UPDATE discharge_hospital SET zip = '99999', region_id = NULL WHERE hospid = '110001'");   // a ZIP code outside the atlas
                 // the Hospital Compare load (Access files, which Mono can't open) as it leaves the database
                 foreach (string h in CmsHospitals)
                 {
@@ -189,6 +190,7 @@ namespace Qualanix.Tests
 
                 string refusal = null, loadStatus = null, linkLabel = null, countText = null;
                 int year = 0;
+                object unknownZipRegion = null;
                 StartWizard()
                     .On<RegWizWelcome>(w =>
                     {
@@ -216,7 +218,11 @@ namespace Qualanix.Tests
                         Ui.Find<RadioButton>(r, "rbHSA").Checked = true;
                         Click(r.Buttons.NextBtn);
                     })
-                    .On<WEditHospitalTable>(e => Click(Ui.Find<Button>(e, "btnLoadFromFile")))
+                    .On<WEditHospitalTable>(e =>
+                    {
+                        unknownZipRegion = Db.Scalar("SELECT region_id FROM discharge_hospital WHERE hospid = '110001'");
+                        Click(Ui.Find<Button>(e, "btnLoadFromFile"));
+                    })
                     .On<WLoadHospitals>(l =>
                     {
                         Ui.Find<TextBox>(l, "Filename").Text = hospitalFile;
@@ -276,6 +282,7 @@ namespace Qualanix.Tests
                 Assert.Equal("'MD','VA'", Option("Region State", "string_val"));
                 Assert.Equal("'24','51'", Option("Region State FIPS", "string_val"));
                 Assert.Equal("Baltimore|MD", string.Join("|", Db.Rows("SELECT region_title, state_abbr FROM web_regions WHERE region_id = 21002").Single()));
+                Assert.Equal(0, Convert.ToInt32(unknownZipRegion));      // UNKNOWN
 
                 // Discharge Hospital Editor: the file loaded, one hospital edited
                 Assert.Equal("Finished reading file.  5 updated, 0 skipped", loadStatus);
@@ -345,51 +352,6 @@ namespace Qualanix.Tests
                 foreach (string id in cmsIds)
                     Db.Execute("DELETE FROM Hospitals_CMS WHERE provid = @p0", id);
                 saved.Dispose();
-            }
-        }
-
-        /// <summary>
-        /// Edit Regions with Hospital Referral Regions: each hospital gets the HRR of its ZIP code
-        /// (0, UNKNOWN, for a ZIP code outside the atlas), and the regions are those of the chosen
-        /// states and of the hospitals.
-        /// </summary>
-        [Fact]
-        public void ReferralRegionsComeFromTheHospitalsZipCodes()
-        {
-            Assert.Equal(0, Batch.ImportOnce());
-            using (new Saved())
-            {
-                foreach (string[] h in new[] { new[] { "110001", "99999" }, new[] { "210001", "21201" }, new[] { "210002", "21401" },
-                                               new[] { "510001", "23219" }, new[] { "510002", "22201" } })
-                    Db.Execute("UPDATE discharge_hospital SET zip = @p1, region_id = 5 WHERE hospid = @p0", h[0], h[1]);
-                global.options = new Options();
-                global.options.GetOptionsFromDatabase();
-                bool clicked = false;
-                Ui.Run(() => Application.Run(new WHospitalRegions()), forms =>
-                {
-                    NoMessage(forms.Last());
-                    WHospitalRegions r = forms.OfType<WHospitalRegions>().Single();
-                    if (clicked) return false;
-                    ListBox states = Ui.Find<ListBox>(r, "lstStates");
-                    for (int i = 0; i < states.Items.Count; i++)
-                        states.SetSelected(i, states.Items[i].ToString() == "Virginia");
-                    Ui.Find<RadioButton>(r, "rbHRR").Checked = true;
-                    Click(r.Buttons.NextBtn);
-                    clicked = true;
-                    return false;
-                });
-
-                Assert.Equal(3, Convert.ToInt32(Option("Region Group")));
-                Assert.Equal("'VA'", Option("Region State", "string_val"));
-                Assert.Equal("110001:0 210001:221 210002:221 510001:437 510002:427", string.Join(" ", Db.Rows(
-                    "SELECT hospid, region_id FROM discharge_hospital WHERE hospid IN ('110001', '210001', '210002', '510001', '510002') ORDER BY hospid")
-                    .Select(r => r[0] + ":" + r[1])));
-                List<string> regions = Db.Rows("SELECT region_id, region_title, state_abbr FROM web_regions ORDER BY region_id").Select(r => string.Join(" ", r)).ToList();
-                Assert.Contains("0 UNKNOWN ", regions);
-                Assert.Contains("221 Baltimore MD", regions);     // a hospital's region in another state
-                Assert.Contains("427 Arlington VA", regions);
-                Assert.Contains("437 Richmond VA", regions);
-                Assert.DoesNotContain("110 Washington DC", regions);   // no hospital there, state not chosen
             }
         }
 
