@@ -31,7 +31,6 @@ namespace QUALANIX
 		{
 			this.calledFrom = calledFrom;
 			InitializeComponent();
-			helpPage = Help.Program_Options;
 			Buttons.BackBtn.Visible = false;
 			Buttons.NextBtn.Text = "Save";
 			Buttons.CancelBtn.Text = "Close";
@@ -153,6 +152,7 @@ namespace QUALANIX
 
 			using (SqlConnection conn = new SqlConnection(MeasureLoader.MakeDSN(server, database, authmode, username, password)))
 			{
+				SqlConnection.ClearPool(conn);	// the pool replays a failed open of the missing database for a while
 				conn.Open();
 				int batches = 0;
 				StringBuilder batch = new StringBuilder();
@@ -168,10 +168,6 @@ namespace QUALANIX
 				batches += RunBatch(conn, batch);
 				global.Logger.Log("Ran " + batches + " batches of " + SchemaScript);
 			}
-
-			RegistryKey key = Registry.CurrentUser.CreateSubKey(global.REGISTRY_KEY);
-			key.SetValue(global.VERSION_DB_KEY, global.DatabaseVersion);
-			key.Close();
 		}
 
 		private static int RunBatch(SqlConnection conn, StringBuilder batch)
