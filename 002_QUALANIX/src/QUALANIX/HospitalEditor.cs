@@ -18,9 +18,9 @@ namespace QUALANIX
         public TextBox Zip;
         public ComboBox cbxCounty;
         public ComboBox cbxRegion;
-        public Label Discharges;
+        private Label Discharges;
         public TextBox C2CRatio;
-        public TextBox ProviderID;
+        private TextBox ProviderID;
 
         // values the row was created with, to tell whether the user changed it
         private string origName;
@@ -29,8 +29,6 @@ namespace QUALANIX
         private int origRegionIndex;
         private string origProvId;
         private bool c2cEdited = false;
-
-        private System.ComponentModel.Container components = null;
 
         public HospitalEditor(string hospid, string name, int discharges, string zip, int regionIndex, string rawFIPS, string provId)
         {
@@ -155,18 +153,6 @@ namespace QUALANIX
         public string getProviderID()
         {
             return Blank(ProviderID.Text);
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-            {
-                if (components != null)
-                {
-                    components.Dispose();
-                }
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()

@@ -8,10 +8,8 @@
  * the option "Hospital Count", which Generate Website requires to be above 0.
  */
 using System;
-using System.ComponentModel;
 using System.Data;
 using System.Data.SqlClient;
-using System.Drawing;
 using System.Windows.Forms;
 
 namespace QUALANIX
@@ -24,10 +22,7 @@ namespace QUALANIX
         private Label Heading;
         private Label Instructions;
         private DataGridView dgvHospitals;
-        private Button btnSelectAll;
-        private Button btnClearAll;
         private Label lblCount;
-        private System.ComponentModel.IContainer components = null;
 
         // show (bool), source, hospid, name, region
         private DataTable dtHospitals = new DataTable();
@@ -146,26 +141,6 @@ namespace QUALANIX
             lblCount.Text = SelectedCount() + " of " + dtHospitals.Rows.Count + " hospitals selected.";
         }
 
-        private void SetAll(bool show)
-        {
-            dgvHospitals.EndEdit();
-            foreach (DataRow r in dtHospitals.Rows)
-            {
-                r["show"] = show;
-            }
-            ShowCount();
-        }
-
-        private void btnSelectAll_Click(object sender, EventArgs e)
-        {
-            SetAll(true);
-        }
-
-        private void btnClearAll_Click(object sender, EventArgs e)
-        {
-            SetAll(false);
-        }
-
         private void dgvHospitals_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
             if (e.RowIndex >= 0)
@@ -181,7 +156,7 @@ namespace QUALANIX
 
         private void dgvHospitals_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
-            // Mono raises no dirty-state change for a tick; ending the edit commits it
+            // Mono: no dirty-state change for a tick
             if (e.RowIndex >= 0 && e.ColumnIndex == 0)
                 dgvHospitals.EndEdit();
         }
@@ -256,22 +231,11 @@ namespace QUALANIX
             return cmd;
         }
 
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
-
         private void InitializeComponent()
         {
             this.Heading = new System.Windows.Forms.Label();
             this.Instructions = new System.Windows.Forms.Label();
             this.dgvHospitals = new System.Windows.Forms.DataGridView();
-            this.btnSelectAll = new System.Windows.Forms.Button();
-            this.btnClearAll = new System.Windows.Forms.Button();
             this.lblCount = new System.Windows.Forms.Label();
             this.WorkArea.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.Banner)).BeginInit();
@@ -288,8 +252,6 @@ namespace QUALANIX
             this.WorkArea.Controls.Add(this.Heading);
             this.WorkArea.Controls.Add(this.Instructions);
             this.WorkArea.Controls.Add(this.dgvHospitals);
-            this.WorkArea.Controls.Add(this.btnSelectAll);
-            this.WorkArea.Controls.Add(this.btnClearAll);
             this.WorkArea.Controls.Add(this.lblCount);
             this.WorkArea.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.WorkArea.Location = new System.Drawing.Point(144, 1);
@@ -335,34 +297,12 @@ namespace QUALANIX
             this.dgvHospitals.CurrentCellDirtyStateChanged += new System.EventHandler(this.dgvHospitals_CurrentCellDirtyStateChanged);
             this.dgvHospitals.CellContentClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgvHospitals_CellContentClick);
             // 
-            // btnSelectAll
-            // 
-            this.btnSelectAll.BackColor = System.Drawing.Color.LightSteelBlue;
-            this.btnSelectAll.Location = new System.Drawing.Point(20, 578);
-            this.btnSelectAll.Name = "btnSelectAll";
-            this.btnSelectAll.Size = new System.Drawing.Size(100, 26);
-            this.btnSelectAll.TabIndex = 3;
-            this.btnSelectAll.Text = "Select All";
-            this.btnSelectAll.UseVisualStyleBackColor = false;
-            this.btnSelectAll.Click += new System.EventHandler(this.btnSelectAll_Click);
-            // 
-            // btnClearAll
-            // 
-            this.btnClearAll.BackColor = System.Drawing.Color.LightSteelBlue;
-            this.btnClearAll.Location = new System.Drawing.Point(130, 578);
-            this.btnClearAll.Name = "btnClearAll";
-            this.btnClearAll.Size = new System.Drawing.Size(100, 26);
-            this.btnClearAll.TabIndex = 4;
-            this.btnClearAll.Text = "Clear All";
-            this.btnClearAll.UseVisualStyleBackColor = false;
-            this.btnClearAll.Click += new System.EventHandler(this.btnClearAll_Click);
-            // 
             // lblCount
             // 
-            this.lblCount.Location = new System.Drawing.Point(250, 582);
+            this.lblCount.Location = new System.Drawing.Point(20, 582);
             this.lblCount.Name = "lblCount";
             this.lblCount.Size = new System.Drawing.Size(455, 20);
-            this.lblCount.TabIndex = 5;
+            this.lblCount.TabIndex = 3;
             // 
             // HospitalSelection
             // 
