@@ -55,7 +55,7 @@ namespace QUALANIX
                 cmd = new SqlCommand(FetchQuery, conn);
                 ImportDA = new SqlDataAdapter(cmd);
                 ImportDA.Fill(ImportDT);
-                // the grid edits the region by name (Mono's combo cells keep the shown text as value)
+                // the grid edits the region by name: Mono's combo cells show and store the item text
                 ImportDT.Columns.Add("region_name", typeof(string));
                 ImportDT.ColumnChanged += new System.Data.DataColumnChangeEventHandler(ImportDT_ColumnChanged);
 
@@ -73,7 +73,7 @@ namespace QUALANIX
                 }
                 SetRegionNames();
 
-                // set up once shown: Mono drops grid column settings made before
+                // Mono drops column settings made before Load
                 Load += delegate {
                 dgvCMShopsital.DataSource = ImportDT;
                 dgvCMShopsital.Columns[0].ReadOnly = true;
@@ -94,7 +94,7 @@ namespace QUALANIX
                 {
                     DataGridViewComboBoxColumn col = new DataGridViewComboBoxColumn();
                     col.DataSource = dtReg;
-                    col.ValueMember = "RNAME";
+                    col.ValueMember = "RID";
                     col.DisplayMember = "RNAME";
                     col.DataPropertyName = "region_name";
                     dgvCMShopsital.Columns.Add(col);
@@ -110,7 +110,6 @@ namespace QUALANIX
 
 
                 dgvCMShopsital.ClipboardCopyMode = DataGridViewClipboardCopyMode.EnableWithoutHeaderText;
-                dgvCMShopsital.EditingControlShowing += new DataGridViewEditingControlShowingEventHandler(dgvCMShopsital_EditingControlShowing);
                 };
                 cmd.CommandText = UpdateQuery;
                 cmd.Connection.Close();
@@ -150,14 +149,6 @@ namespace QUALANIX
             }
         }
 
-        private void dgvCMShopsital_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
-        {
-            // Mono opens the region list on its first entry; show the cell's own region
-            ComboBox cb = e.Control as ComboBox;
-            if (cb != null)
-                cb.SelectedValue = dgvCMShopsital.CurrentCell.Value;
-        }
-
         private void dgvHosp_CellEnter(object sender, DataGridViewCellEventArgs e)
         {
             dgvHosp.BeginEdit(true);
@@ -172,7 +163,6 @@ namespace QUALANIX
         {
             try
             {
-                dgvCMShopsital.EndEdit();
                 BindingContext[ImportDT].EndCurrentEdit();
                 SqlCommandBuilder cb = new SqlCommandBuilder(ImportDA);
                 System.Data.DataTable dtTemp = ImportDT.GetChanges();
@@ -186,12 +176,6 @@ namespace QUALANIX
                 global.Logger.ShowError(ex);
             }
             base.CompleteScreen();
-        }
-
-        public override void CancelScreen()
-        {
-            if (DialogResult == Wizard.BackResult)
-                CompleteScreen();
         }
 
         private void btnLoadFromFile_Click(object sender, EventArgs e)
