@@ -3,6 +3,7 @@ using System.Data.SqlClient;
 using Microsoft.Win32;
 using System.Windows.Forms;
 using System.Reflection;
+using CPHRE.DataApplicationBlock;
 using System.Collections;
 namespace QUALANIX
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using Microsoft.ApplicationBlocks.Data;
 using System.Data.SqlClient;
 using System.Data.Odbc;
 

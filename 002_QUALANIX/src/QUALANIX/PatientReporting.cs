@@ -7,6 +7,8 @@ namespace QUALANIX
 	using System.Data;
 	using System.Data.SqlClient;
 	using System.Windows.Forms;
+	using CPHRE.DataApplicationBlock;
+	using Microsoft.ApplicationBlocks.Data;
 
 	public class PatientReporting:Form
 	{

@@ -331,7 +331,7 @@ namespace QUALANIX
                         {
                             conn.Close();
                             RARates.RiskAdj RA = new RARates.RiskAdj();
-                            RA.QINotification += new RARates.QINotificationEventHandler(this.RANotificationReceived);
+                            RA.QINotification += new QUALANIX.RARates.QINotificationEventHandler(this.RANotificationReceived);
                             try
                             {
                                 RA.CalculateRiskAdjustments();

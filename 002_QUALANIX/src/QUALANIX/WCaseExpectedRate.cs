@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
+using CPHRE.DataApplicationBlock;
 using System.Data.SqlClient;
 using System;
 using System.Collections;

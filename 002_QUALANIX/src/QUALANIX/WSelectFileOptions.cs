@@ -6,6 +6,7 @@ namespace QUALANIX {
     using System.Data.OleDb;
     using System.IO;
 
+    using Microsoft.ApplicationBlocks.Data;
     
     public class WSelectFileOptions : GWizardScreen {
 

@@ -8,6 +8,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 
+using Microsoft.ApplicationBlocks.Data;
 
 namespace QUALANIX
 {    

@@ -5,6 +5,7 @@ using System.Data.SqlClient;
 using System.Drawing;
 using System.Windows.Forms;
 using QUALANIX.Properties;
+using CPHRE;
 using System.ComponentModel;
 
 namespace QUALANIX

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
+using Microsoft.ApplicationBlocks.Data;
 using System.Data.SqlClient;
 
 namespace QUALANIX {

@@ -1,6 +1,9 @@
 using System;
 using System.Data.SqlClient;
+using ALTENOR.MSDB;
 using Microsoft.VisualBasic;
+using Microsoft.ApplicationBlocks.Data;
+using MONAHRQ.Util;
 
 namespace RARates
 {

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using QUALANIX;
+using CPHRE;
 using CPHRE.RijndaelEncryption;
 
 namespace RARates
