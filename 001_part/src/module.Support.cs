@@ -29,7 +29,7 @@ internal partial class Module
 		InitializeDrgs(&rec);
 		for (int n = 0; n <= 13; n++)
 		{
-			if (*(int *)((nint)(&rec) + 3820 + (nint)n * 4) != -32768) return 1;
+			if (*(int *)((byte *)&rec + 3820 + n * 4) != -32768) return 1;
 		}
 		sbyte *buf = stackalloc sbyte[8];
 		sbyte *src = stackalloc sbyte[4];

@@ -14,7 +14,8 @@ namespace Microsoft.ApplicationBlocks.Data
         // and returns its result sets.
         public static DataSet ExecuteDataset(SqlConnection connection, CommandType commandType, string commandText, params SqlParameter[] commandParameters)
         {
-            using (SqlCommand cmd = PrepareCommand(connection, commandType, commandText, commandParameters, out bool mustClose))
+            bool mustClose;
+            using (SqlCommand cmd = PrepareCommand(connection, commandType, commandText, commandParameters, out mustClose))
             {
                 try
                 {
@@ -37,7 +38,8 @@ namespace Microsoft.ApplicationBlocks.Data
         // Runs the command on the given connection and returns the number of rows affected.
         public static int ExecuteNonQuery(SqlConnection connection, CommandType commandType, string commandText, params SqlParameter[] commandParameters)
         {
-            using (SqlCommand cmd = PrepareCommand(connection, commandType, commandText, commandParameters, out bool mustClose))
+            bool mustClose;
+            using (SqlCommand cmd = PrepareCommand(connection, commandType, commandText, commandParameters, out mustClose))
             {
                 try
                 {

@@ -22,6 +22,11 @@ namespace QUALANIX
 		private TextBox Password;
 		private Button TestBtn;
 		private Label Status;
+		private Label label1;
+		private Label label2;
+		private Label label3;
+		private Label label4;
+		private Label label5;
 		private char calledFrom;	// 'M' = opened from the main menu
 
 		/// <summary> The schema script that creates the program's tables, beside the program. </summary>
@@ -258,13 +263,18 @@ namespace QUALANIX
 
 		private void InitializeComponent()
 		{
-			this.Server = new TextBox();
-			this.Database = new TextBox();
-			this.Authentication = new ComboBox();
-			this.Username = new TextBox();
-			this.Password = new TextBox();
-			this.TestBtn = new Button();
-			this.Status = new Label();
+			Server = new TextBox();
+			Database = new TextBox();
+			Authentication = new ComboBox();
+			Username = new TextBox();
+			Password = new TextBox();
+			TestBtn = new Button();
+			Status = new Label();
+			label1 = new Label();
+			label2 = new Label();
+			label3 = new Label();
+			label4 = new Label();
+			label5 = new Label();
 
 			Label title = new Label();
 			title.Text = "Database Manager";
@@ -276,35 +286,57 @@ namespace QUALANIX
 			this.Controls.Add(title);
 			title.BringToFront();
 
-			string[] captions = { "SQL Server", "Database", "Authentication", "Login", "Password" };
-			Control[] fields = { Server, Database, Authentication, Username, Password };
-			for (int i = 0; i < fields.Length; i++)
-			{
-				Label l = new Label();
-				l.Text = captions[i];
-				l.Location = new Point(20, 24 + i * 34);
-				l.Size = new Size(120, 20);
-				WorkArea.Controls.Add(l);
-				fields[i].Location = new Point(150, 22 + i * 34);
-				fields[i].Size = new Size(300, 20);
-				fields[i].Name = captions[i].Replace(" ", "");
-				WorkArea.Controls.Add(fields[i]);
-			}
-			this.Authentication.DropDownStyle = ComboBoxStyle.DropDownList;
-			this.Authentication.Items.AddRange(new object[] { "Windows Authentication", "SQL Server Authentication" });
-			this.Password.PasswordChar = '*';
+			label1.Location = new Point(20, 24);
+			label1.Text = "SQL Server";
 
-			this.TestBtn.Text = "Test Connection";
-			this.TestBtn.Name = "TestBtn";
-			this.TestBtn.Location = new Point(150, 200);
-			this.TestBtn.Size = new Size(140, 25);
-			this.TestBtn.Click += new EventHandler(TestBtn_Click);
-			WorkArea.Controls.Add(this.TestBtn);
+			Server.Location = new Point(150, 22);
+			Server.Name = "Server";
+			Server.Size = new Size(300, 20);
 
-			this.Status.Location = new Point(20, 240);
-			this.Status.Size = new Size(530, 100);
-			this.Status.Name = "Status";
-			WorkArea.Controls.Add(this.Status);
+			label2.Location = new Point(20, 58);
+			label2.Text = "Database";
+
+			Database.Location = new Point(150, 56);
+			Database.Name = "Database";
+			Database.Size = new Size(300, 20);
+
+			label3.Location = new Point(20, 92);
+			label3.Text = "Authentication";
+
+			Authentication.DropDownStyle = ComboBoxStyle.DropDownList;
+			Authentication.Items.AddRange(new object[] { "Windows Authentication", "SQL Server Authentication" });
+			Authentication.Location = new Point(150, 90);
+			Authentication.Name = "Authentication";
+			Authentication.Size = new Size(300, 20);
+
+			label4.Location = new Point(20, 126);
+			label4.Text = "Login";
+
+			Username.Location = new Point(150, 124);
+			Username.Name = "Username";
+			Username.Size = new Size(300, 20);
+
+			label5.Location = new Point(20, 160);
+			label5.Text = "Password";
+
+			Password.Location = new Point(150, 158);
+			Password.Name = "Password";
+			Password.PasswordChar = '*';
+			Password.Size = new Size(300, 20);
+
+			WorkArea.Controls.AddRange(new Control[] { label1, Server, label2, Database, label3, Authentication, label4, Username, label5, Password });
+
+			TestBtn.Text = "Test Connection";
+			TestBtn.Name = "TestBtn";
+			TestBtn.Location = new Point(150, 200);
+			TestBtn.Size = new Size(140, 25);
+			TestBtn.Click += new EventHandler(TestBtn_Click);
+			WorkArea.Controls.Add(TestBtn);
+
+			Status.Location = new Point(20, 240);
+			Status.Size = new Size(530, 100);
+			Status.Name = "Status";
+			WorkArea.Controls.Add(Status);
 
 			this.Text = "Database Manager";
 			this.Name = "DatabaseManager";

@@ -8,10 +8,8 @@
  * the CMS provider ID in provider_ID) are filed under the discharge hospital's ID.
  */
 using System;
-using System.ComponentModel;
 using System.Data;
 using System.Data.SqlClient;
-using System.Drawing;
 using System.Windows.Forms;
 
 namespace QUALANIX
@@ -94,7 +92,7 @@ namespace QUALANIX
                 dgvLinks.Columns.Add(TextColumn("zip", "ZIP", 55));
 
                 DataGridViewComboBoxColumn col = new DataGridViewComboBoxColumn();
-                // the cell holds the label: Mono's combo cells neither show DisplayMember nor store ValueMember
+                // the cell holds the label: Mono's combo cells show and store the item text
                 col.DataPropertyName = "cms";
                 col.HeaderText = "CMS Hospital";
                 col.DataSource = dtCMS;
@@ -170,7 +168,7 @@ namespace QUALANIX
 
         private void dgvLinks_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
         {
-            // Mono opens the list on its first entry; show the cell's own choice
+            // else Mono shows the list's first item
             ComboBox cb = e.Control as ComboBox;
             if (cb != null)
                 cb.SelectedValue = dgvLinks.CurrentCell.Value;

@@ -8,10 +8,8 @@
  * 3 HRR); the later screens list counties, CMS hospitals and regions from them.
  */
 using System;
-using System.ComponentModel;
 using System.Data;
 using System.Data.SqlClient;
-using System.Drawing;
 using System.Windows.Forms;
 
 namespace QUALANIX
@@ -62,7 +60,7 @@ namespace QUALANIX
             rbCustom.CheckedChanged += new EventHandler(GroupingChanged);
             GroupingChanged(null, null);
 
-            // once the screen is shown: Mono drops the grid's column settings made before
+            // Mono drops column settings made before Load
             Load += delegate { ShowRegions(); };
         }
 

@@ -21,6 +21,16 @@ namespace QUALANIX
 		private NumericUpDown MaxTotalErrorsToLog;
 		private NumericUpDown NumRowsBetweenLogMessages;
 		private NumericUpDown MaxHospitals;
+		private Label label1;
+		private Label label2;
+		private Label label3;
+		private Label label4;
+		private Label label5;
+		private Label label6;
+		private Label label7;
+		private Label label8;
+		private Label label9;
+		private Label label10;
 		private Button ExportBtn;
 		private Button ImportBtn;
 
@@ -96,67 +106,128 @@ namespace QUALANIX
 			}
 		}
 
-		private NumericUpDown Number(int max)
-		{
-			NumericUpDown n = new NumericUpDown();
-			n.Maximum = max;
-			n.Minimum = 0;
-			return n;
-		}
-
 		private void InitializeComponent()
 		{
-			this.TextSeparator = new ComboBox();
-			this.TextSeparator.DropDownStyle = ComboBoxStyle.DropDownList;
-			this.TextSeparator.Items.AddRange(new object[] { "Comma", "Tab" });
-			this.QueryShortTimeout = Number(100000);
-			this.QueryLongTimeout = Number(1000000);
-			this.MaxRowsInReadabilityCheck = Number(100000000);
-			this.MaxLogFileSizeBytes = Number(1000000000);
-			this.VerboseLog = new CheckBox();
-			this.MaxIndividualErrorsToLog = Number(100000);
-			this.MaxTotalErrorsToLog = Number(1000000);
-			this.NumRowsBetweenLogMessages = Number(100000000);
-			this.MaxHospitals = Number(100000);
+			label1 = new Label();
+			TextSeparator = new ComboBox();
+			label2 = new Label();
+			QueryShortTimeout = new NumericUpDown();
+			label3 = new Label();
+			QueryLongTimeout = new NumericUpDown();
+			label4 = new Label();
+			MaxRowsInReadabilityCheck = new NumericUpDown();
+			label5 = new Label();
+			MaxLogFileSizeBytes = new NumericUpDown();
+			label6 = new Label();
+			VerboseLog = new CheckBox();
+			label7 = new Label();
+			MaxIndividualErrorsToLog = new NumericUpDown();
+			label8 = new Label();
+			MaxTotalErrorsToLog = new NumericUpDown();
+			label9 = new Label();
+			NumRowsBetweenLogMessages = new NumericUpDown();
+			label10 = new Label();
+			MaxHospitals = new NumericUpDown();
 
-			string[] captions = { "Text separator", "Short query timeout (seconds)", "Long query timeout (seconds)",
-				"Rows in readability check (0 = all)", "Maximum log file size (bytes)", "Verbose log",
-				"Individual errors to log", "Total errors to log", "Rows loaded between log messages",
-				"Maximum number of hospitals" };
-			Control[] fields = { TextSeparator, QueryShortTimeout, QueryLongTimeout, MaxRowsInReadabilityCheck,
-				MaxLogFileSizeBytes, VerboseLog, MaxIndividualErrorsToLog, MaxTotalErrorsToLog,
-				NumRowsBetweenLogMessages, MaxHospitals };
-			string[] names = { "TextSeparator", "QueryShortTimeout", "QueryLongTimeout", "MaxRowsInReadabilityCheck",
-				"MaxLogFileSizeBytes", "VerboseLog", "MaxIndividualErrorsToLog", "MaxTotalErrorsToLog",
-				"NumRowsBetweenLogMessages", "MaxHospitals" };
-			for (int i = 0; i < fields.Length; i++)
-			{
-				Label l = new Label();
-				l.Text = captions[i];
-				l.Location = new Point(20, 12 + i * 28);
-				l.Size = new Size(250, 20);
-				WorkArea.Controls.Add(l);
-				fields[i].Name = names[i];
-				fields[i].Location = new Point(280, 10 + i * 28);
-				fields[i].Size = new Size(150, 20);
-				WorkArea.Controls.Add(fields[i]);
-			}
+			label1.AutoSize = true;
+			label1.Location = new Point(20, 12);
+			label1.Text = "Text separator";
 
-			this.ExportBtn = new Button();
-			this.ExportBtn.Text = "Export Options...";
-			this.ExportBtn.Name = "ExportBtn";
-			this.ExportBtn.Location = new Point(20, 300);
-			this.ExportBtn.Size = new Size(140, 25);
-			this.ExportBtn.Click += new EventHandler(ExportBtn_Click);
-			WorkArea.Controls.Add(this.ExportBtn);
+			TextSeparator.DropDownStyle = ComboBoxStyle.DropDownList;
+			TextSeparator.Items.AddRange(new object[] { "Comma", "Tab" });
+			TextSeparator.Location = new Point(280, 10);
+			TextSeparator.Name = "TextSeparator";
 
-			this.ImportBtn = new Button();
-			this.ImportBtn.Text = "Import Options...";
-			this.ImportBtn.Name = "ImportBtn";
-			this.ImportBtn.Location = new Point(180, 300);
-			this.ImportBtn.Size = new Size(140, 25);
-			this.ImportBtn.Click += new EventHandler(ImportBtn_Click);
-			WorkArea.Controls.Add(this.ImportBtn);
+			label2.AutoSize = true;
+			label2.Location = new Point(20, 40);
+			label2.Text = "Short query timeout (seconds)";
+
+			QueryShortTimeout.Location = new Point(280, 38);
+			QueryShortTimeout.Maximum = 100000;
+			QueryShortTimeout.Name = "QueryShortTimeout";
+
+			label3.AutoSize = true;
+			label3.Location = new Point(20, 68);
+			label3.Text = "Long query timeout (seconds)";
+
+			QueryLongTimeout.Location = new Point(280, 66);
+			QueryLongTimeout.Maximum = 1000000;
+			QueryLongTimeout.Name = "QueryLongTimeout";
+
+			label4.AutoSize = true;
+			label4.Location = new Point(20, 96);
+			label4.Text = "Rows in readability check (0 = all)";
+
+			MaxRowsInReadabilityCheck.Location = new Point(280, 94);
+			MaxRowsInReadabilityCheck.Maximum = 100000000;
+			MaxRowsInReadabilityCheck.Name = "MaxRowsInReadabilityCheck";
+
+			label5.AutoSize = true;
+			label5.Location = new Point(20, 124);
+			label5.Text = "Maximum log file size (bytes)";
+
+			MaxLogFileSizeBytes.Location = new Point(280, 122);
+			MaxLogFileSizeBytes.Maximum = 1000000000;
+			MaxLogFileSizeBytes.Name = "MaxLogFileSizeBytes";
+
+			label6.AutoSize = true;
+			label6.Location = new Point(20, 152);
+			label6.Text = "Verbose log";
+
+			VerboseLog.Location = new Point(280, 150);
+			VerboseLog.Name = "VerboseLog";
+
+			label7.AutoSize = true;
+			label7.Location = new Point(20, 180);
+			label7.Text = "Individual errors to log";
+
+			MaxIndividualErrorsToLog.Location = new Point(280, 178);
+			MaxIndividualErrorsToLog.Maximum = 100000;
+			MaxIndividualErrorsToLog.Name = "MaxIndividualErrorsToLog";
+
+			label8.AutoSize = true;
+			label8.Location = new Point(20, 208);
+			label8.Text = "Total errors to log";
+
+			MaxTotalErrorsToLog.Location = new Point(280, 206);
+			MaxTotalErrorsToLog.Maximum = 1000000;
+			MaxTotalErrorsToLog.Name = "MaxTotalErrorsToLog";
+
+			label9.AutoSize = true;
+			label9.Location = new Point(20, 236);
+			label9.Text = "Rows loaded between log messages";
+
+			NumRowsBetweenLogMessages.Location = new Point(280, 234);
+			NumRowsBetweenLogMessages.Maximum = 100000000;
+			NumRowsBetweenLogMessages.Name = "NumRowsBetweenLogMessages";
+
+			label10.AutoSize = true;
+			label10.Location = new Point(20, 264);
+			label10.Text = "Maximum number of hospitals";
+
+			MaxHospitals.Location = new Point(280, 262);
+			MaxHospitals.Maximum = 100000;
+			MaxHospitals.Name = "MaxHospitals";
+
+			WorkArea.Controls.AddRange(new Control[] { label1, TextSeparator, label2, QueryShortTimeout, label3, QueryLongTimeout,
+				label4, MaxRowsInReadabilityCheck, label5, MaxLogFileSizeBytes, label6, VerboseLog, label7, MaxIndividualErrorsToLog,
+				label8, MaxTotalErrorsToLog, label9, NumRowsBetweenLogMessages, label10, MaxHospitals });
+
+			ExportBtn = new Button();
+			ExportBtn.Text = "Export Options...";
+			ExportBtn.Name = "ExportBtn";
+			ExportBtn.Location = new Point(20, 300);
+			ExportBtn.Size = new Size(140, 25);
+			ExportBtn.Click += new EventHandler(ExportBtn_Click);
+			WorkArea.Controls.Add(ExportBtn);
+
+			ImportBtn = new Button();
+			ImportBtn.Text = "Import Options...";
+			ImportBtn.Name = "ImportBtn";
+			ImportBtn.Location = new Point(180, 300);
+			ImportBtn.Size = new Size(140, 25);
+			ImportBtn.Click += new EventHandler(ImportBtn_Click);
+			WorkArea.Controls.Add(ImportBtn);
 
 			this.Text = "Program Options";
 			this.Name = "WProgramOptions";
