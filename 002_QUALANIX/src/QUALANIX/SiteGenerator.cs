@@ -236,8 +236,7 @@ namespace QUALANIX
             }
             Directory.CreateDirectory(to);
             foreach (string f in Directory.GetFiles(from))
-                if (!f.EndsWith(".py"))
-                    File.Copy(f, Path.Combine(to, Path.GetFileName(f)), true);
+                File.Copy(f, Path.Combine(to, Path.GetFileName(f)), true);
         }
 
         private static string jsText(string s)
