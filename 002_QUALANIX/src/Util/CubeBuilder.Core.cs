@@ -26,7 +26,6 @@ namespace Util
     public partial class CubeBuilder
     {
         private SqlConnection Conn;
-        private string connectionString = "";
         private int stateCode = 0;
         private string regionStateFips = "";
 
@@ -105,12 +104,11 @@ namespace Util
 
         public CubeBuilder(string connString, int stateCode, string regionStateFips)
         {
-            connectionString = connString;
             this.stateCode = stateCode;
             this.regionStateFips = regionStateFips ?? "";
             try
             {
-                Conn = new SqlConnection(connectionString);
+                Conn = new SqlConnection(connString);
                 Conn.Open();
             }
             catch (Exception error)

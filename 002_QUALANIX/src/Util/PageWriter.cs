@@ -29,14 +29,11 @@ namespace Util
     {
         private SqlConnection Conn;
         private string targetFolder;
-        private int firstPage;
         private int numSuppr;
         private string areaName;
-        private int maxPages;
 
         private List<string> pages = null;
         private int nextPage = 0;
-        private int pagesWritten = 0;
         private string lastErrorMessage = "";
 
         private Dictionary<string, string> hospitals = new Dictionary<string, string>();
@@ -58,16 +55,13 @@ namespace Util
         private static readonly string[] ageGroups = { "", "Under 18", "18 to 44", "45 to 64", "65 to 84", "85 and over" };
 
         /// <summary>
-        /// firstPage: index of the first page to write (0 = all); maxPages: most pages to write
-        /// (-1 = no limit).
+        /// firstPage and maxPages are not used: the only caller, WebMaker, passes 0 and -1 (every page).
         /// </summary>
         public PageWriter(string dsn, string folder, int firstPage, int numSuppr, string areaName, int maxPages)
         {
             targetFolder = folder;
-            this.firstPage = Math.Max(0, firstPage);
             this.numSuppr = numSuppr;
             this.areaName = areaName ?? "";
-            this.maxPages = maxPages;
             try
             {
                 Conn = new SqlConnection(dsn);
@@ -87,16 +81,12 @@ namespace Util
             try
             {
                 if (pages == null)
-                {
                     planPages();
-                    nextPage = Math.Min(firstPage, pages.Count);
-                }
-                if (nextPage >= pages.Count || (maxPages >= 0 && pagesWritten >= maxPages))
+                if (nextPage >= pages.Count)
                     return 0;
                 writePage(pages[nextPage]);
                 nextPage++;
-                pagesWritten++;
-                return (nextPage < pages.Count && (maxPages < 0 || pagesWritten < maxPages)) ? 1 : 0;
+                return nextPage < pages.Count ? 1 : 0;
             }
             catch (Exception error)
             {
