@@ -259,57 +259,55 @@ namespace Util
         {
             b.Append(intro("all discharges"));
             DataTable all = query("SELECT * FROM UT_ALLDXPR ORDER BY CATVAR, CATVAL");
-            b.Append(utilTable("All discharges by patient group", "Patient group", all, r => catLabel(r), false));
+            b.Append(utilTable("All discharges by patient group", "Patient group", all, "CATVAR", false));
             if (hasTable("UT_HREG"))
-                b.Append(utilTable("All discharges by region", "Region", query("SELECT * FROM UT_HREG WHERE CATVAR = 0 ORDER BY REGION_ID"), r => regionName(r["REGION_ID"]), false));
-            b.Append(utilTable("All discharges by hospital", "Hospital", query("SELECT * FROM UT_HOSP WHERE CATVAR = 0 ORDER BY HOSPID"), r => hospitalName(r["HOSPID"]), false));
+                b.Append(utilTable("All discharges by region", "Region", query("SELECT * FROM UT_HREG WHERE CATVAR = 0 ORDER BY REGION_ID"), "REGION_ID", false));
+            b.Append(utilTable("All discharges by hospital", "Hospital", query("SELECT * FROM UT_HOSP WHERE CATVAR = 0 ORDER BY HOSPID"), "HOSPID", false));
         }
 
         private void writeUtilDim(StringBuilder b, string dim)
         {
             b.Append(intro(dimTitle(dim)));
             DataTable t = query("SELECT * FROM UT_" + dim + " WHERE CATVAR = 0 ORDER BY " + dim);
-            b.Append(utilTable(dimTitle(dim), dim, t,
-                r => "<a href='u_" + dim + "_" + r[dim] + ".html'>" + r[dim] + "</a> " + enc(label(dim, r[dim].ToString())), isCCS(dim)));
+            b.Append(utilTable(dimTitle(dim), dim, t, dim, isCCS(dim)));
         }
 
         private void writeUtilCode(StringBuilder b, string dim, string code)
         {
             List<SqlParameter> p = codeParm(dim, code);
             b.Append("<p><a href='u_" + dim + ".html'>&lt; All " + enc(dimTitle(dim)) + "</a></p>\r\n");
-            b.Append(utilTable("By patient group", "Patient group", query("SELECT * FROM UT_" + dim + " WHERE " + dim + " = @code ORDER BY CATVAR, CATVAL", p), r => catLabel(r), isCCS(dim)));
+            b.Append(utilTable("By patient group", "Patient group", query("SELECT * FROM UT_" + dim + " WHERE " + dim + " = @code ORDER BY CATVAR, CATVAL", p), "CATVAR", isCCS(dim)));
             if (hasTable("UT_HREG" + dim))
-                b.Append(utilTable("By region", "Region", query("SELECT * FROM UT_HREG" + dim + " WHERE " + dim + " = @code AND CATVAR = 0 ORDER BY REGION_ID", codeParm(dim, code)), r => regionName(r["REGION_ID"]), isCCS(dim)));
-            b.Append(utilTable("By hospital", "Hospital", query("SELECT * FROM UT_HOSP" + dim + " WHERE " + dim + " = @code AND CATVAR = 0 ORDER BY HOSPID", codeParm(dim, code)), r => hospitalName(r["HOSPID"]), isCCS(dim)));
+                b.Append(utilTable("By region", "Region", query("SELECT * FROM UT_HREG" + dim + " WHERE " + dim + " = @code AND CATVAR = 0 ORDER BY REGION_ID", codeParm(dim, code)), "REGION_ID", isCCS(dim)));
+            b.Append(utilTable("By hospital", "Hospital", query("SELECT * FROM UT_HOSP" + dim + " WHERE " + dim + " = @code AND CATVAR = 0 ORDER BY HOSPID", codeParm(dim, code)), "HOSPID", isCCS(dim)));
         }
 
         private void writeRatesAll(StringBuilder b)
         {
             b.Append(intro("all discharges by patient county"));
             if (hasTable("UT_INSTATE"))
-                b.Append(rateTable("Residents of the area by patient group", "Patient group", query("SELECT * FROM UT_INSTATE ORDER BY CATVAR, CATVAL"), r => catLabel(r), false));
-            b.Append(rateTable("All discharges by patient county", "County", query("SELECT * FROM UT_CNTY WHERE CATVAR = 0 ORDER BY STCO"), r => countyName(r["STCO"]), false));
+                b.Append(rateTable("Residents of the area by patient group", "Patient group", query("SELECT * FROM UT_INSTATE ORDER BY CATVAR, CATVAL"), "CATVAR", false));
+            b.Append(rateTable("All discharges by patient county", "County", query("SELECT * FROM UT_CNTY WHERE CATVAR = 0 ORDER BY STCO"), "STCO", false));
         }
 
         private void writeRatesDim(StringBuilder b, string dim)
         {
             b.Append(intro(dimTitle(dim) + " for residents of the area"));
             DataTable t = query("SELECT * FROM UT_INSTATE" + dim + " WHERE CATVAR = 0 ORDER BY " + dim);
-            b.Append(rateTable(dimTitle(dim), dim, t,
-                r => "<a href='r_" + dim + "_" + r[dim] + ".html'>" + r[dim] + "</a> " + enc(label(dim, r[dim].ToString())), isCCS(dim)));
+            b.Append(rateTable(dimTitle(dim), dim, t, dim, isCCS(dim)));
         }
 
         private void writeRatesCode(StringBuilder b, string dim, string code)
         {
             b.Append("<p><a href='r_" + dim + ".html'>&lt; All " + enc(dimTitle(dim)) + "</a></p>\r\n");
             if (hasTable("UT_INSTATE" + dim))
-                b.Append(rateTable("Residents of the area by patient group", "Patient group", query("SELECT * FROM UT_INSTATE" + dim + " WHERE " + dim + " = @code ORDER BY CATVAR, CATVAL", codeParm(dim, code)), r => catLabel(r), isCCS(dim)));
-            b.Append(rateTable("By patient county", "County", query("SELECT * FROM UT_CNTY" + dim + " WHERE " + dim + " = @code AND CATVAR = 0 ORDER BY STCO", codeParm(dim, code)), r => countyName(r["STCO"]), isCCS(dim)));
+                b.Append(rateTable("Residents of the area by patient group", "Patient group", query("SELECT * FROM UT_INSTATE" + dim + " WHERE " + dim + " = @code ORDER BY CATVAR, CATVAL", codeParm(dim, code)), "CATVAR", isCCS(dim)));
+            b.Append(rateTable("By patient county", "County", query("SELECT * FROM UT_CNTY" + dim + " WHERE " + dim + " = @code AND CATVAR = 0 ORDER BY STCO", codeParm(dim, code)), "STCO", isCCS(dim)));
         }
 
         // ---------------------------------------------------------------- tables
 
-        private string utilTable(string caption, string firstHeader, DataTable t, Func<DataRow, string> rowLabel, bool ccs)
+        private string utilTable(string caption, string firstHeader, DataTable t, string labelColumn, bool ccs)
         {
             bool medians = hasValues(t, "MEDLOS");
             List<string> heads = new List<string>();
@@ -329,7 +327,7 @@ namespace Util
             foreach (DataRow r in t.Rows)
             {
                 bool sup = suppressed(r["N"]);
-                b.Append("<tr><td class='lft'>" + rowLabel(r) + "</td>");
+                b.Append("<tr><td class='lft'>" + rowLabel(r, labelColumn, "u_") + "</td>");
                 cell(b, count(r["N"]));
                 if (ccs) cell(b, count(r["NALL"]));
                 cell(b, sup ? "c" : number(r["MEANLOS"], "0.0"));
@@ -345,7 +343,7 @@ namespace Util
             return tableEnd(b, t.Rows.Count);
         }
 
-        private string rateTable(string caption, string firstHeader, DataTable t, Func<DataRow, string> rowLabel, bool ccs)
+        private string rateTable(string caption, string firstHeader, DataTable t, string labelColumn, bool ccs)
         {
             int per = options.WebRatesDenom > 0 ? options.WebRatesDenom : 1000;
             List<string> heads = new List<string>();
@@ -364,7 +362,7 @@ namespace Util
                 bool sup = suppressed(r["N"]);
                 double pop = r["POP"] == DBNull.Value ? 0 : Convert.ToDouble(r["POP"]);
                 double n = r["N"] == DBNull.Value ? 0 : Convert.ToDouble(r["N"]);
-                b.Append("<tr><td class='lft'>" + rowLabel(r) + "</td>");
+                b.Append("<tr><td class='lft'>" + rowLabel(r, labelColumn, "r_") + "</td>");
                 cell(b, count(r["N"]));
                 if (ccs) cell(b, count(r["NALL"]));
                 cell(b, pop > 0 ? pop.ToString("#,##0", us) : "-");
@@ -432,6 +430,19 @@ namespace Util
         }
 
         // ---------------------------------------------------------------- names
+
+        // the first cell of a row, by the column that names it; a code of a dimension links to its page
+        private string rowLabel(DataRow r, string column, string prefix)
+        {
+            switch (column)
+            {
+                case "CATVAR": return catLabel(r);
+                case "REGION_ID": return regionName(r[column]);
+                case "HOSPID": return hospitalName(r[column]);
+                case "STCO": return countyName(r[column]);
+                default: return "<a href='" + prefix + column + "_" + r[column] + ".html'>" + r[column] + "</a> " + enc(label(column, r[column].ToString()));
+            }
+        }
 
         private string catLabel(DataRow r)
         {
