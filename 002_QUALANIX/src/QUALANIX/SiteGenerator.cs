@@ -21,21 +21,16 @@ namespace QUALANIX
         private string logoFile = "";
         private string logoName = "";
 
-        public string ScreenTitle { get; set; }
-        public string AreaName { get; set; }
-        public string EntityName { get; set; }
-        public string LogoWidth { get; set; }
-        public string LogoHeight { get; set; }
+        public string ScreenTitle = "";
+        public string AreaName = "";
+        public string EntityName = "";
+        public string LogoWidth = "";
+        public string LogoHeight = "";
 
         public SiteGenerator(string folder)
         {
             this.folder = folder;
             templateDir = Path.Combine(Path.GetDirectoryName(typeof(SiteGenerator).Assembly.Location), "WebTemplates");
-            ScreenTitle = "";
-            AreaName = "";
-            EntityName = "";
-            LogoWidth = "";
-            LogoHeight = "";
         }
 
         /// <summary>
