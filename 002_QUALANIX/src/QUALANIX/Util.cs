@@ -154,10 +154,12 @@ namespace QUALANIX
         /// </summary>
         public static void OpenWithSystem(string file)
         {
-            if (Environment.OSVersion.Platform == PlatformID.Unix && !System.IO.File.Exists(file))
-                throw new System.ComponentModel.Win32Exception(2);   // "The system cannot find the file specified"
             if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                if (!System.IO.File.Exists(file))
+                    throw new System.ComponentModel.Win32Exception(2);   // "The system cannot find the file specified"
                 System.Diagnostics.Process.Start("xdg-open", "\"" + file + "\"");
+            }
             else
                 System.Diagnostics.Process.Start(file);
         }
