@@ -29,21 +29,8 @@ namespace Qualanix.Tests
             Exception failed = null;
             Db.WithProgramSettings(() => Ui.Run(() => Ui.Main(), forms =>
             {
-                SplashScreen splash = forms.OfType<SplashScreen>().FirstOrDefault();
-                if (splash != null && !clicked)
-                {
-                    Ui.Find<Button>(splash, "CloseButton").PerformClick();
+                if (Ui.StartingFromMenu(forms, button, ref clicked, before))
                     return false;
-                }
-                MainWindow mw = forms.OfType<MainWindow>().FirstOrDefault();
-                if (!clicked && mw != null && mw.Visible)
-                {
-                    QUALANIX.MainMenu menu = mw.Controls.OfType<QUALANIX.MainMenu>().First();
-                    before?.Invoke(menu);
-                    clicked = true;
-                    mw.BeginInvoke((Action)Ui.Find<Button>(menu, button).PerformClick);
-                    return false;
-                }
                 T screen = forms.OfType<T>().FirstOrDefault();
                 if (done || screen == null || !screen.Visible)
                     return done && screen == null;          // the program ends once the screen has closed

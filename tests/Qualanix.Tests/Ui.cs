@@ -62,6 +62,27 @@ namespace Qualanix.Tests
             main.Invoke(null, new object[] { args });
         }
 
+        /// <summary>
+        /// The start of a task menu job as a user does it, for an onIdle of Run(Main): closes the
+        /// splash screen, then clicks the menu button once (after before(menu)). True until then.
+        /// </summary>
+        public static bool StartingFromMenu(Form[] forms, string button, ref bool clicked, Action<QUALANIX.MainMenu> before)
+        {
+            if (clicked) return false;
+            QUALANIX.SplashScreen splash = forms.OfType<QUALANIX.SplashScreen>().FirstOrDefault();
+            QUALANIX.MainWindow mw = forms.OfType<QUALANIX.MainWindow>().FirstOrDefault();
+            if (splash != null)
+                Find<Button>(splash, "CloseButton").PerformClick();
+            else if (mw != null)
+            {
+                QUALANIX.MainMenu menu = mw.Controls.OfType<QUALANIX.MainMenu>().First();
+                before?.Invoke(menu);
+                clicked = true;
+                mw.BeginInvoke((Action)Find<Button>(menu, button).PerformClick);
+            }
+            return true;
+        }
+
         public static T Find<T>(Control parent, string name) where T : Control
         {
             return parent.Controls.Find(name, true).OfType<T>().First();

@@ -24,19 +24,8 @@ namespace Qualanix.Tests
             bool clicked = false, done = false;
             Db.WithProgramSettings(() => Ui.Run(() => Ui.Main(), forms =>
             {
-                SplashScreen splash = forms.OfType<SplashScreen>().FirstOrDefault();
-                if (splash != null && !clicked)
-                {
-                    Ui.Find<Button>(splash, "CloseButton").PerformClick();
+                if (Ui.StartingFromMenu(forms, button, ref clicked, null))
                     return false;
-                }
-                MainWindow mw = forms.OfType<MainWindow>().FirstOrDefault();
-                if (!clicked && mw != null)
-                {
-                    clicked = true;
-                    mw.BeginInvoke((Action)Ui.Find<Button>(mw, button).PerformClick);
-                    return false;
-                }
                 if (done || (clicked && act(forms)))
                     done = true;
                 return done && forms.Length == 1;
