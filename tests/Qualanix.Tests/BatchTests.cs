@@ -102,6 +102,10 @@ namespace Qualanix.Tests
             Assert.Equal(1, Batch.Run("-CHANGELOGFILE", log, "-HELP"));
             Assert.Equal(1, Batch.Run("-CHANGELOGFILE", log, "bogus", "-NOSUCH"));
             Assert.Equal(1, Batch.Run("-CHANGELOGFILE", log, "-DUMMYFILE", Path.Combine(Temp("no-such-folder"), "dummy.txt")));
+            string renamed = Temp("renamed_year.csv");   // its mapping names YEAR: Discharge Year is not mapped and the load throws
+            File.WriteAllText(renamed, File.ReadAllText(Db.DataFile("discharges.csv")).Replace(",YEAR,", ",DYEAR,"));
+            Assert.Equal(1, Batch.Run("-CHANGELOGFILE", log, "-IMPORT", renamed, Db.DataFile("discharges.qim")));
+            Assert.Equal(0, Batch.Run("-IMPORT", Db.DataFile("discharges.csv"), Db.DataFile("discharges.qim")));   // the discharges other tests read
             string text = File.ReadAllText(log);
             Assert.Contains("Invalid option #2: bogus", text);
             Assert.Contains("I don't know this command: -NOSUCH", text);

@@ -101,7 +101,15 @@ namespace QUALANIX
                 filename = "..." + filename.Substring(filename.Length - 57);
             }
             FilenameDisplay.Text = filename;
-            this.Shown += delegate { if (StartWhenShown) btnStartStop_Click(btnStartStop, EventArgs.Empty); };
+            this.Shown += delegate
+            {
+                try { if (StartWhenShown) btnStartStop_Click(btnStartStop, EventArgs.Empty); }
+                catch (Exception ex) when (@global.BatchMode)  // nobody to see it: log it and stop the wizard
+                {
+                    @global.Logger.ShowError(Text, ex);
+                    DialogResult = Wizard.ErrorResult;
+                }
+            };
         }
         #endregion
 
