@@ -261,6 +261,10 @@ namespace Qualanix.Tests
                         g.EditingControl.Text = "Rockville Adventist Medical";
                         g.EndEdit();
                         PickInCombo(g, rockville.Cells[region], "Bethesda, MD");
+                        PickInCombo(g, GridRow(g, provid, "490032").Cells[region], "Arlington, VA");
+                        g.CurrentCell = rockville.Cells[region];     // its list opened again and left without a pick: Bethesda stays
+                        g.BeginEdit(true);
+                        g.EndEdit();
                         Click(c.Buttons.NextBtn);
                     })
                     .On<HospitalSelection>(s =>

@@ -94,7 +94,7 @@ namespace QUALANIX
                 {
                     DataGridViewComboBoxColumn col = new DataGridViewComboBoxColumn();
                     col.DataSource = dtReg;
-                    col.ValueMember = "RID";
+                    col.ValueMember = "RNAME";
                     col.DisplayMember = "RNAME";
                     col.DataPropertyName = "region_name";
                     dgvCMShopsital.Columns.Add(col);
@@ -110,6 +110,7 @@ namespace QUALANIX
 
 
                 dgvCMShopsital.ClipboardCopyMode = DataGridViewClipboardCopyMode.EnableWithoutHeaderText;
+                dgvCMShopsital.EditingControlShowing += new DataGridViewEditingControlShowingEventHandler(dgvCMShopsital_EditingControlShowing);
                 };
                 cmd.CommandText = UpdateQuery;
                 cmd.Connection.Close();
@@ -147,6 +148,14 @@ namespace QUALANIX
                 if (g["RNAME"].Equals(e.ProposedValue))
                     e.Row["region_id"] = g["RID"];
             }
+        }
+
+        private void dgvCMShopsital_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
+        {
+            // Mono opens the region list on its first entry: open it on the cell's own region
+            ComboBox cb = e.Control as ComboBox;
+            if (cb != null)
+                cb.SelectedValue = dgvCMShopsital.CurrentCell.Value;
         }
 
         private void dgvHosp_CellEnter(object sender, DataGridViewCellEventArgs e)
