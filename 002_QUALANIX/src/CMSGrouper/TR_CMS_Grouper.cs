@@ -303,10 +303,9 @@ namespace CMSGrouper
             }
             catch (Exception e)
             {
-                QUALANIX.global.Logger.ShowError(e);
                 // Unexpected exceptions count numExceptions down, and the call that brings it to
                 // zero shows a final notice and returns -99. In every other case, including after
-                // the budget is spent, LastError is set and 0 is returned.
+                // the budget is spent, LastError is set and -1 is returned.
                 if (numExceptions > 0)
                 {
                     numExceptions--;
@@ -318,7 +317,7 @@ namespace CMSGrouper
                     }
                 }
                 LastError = "CMS Grouper Exception: " + e.Message;
-                return 0;
+                return -1;
             }
         }
 
