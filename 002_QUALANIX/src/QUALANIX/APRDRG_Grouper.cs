@@ -253,6 +253,10 @@ namespace QUALANIX
             {
                bwoption = BirthWeightOptionChoice;
             }
+            else
+            {
+               bwoption = DefaultBirthWeightOption;
+            }
 
             global.Logger.Log("APR(tm) DRG Grouper birthweight option " + BirthWeightOptions[bwoption]);
 
@@ -443,7 +447,7 @@ namespace QUALANIX
                      xriskmort.parmValue = DBNull.Value;
                   return null;
                }
-               else
+               else if (ADType == APRDRGType.Standard)
                {
                   if (ADrc >= errCounts.Length || ADrc < 0)
                   {
