@@ -193,9 +193,18 @@ namespace QUALANIX
             {
                 LoadHospitalInfo loadInfo = new LoadHospitalInfo(ValidRegions);
                 loadInfo.ShowDialog(this);
+                loadInfo.Dispose();
                 cmd.CommandText = FetchQuery;
                 ImportDT.Clear();
                 ImportDA.Fill(ImportDT);
+                foreach (System.Data.DataRow r in ImportDT.Rows)
+                {
+                    int iRegion = (int) r["region_id"];
+                    if (!ValidRegions.Contains("," + iRegion.ToString() + ","))
+                    {
+                        r["region_id"] = 0;
+                    }
+                }
                 SetRegionNames();
                 dgvCMShopsital.Refresh();
                 cmd.CommandText = UpdateQuery;
