@@ -468,6 +468,9 @@ namespace QUALANIX
         private Int32 LoadTablesBulk(String[] Tables, SqlConnection conn)
         {
             string sql = "SELECT * from Data_Hospital_Compare where MeasureCode = ''";
+            OleDbConnection oledb = null;
+            OleDbDataReader reader = null;
+            SqlBulkCopy bulkCopy = null;
             Int32 lineNr = 0;
             Int32 totalColumns = 0;
             Boolean Abort = false;
@@ -483,7 +486,7 @@ namespace QUALANIX
                 DataRow row;
 
 
-                SqlBulkCopy bulkCopy = new SqlBulkCopy(conn);
+                bulkCopy = new SqlBulkCopy(conn);
                 bulkCopy.DestinationTableName = "Data_Hospital_Compare";
                 bulkCopy.BulkCopyTimeout = global.options.QueryShortTimeout;
 
@@ -495,9 +498,7 @@ namespace QUALANIX
                 if (Filename.Text.EndsWith(".accdb"))
                     ConnString = "Provider=Microsoft.ACE.OLEDB.12.0;Persist Security Info=False;Data Source=" + Filename.Text;
 
-                OleDbConnection oledb;
                 OleDbCommand cmd2;
-                OleDbDataReader reader;
                 string sql2 = null;
                 // Read into the access database to get the data
 
@@ -1762,6 +1763,15 @@ namespace QUALANIX
                 Log("\nError loading data: " + lineNr + "\n" + e.Message + "\n");
                 return -1;
             }
+            finally
+            {
+                if (reader != null && !reader.IsClosed)
+                    reader.Close();
+                if (oledb != null)
+                    oledb.Close();
+                if (bulkCopy != null)
+                    bulkCopy.Close();
+            }
 
             if (lineNr == -2)
             {
@@ -1783,6 +1793,8 @@ namespace QUALANIX
         private Int32 LoadHospitalsBulk(SqlConnection conn)
         {
             string sql = "SELECT * from Hospitals_CMS where provid = ''";
+            OleDbConnection oledb = null;
+            OleDbDataReader reader = null;
             string line = null;
             Int32 lineNr = 0;
             Int32 totalColumns = 0;
@@ -1811,9 +1823,7 @@ namespace QUALANIX
                 if (Filename.Text.EndsWith(".accdb"))
                     ConnString = "Provider=Microsoft.ACE.OLEDB.12.0;Persist Security Info=False;Data Source=" + Filename.Text;
 
-                OleDbConnection oledb;
                 OleDbCommand cmd2;
-                OleDbDataReader reader;
                 string sql2 = null;
                 // Read into the access database to get the data
 
@@ -1892,6 +1902,13 @@ namespace QUALANIX
                 Log("\nError loading data.\n" + e.Message + "\n" + line);
                 return -1;
             }
+            finally
+            {
+                if (reader != null && !reader.IsClosed)
+                    reader.Close();
+                if (oledb != null)
+                    oledb.Close();
+            }
 
             if (lineNr == -2)
             {
@@ -1914,6 +1931,8 @@ namespace QUALANIX
         private Int32 LoadFootnotesBulk(SqlConnection conn)
         {
             string sql = "SELECT * from FootNotes where FootNote = ''";
+            OleDbConnection oledb = null;
+            OleDbDataReader reader = null;
             string line = null;
             Int32 lineNr = 0;
             Int32 totalColumns = 0;
@@ -1940,9 +1959,7 @@ namespace QUALANIX
                 if (Filename.Text.EndsWith(".accdb"))
                     ConnString = "Provider=Microsoft.ACE.OLEDB.12.0;Persist Security Info=False;Data Source=" + Filename.Text;
 
-                OleDbConnection oledb;
                 OleDbCommand cmd2;
-                OleDbDataReader reader;
                 string sql2 = null;
                 // Read into the access database to get the data
 
@@ -2004,6 +2021,13 @@ namespace QUALANIX
             {
                 Log("\nError loading data.\n" + e.Message + "\n" + line);
                 return -1;
+            }
+            finally
+            {
+                if (reader != null && !reader.IsClosed)
+                    reader.Close();
+                if (oledb != null)
+                    oledb.Close();
             }
 
             if (lineNr == -2)
