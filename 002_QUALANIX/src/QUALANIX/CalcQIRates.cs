@@ -51,6 +51,7 @@ namespace QUALANIX
             const int IS_SELECTED = 11;
             const int RISK_ADJ_METHOD = 12;
 
+            SqlDataReader reader = null;
             try
             {
                 query = " SELECT module, indicator_number, cast(id as int), target, colname, "
@@ -62,7 +63,7 @@ namespace QUALANIX
                     + " AND target = " + (@global.Target == Target.Provider ? "'Provider'" : "'Area'");
 
                 SqlCommand cmd = new SqlCommand(query, conn);
-                SqlDataReader reader = cmd.ExecuteReader();
+                reader = cmd.ExecuteReader();
 
                 while (reader.Read())
                 {
@@ -108,6 +109,13 @@ namespace QUALANIX
             {
                 @global.Logger.ShowQuery("Get indicators", query);
                 @global.Logger.ShowError(ex.Message);
+            }
+            finally
+            {
+                if (reader != null && !reader.IsClosed)
+                {
+                    reader.Close();
+                }
             }
 
             return selected;
@@ -640,7 +648,7 @@ namespace QUALANIX
             bool riskAdjustedRates = @global.options.CalculateRiskAdjustedRates;
             bool expectedRates = @global.options.CalculateExpectedRates;
             bool observedRates = @global.options.CalculateObservedRates;
-            if (!riskAdjustedRates && !expectedRates && !observedRates)  // if no rates to update, then just skip everything
+            if (!riskAdjustedRates && !observedRates)  // if no rates to update, then just skip everything
             {
                 return;
             }
@@ -661,7 +669,8 @@ namespace QUALANIX
                         + " * pop_rate / expected_rate " 
                         + " FROM report_data " 
                         + " WHERE expected_dse IS NOT NULL "
-                        + "AND observed_denominator > 0 AND expected_rate > 0 "; 
+                        + "AND observed_denominator > 0 AND expected_rate > 0 "
+                        + " AND report_id = " + reportId; 
 
                     cmd = new SqlCommand(query, conn);
                     count = cmd.ExecuteNonQuery();
@@ -672,7 +681,8 @@ namespace QUALANIX
                         + " FROM report_data  rd " 
                         + "  Join indicators ind ON ind.module = rd.module AND ind.indicator_number = rd.indicator_number" 
                         + "  WHERE risk_adj_method = 'obsv' "
-                        + " AND observed_denominator > 0 AND expected_rate > 0 ";
+                        + " AND observed_denominator > 0 AND expected_rate > 0 "
+                        + " AND rd.report_id = " + reportId;
 
                     cmd = new SqlCommand(query, conn);
                     count = cmd.ExecuteNonQuery();
@@ -724,13 +734,13 @@ namespace QUALANIX
                 query = "";
                 if (observedRates)
                 {
-                    query += " UPDATE report_data SET observed_ci_low = 0 WHERE observed_ci_low < 0 \n" +
-                        " UPDATE report_data SET observed_ci_high = 1 WHERE observed_ci_high > 1 \n";
+                    query += " UPDATE report_data SET observed_ci_low = 0 WHERE report_id = " + reportId + " AND observed_ci_low < 0 \n" +
+                        " UPDATE report_data SET observed_ci_high = 1 WHERE report_id = " + reportId + " AND observed_ci_high > 1 \n";
                 }
                 if (riskAdjustedRates)
                 {
-                    query += " UPDATE report_data SET risk_adj_ci_low = 0 WHERE risk_adj_ci_low < 0 \n" +
-                        " UPDATE report_data SET risk_adj_ci_high = 1 WHERE risk_adj_ci_high > 1 \n";
+                    query += " UPDATE report_data SET risk_adj_ci_low = 0 WHERE report_id = " + reportId + " AND risk_adj_ci_low < 0 \n" +
+                        " UPDATE report_data SET risk_adj_ci_high = 1 WHERE report_id = " + reportId + " AND risk_adj_ci_high > 1 \n";
                 }
                 cmd = new SqlCommand(query, conn);
                 rows = cmd.ExecuteNonQuery();
