@@ -175,7 +175,7 @@ namespace QUALANIX
                 if (split == curr)
                 {
                     curr += linelength;
-                    text = text.Insert(linelength, "\n");
+                    text = text.Insert(curr++, "\n");
                 }
                 else
                 {
@@ -428,6 +428,16 @@ namespace QUALANIX
                 {
                     components.Dispose();
                 }
+                LabelFont.Dispose();
+                DataFont.Dispose();
+                DescFont.Dispose();
+                UnderlineFont.Dispose();
+                HeaderFont.Dispose();
+                ColumnFont.Dispose();
+                SubIndicatorFont.Dispose();
+                SubSectionFont.Dispose();
+                RuleHeaderFont.Dispose();
+                PageCaptionFont.Dispose();
             }
             base.Dispose( disposing );
         }
