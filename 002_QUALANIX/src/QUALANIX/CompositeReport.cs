@@ -50,7 +50,7 @@ namespace QUALANIX
                 numStrats = 0;
                 cmd = new SqlCommand(query, conn);
                 numStrats = (int)cmd.ExecuteScalar();
-                if (numStrats > 3)
+                if (numStrats > 0)
                 {
                     Warn("\nComposite report handles up to three stratification levels\n\n\n");
                     Warn("Please re-run Provider Report with less startifications");
@@ -143,12 +143,12 @@ namespace QUALANIX
                 {
                     if (firstCol)
                     {
-                        headerLine = dc.ColumnName;
+                        headerLine = CsvField(dc.ColumnName);
                         firstCol = false;
                     }
                     else
                     {
-                        headerLine += "," + dc.ColumnName;
+                        headerLine += "," + CsvField(dc.ColumnName);
                     }
                 }
                 sw.WriteLine(headerLine);
@@ -160,12 +160,12 @@ namespace QUALANIX
                     {
                         if (firstCol)
                         {
-                            headerLine = dr[dc.Ordinal].ToString();
+                            headerLine = CsvField(dr[dc.Ordinal].ToString());
                             firstCol = false;
                         }
                         else
                         {
-                            headerLine += "," + dr[dc.Ordinal].ToString();
+                            headerLine += "," + CsvField(dr[dc.Ordinal].ToString());
                         }
                     }
                     sw.WriteLine(headerLine);
@@ -173,6 +173,13 @@ namespace QUALANIX
                 }
                 sw.Close();
             }
+        }
+
+        private static string CsvField(string s)
+        {
+            if (s.IndexOfAny(new char[] { ',', '"', '\r', '\n' }) >= 0)
+                return "\"" + s.Replace("\"", "\"\"") + "\"";
+            return s;
         }
 
         private void ClearEmptyStrats()
@@ -188,6 +195,9 @@ namespace QUALANIX
             int Strat_col8 = 0;
             int Strat_col9 = 0;
             int Strat_col10 = 0;
+
+            if (dtComposites.Columns.Count == 0)
+                return;
 
             
 
