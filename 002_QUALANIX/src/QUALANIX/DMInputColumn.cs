@@ -59,6 +59,11 @@ namespace QUALANIX
 		private System.ComponentModel.Container components = null;
 
 		/// <summary>
+		/// Font currently assigned to the label by this control, if any.
+		/// </summary>
+		private Font labelFont = null;
+
+		/// <summary>
 		/// Constructor used to pass in a column name
 		/// </summary>
 		/// <param name="colno">Number of the column this control is working with</param>
@@ -112,9 +117,10 @@ namespace QUALANIX
 			else {
 				tooltipString = "Drag the MONAHRQ variable in column " + column_number + " here.";
 			}
-			ToolTip mytooltip = new ToolTip();
+			components = new System.ComponentModel.Container();
+			ToolTip mytooltip = new ToolTip( components );
 			mytooltip.SetToolTip( MyBox, tooltipString );
-			ToolTip mytooltip2 = new ToolTip();
+			ToolTip mytooltip2 = new ToolTip( components );
 			mytooltip2.SetToolTip( InputVar, tooltipString );
 		}
 
@@ -172,7 +178,7 @@ namespace QUALANIX
 
 			e.Effect = DragDropEffects.Move;
 			//Also bold the label
-			InputVar.Font = new Font( InputVar.Font, FontStyle.Bold );
+			SetInputVarStyle( FontStyle.Bold );
 
 		}
 
@@ -186,7 +192,7 @@ namespace QUALANIX
 			Panel varBlob = ( Panel )sender;
 			varBlob.BorderStyle = BorderStyle.FixedSingle;
 			//Remove bold from label
-			InputVar.Font = new Font( InputVar.Font, FontStyle.Regular );
+			SetInputVarStyle( FontStyle.Regular );
 		}
 
 		/// <summary>
@@ -222,7 +228,24 @@ namespace QUALANIX
 		private void MyBox_MouseLeave( object sender, EventArgs e )
 		{
 			MyBox.BorderStyle = BorderStyle.FixedSingle;
-			InputVar.Font = new Font( InputVar.Font, FontStyle.Regular );
+			SetInputVarStyle( FontStyle.Regular );
+		}
+
+		/// <summary>
+		/// Sets the label font style, releasing the font previously created for it.
+		/// </summary>
+		/// <param name="style">The style to apply.</param>
+		private void SetInputVarStyle( FontStyle style )
+		{
+			if ( InputVar.Font.Style == style ) {
+				return;
+			}
+			Font oldFont = labelFont;
+			labelFont = new Font( InputVar.Font, style );
+			InputVar.Font = labelFont;
+			if ( oldFont != null ) {
+				oldFont.Dispose();
+			}
 		}
 
 		#region Code below is system generated
@@ -235,6 +258,9 @@ namespace QUALANIX
 			if ( disposing ) {
 				if ( components != null ) {
 					components.Dispose();
+				}
+				if ( labelFont != null ) {
+					labelFont.Dispose();
 				}
 			}
 			base.Dispose( disposing );
