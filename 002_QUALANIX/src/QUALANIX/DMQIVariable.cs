@@ -127,7 +127,7 @@ namespace QUALANIX
 				UnHighlight();
 
 			// if the mouse leaves the panel window, abort the drag and drop
-			Panel p = sender as Panel;
+			Control p = sender as Control;
 			if (p != null) {
 				Form f = p.FindForm();
 				if (Control.MousePosition.X < f.DesktopBounds.Left 
