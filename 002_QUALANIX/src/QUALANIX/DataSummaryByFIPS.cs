@@ -170,6 +170,13 @@ namespace QUALANIX
                 // instead of a filled grid.
                 lblInstructions.Text = "There are no FIPS data available";
             }
+            finally
+            {
+                if (conn != null)
+                {
+                    conn.Dispose();
+                }
+            }
         }
 
         private void DataSummaryByFIPS_Shown(object sender, EventArgs e)
