@@ -70,6 +70,13 @@ namespace QUALANIX
 			{
 				global.Logger.ShowError(Ex);
 			}
+			finally
+			{
+				if (conn != null)
+				{
+					conn.Dispose();
+				}
+			}
 			
 		}
 
