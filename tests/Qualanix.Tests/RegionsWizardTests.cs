@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -294,6 +296,11 @@ namespace Qualanix.Tests
                 Assert.Equal("Baltimore County Medical Center, Main|21201|24005|21002|210009|Y", Hospital("210001"));
                 Assert.Equal("Montgomery General Hospital|20814|24027|21002|210022|Y", Hospital("210002"));
                 Assert.Equal("Y", Db.Scalar("SELECT user_edited FROM discharge_hospital WHERE hospid = '210002'"));
+                // its "Export This Data" (FileWriter, with the query of the screen) quotes a name with a comma, as Load From File reads it
+                using (SqlConnection conn = Db.Open())
+                    FileWriter.WriteFileFromQuery(conn, "SELECT hospid,hospstco,name,zip,cost_charge_ratio,region_id,provid FROM discharge_hospital WHERE hospid = '210001'",
+                        new ArrayList(), hospitalFile);
+                Assert.Equal("210001,24005,\"Baltimore County Medical Center, Main\",21201,0,21002,210009", File.ReadAllText(hospitalFile).Trim());
 
                 // Link Hospitals: the CMS hospital shown by name; the wrong link taken away
                 Assert.Equal("MONTGOMERY MEDICAL CENTER  [210022, 20814]", linkLabel);

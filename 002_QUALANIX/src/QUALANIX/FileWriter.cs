@@ -12,11 +12,19 @@ namespace QUALANIX
 	using System.Collections;
 	using System.IO;
 	using System.Data.SqlClient;
+	using System.Globalization;
 
 	public class FileWriter
 		{
 		public FileWriter ()
 			{}
+
+		private static string CsvField ( string value )
+			{
+			if ( value.IndexOfAny ( new char[] { ',', '"', '\r', '\n' } ) < 0 )
+				return value;
+			return "\"" + value.Replace ( "\"", "\"\"" ) + "\"";
+			}
 
 
 		/// <summary>
@@ -56,7 +64,7 @@ namespace QUALANIX
 					// fields.
 					if ( !res.IsDBNull (0) )
 						{
-						oneRow += res[0].ToString ();
+						oneRow += CsvField ( res[0].ToString () );
 						}
 					for ( i=1; i < res.FieldCount; i++ ) // Concat second and remaining field
 						{
@@ -66,11 +74,11 @@ namespace QUALANIX
 							}
 						else if ( res.GetDataTypeName (i) == "real" )
 							{
-							oneRow += "," + ((float) res[i]).ToString ("F6");
+							oneRow += "," + ((float) res[i]).ToString ("F6", CultureInfo.InvariantCulture);
 							}
 						else
 							{
-							oneRow += "," +  res[i].ToString();
+							oneRow += "," +  CsvField ( res[i].ToString() );
 							}
 						}
 					// Write the row to the file
