@@ -58,8 +58,9 @@ namespace QUALANIX {
                 return;
             }
             MappingSaved.Visible = true;
+            SqlConnection connection  = null;
             try {
-                SqlConnection connection  = new SqlConnection(global.ExtractStringFromSS(global.dbSecureConnString));
+                connection  = new SqlConnection(global.ExtractStringFromSS(global.dbSecureConnString));
                 connection.Open();
 
                 if(ByName.Checked && global.CurrentMapping.ColumnsContainUnmappableCharacters(connection)) {
@@ -95,6 +96,10 @@ namespace QUALANIX {
                 global.Logger.ShowError("Cannot write mapping file.", e1);
                 System.Console.Beep(500,150);
                 MappingSaved.Text = "Cannot write mapping file.";
+                BrowseMappingBtn.Enabled = true;
+                if(connection != null) {
+                    connection.Close();
+                }
             }
         }
 
