@@ -80,6 +80,7 @@ namespace QUALANIX
         {
             string sql = null;
             System.Collections.ArrayList result = new ArrayList();
+            SqlDataReader rdr = null;
 
             try
             {
@@ -101,7 +102,7 @@ namespace QUALANIX
                     " AND target = " + (global.Target == Target.Provider ? "'Provider'" : "'Area'");
                 SqlCommand cmd = new SqlCommand(sql, conn);
 
-                SqlDataReader rdr = cmd.ExecuteReader();
+                rdr = cmd.ExecuteReader();
 
                 while (rdr.Read())
                 {
@@ -120,6 +121,11 @@ namespace QUALANIX
             {
                 global.Logger.ShowQuery("Get indicators", sql);
                 global.Logger.ShowError(ex.Message);
+            }
+            finally
+            {
+                if (rdr != null && !rdr.IsClosed)
+                    rdr.Close();
             }
 
             return result;
@@ -544,7 +550,7 @@ namespace QUALANIX
             bool doEX = global.options.CalculateExpectedRates;
             bool doOB = global.options.CalculateObservedRates;
 
-            if (!doRA && !doEX && !doOB)
+            if (!doRA && !doOB)
                 return;
 
             double test = (global.options.ConfidenceIntervalPercent == 90 ? global.ConfInterval_90Pct : global.ConfInterval_95Pct);
@@ -560,7 +566,8 @@ namespace QUALANIX
                         + " SET expected_se = SQRT(expected_dse) / observed_denominator"
                         + " * pop_rate / expected_rate"
                         + " FROM report_data "
-                        + " WHERE expected_dse IS NOT NULL AND observed_denominator > 0 AND expected_rate > 0 ";
+                        + " WHERE expected_dse IS NOT NULL AND observed_denominator > 0 AND expected_rate > 0 "
+                        + " AND report_id = " + reportId;
 
                     cmd = new SqlCommand(sql, conn);
                     count = cmd.ExecuteNonQuery();
@@ -570,7 +577,8 @@ namespace QUALANIX
                         + "  FROM report_data " + " rd "
                         + "  Join indicators ind ON ind.module = rd.module AND ind.indicator_number = rd.indicator_number"
                         + " WHERE risk_adj_method = 'obsv' "
-                        + " AND observed_denominator > 0 AND expected_rate > 0 ";
+                        + " AND observed_denominator > 0 AND expected_rate > 0 "
+                        + " AND rd.report_id = " + reportId;
 
                     cmd = new SqlCommand(sql, conn);
                     count = cmd.ExecuteNonQuery();
@@ -607,12 +615,12 @@ namespace QUALANIX
                 // Force smoothed_cl and _ch within 0..1.  Use Math.Max?
                 sql = "";
                 if (doOB)
-                    sql += " UPDATE report_data SET observed_ci_low = 0 WHERE observed_ci_low < 0 \n"
-                         + " UPDATE report_data SET observed_ci_high = 1 WHERE observed_ci_high > 1 \n";
+                    sql += " UPDATE report_data SET observed_ci_low = 0 WHERE report_id = " + reportId + " AND observed_ci_low < 0 \n"
+                         + " UPDATE report_data SET observed_ci_high = 1 WHERE report_id = " + reportId + " AND observed_ci_high > 1 \n";
 
                 if (doRA)
-                    sql += " UPDATE report_data SET risk_adj_ci_low = 0 WHERE risk_adj_ci_low < 0 \n"
-                         + " UPDATE report_data SET risk_adj_ci_high = 1 WHERE risk_adj_ci_high > 1 \n";
+                    sql += " UPDATE report_data SET risk_adj_ci_low = 0 WHERE report_id = " + reportId + " AND risk_adj_ci_low < 0 \n"
+                         + " UPDATE report_data SET risk_adj_ci_high = 1 WHERE report_id = " + reportId + " AND risk_adj_ci_high > 1 \n";
 
                 cmd = new SqlCommand(sql, conn);
                 count = cmd.ExecuteNonQuery();
