@@ -38,6 +38,7 @@ namespace QUALANIX
                 SqlDataAdapter da = new SqlDataAdapter(cmd);
                 DataTable table = new DataTable();
                 da.Fill(table);
+                conn.Close();
                 dgvHospitals.DataSource = table;
                 dgvHospitals.Columns[0].ReadOnly = true;
                 dgvHospitals.Columns[0].Width = 440;
@@ -68,6 +69,10 @@ namespace QUALANIX
                 if (components != null)
                 {
                     components.Dispose();
+                }
+                if (conn != null)
+                {
+                    conn.Dispose();
                 }
             }
             base.Dispose(disposing);
