@@ -168,6 +168,7 @@ namespace QUALANIX {
                     #region // initialize variables
                     pid = null;
                     reg = null;
+                    ignore = false;
                     #endregion
                     #region // parse the line in a java - like fashion
                     line = line + ",";
@@ -255,6 +256,12 @@ namespace QUALANIX {
                 return true;
             } catch (Exception e) {
                 global.Logger.ShowError(e);
+                if(fileIn!=null) {
+                    fileIn.Close();
+                }
+                if(connection!=null) {
+                    connection.Close();
+                }
                 return false;
             }
         }
@@ -268,8 +275,9 @@ namespace QUALANIX {
             global.Logger.Log("File: " + Filename.Text);
             StatusArea.ForeColor = ForeColor;
             StatusArea.BorderStyle = BorderStyle.FixedSingle;
-            LoadFile(Filename.Text);
-            StatusArea.Text = "Processed file. " + StatusArea.Text;
+            if(LoadFile(Filename.Text)) {
+                StatusArea.Text = "Processed file. " + StatusArea.Text;
+            }
         }
 
         #region Designer generated code
