@@ -20,7 +20,7 @@ using Microsoft.Win32;
 
         private Font myfont = new Font("Microsoft Sans Serif", 8.25f);
         private Font boldFont;
-        private Font timestampFont = new Font("Courrier", 8.25f);
+        private Font timestampFont = new Font("Courier New", 8.25f);
         private Color timestampColor = Color.Teal;
         private Color iAmAtColor = Color.RosyBrown;
 
@@ -269,7 +269,7 @@ using Microsoft.Win32;
             double seconds = System.Math.Round((DateTime.Now - started).TotalSeconds, 1);
             tb.SelectionColor = timestampColor;
             tb.SelectionFont = timestampFont;
-            Write(DateTime.Now.ToLongTimeString());
+            Write(DateTime.Now.ToLongTimeString() + " (" + seconds + " s)");
             tb.SelectionColor = EditColor;
             tb.SelectionFont = EditFont;
             Write("\t" + message + "\n");
@@ -430,6 +430,12 @@ using Microsoft.Win32;
             {
                 ShowError("Recording database info", e);
             }
+            finally
+            {
+                if (myreader != null)
+                    myreader.Close();
+                RestoreTabs();
+            }
         }
         /// <summary> 
         /// Clean up any resources being used.
@@ -441,6 +447,8 @@ using Microsoft.Win32;
             {
                 components.Dispose();
             }
+            if (disposing)
+                StopSavingToFile();
             base.Dispose(disposing);
         }
 

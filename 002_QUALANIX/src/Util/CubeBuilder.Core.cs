@@ -336,7 +336,7 @@ namespace Util
             if (Logger == null || (!options.VerboseLog && seconds < 10))
                 return;
             string text = sql.Length > 100 ? sql.Substring(0, 100) + " ..." : sql;
-            Logger.LogWithTimeStamp(text + " (" + seconds.ToString("F1") + " s)", started);
+            Logger.LogWithTimeStamp(text, started);
         }
     }
 }
