@@ -52,22 +52,27 @@ namespace QUALANIX {
                     rpt.Buttons.BackBtn.Visible = false;
                     rpt.Buttons.CancelBtn.Text = "Close";
                     rpt.ShowDialog(mw);
+                    rpt.Dispose();
                     break;
                 case "btn_DatabaseManager":
                     var DBMgr = new DatabaseManager('M');
                     DBMgr.ShowDialog(mw);
+                    DBMgr.Dispose();
                     break;
                 case "btn_MeasureLoader":
                     var ML = new CMS_MeasureLoader();
                     ML.ShowDialog(mw);
+                    ML.Dispose();
                     break;
                 case "btn_MeasureLoaderQI":
                     var MLqi = new QUALANIXMeasureLoader();
                     MLqi.ShowDialog(mw);
+                    MLqi.Dispose();
                     break;
                 case "btn_DataSummary":
                     var ds = new DataSummaryByFIPS();
                     ds.ShowDialog(mw);
+                    ds.Dispose();
                     break;
                 case "btn_WebWizard":
                     if (global.options.LoadedRows == 0 && global.options.LoadedCMS == 0 && global.options.LoadedQIProvider == 0 && global.options.LoadedQIComposite == 0 && global.options.LoadedQIArea == 0) {
@@ -82,6 +87,7 @@ namespace QUALANIX {
 
                     var wm = new WebMaker();
                     wm.ShowDialog(mw);
+                    wm.Dispose();
                     break;
                 case "btn_ViewRpt":
                     if (global.options.LoadedCMS == 0 && global.options.LoadedQIProvider == 0 && global.options.LoadedQIArea == 0 && global.options.LoadedQIProvider == 0 && global.options.LoadedQIComposite == 0) {
@@ -91,6 +97,7 @@ namespace QUALANIX {
 
                     var DV = new DataViewer();
                     DV.ShowDialog(mw);
+                    DV.Dispose();
 
                     break;
 
@@ -98,6 +105,7 @@ namespace QUALANIX {
                 case "btn_Options":
                     var po = new WProgramOptions();
                     po.ShowDialog(mw);
+                    po.Dispose();
                     break;
                 case "btn_Support":
                     HelpContactInfo();
