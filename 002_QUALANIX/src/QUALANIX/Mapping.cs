@@ -633,6 +633,9 @@ namespace QUALANIX
       {
          if (conn.State != ConnectionState.Open) { conn.Open(); }
          StreamWriter sw = new StreamWriter(fn, false);
+         SqlDataReader sdr = null;
+         try
+         {
 
          sw.WriteLine("# Quality Indicators Mapping file");
          sw.WriteLine("#");
@@ -682,7 +685,7 @@ namespace QUALANIX
                 + " FROM stage_columns "
                 + " order by column_number";
          SqlCommand cmd = new SqlCommand(query, conn);
-         SqlDataReader sdr = cmd.ExecuteReader();
+         sdr = cmd.ExecuteReader();
          // Column ids are padded to 3 characters for positions and 30 for names, so the arrows
          // line up in the output.
          int len = (MappingType == MappingType.ByPosition) ? 3 : 30;
@@ -755,6 +758,12 @@ namespace QUALANIX
          }
          sdr.Close();
          sw.Close();
+         }
+         finally
+         {
+            if (sdr != null) { sdr.Close(); }
+            sw.Close();
+         }
       }
       #endregion mapping
 
