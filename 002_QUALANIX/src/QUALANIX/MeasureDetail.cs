@@ -80,7 +80,7 @@ namespace QUALANIX
                               string BetterLow = r["BetterHighLow"].ToString();
                               int MsrScale = (int)r["Scale_By"];
 
-                              GetMeasureDetail(MsrCode, conn);
+                              if (!GetMeasureDetail(MsrCode, conn)) continue;
 
                               MeasureDetailPage(MsrCode, MsrTitle, MsrType, MsrScale, RA_Method, "All", conn);
                               MeasureDetailPage(MsrCode, MsrTitle, MsrType, MsrScale, RA_Method, "ZIP", conn);
@@ -460,7 +460,7 @@ namespace QUALANIX
                     sb.Append("-");
 
                sb.Append("</td>");
-               sb.Append("<td headers=\"" + rwNum + " cD\" >");
+               sb.Append("<td headers=\"" + rwNum + " cF\" >");
                sb.Append((blank || resp < 0) ? DASH_VALUE : String.Format("{0:0.00}", resp));
                
                sb.Append("</td></tr>\r\n");
