@@ -116,6 +116,12 @@ namespace QUALANIX
                 int count = cmd.ExecuteNonQuery();
 
                 count = LoadTablesBulk(Tables, conn);
+                if (count == -1)
+                {
+                    global.options.LoadedCMS = 0;
+                    global.options.SaveCMSLoadToDatabase();
+                    return false;
+                }
                 count = LoadFootnotesBulk(conn);
                 count = LoadHospitalsBulk(conn);
 
@@ -141,6 +147,7 @@ namespace QUALANIX
             }
             finally
             {
+                if (conn != null) conn.Close();
                 btnLoadData.Enabled = true;
             }
         }
@@ -161,6 +168,9 @@ namespace QUALANIX
             int count = 0;
             int filelen = 0;
             bool reject = false;
+            System.Data.SqlClient.SqlBulkCopy copy = null;
+            OleDbConnection OLEDB_conn = null;
+            OleDbDataReader reader = null;
 
             try
             {
@@ -171,16 +181,14 @@ namespace QUALANIX
                 filelen = dt1.Columns.Count;
 
                 DataRow dr;
-                System.Data.SqlClient.SqlBulkCopy copy = new SqlBulkCopy(conn);
+                copy = new SqlBulkCopy(conn);
                 copy.DestinationTableName = "Data_Hospital_Compare";
 
                 SqlCommand addmeas = new SqlCommand(@"  DELETE FROM [Measures] WHERE [MeasureCode] NOT LIKE '30DAY%'", conn);
                 int dummy = addmeas.ExecuteNonQuery();
 
                 String OLEDB_sql = @"Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Filename.Text;
-                OleDbConnection OLEDB_conn;
                 OleDbCommand comm;
-                OleDbDataReader reader;
                 String sql = null;
 
                 try
@@ -706,7 +714,7 @@ namespace QUALANIX
                     dr[2] = conv2;
                     dr[3] = conv.StartsWith("300") ? 3 : conv.StartsWith("Between") ? 2 : conv.StartsWith("Fewer") ? 1 : 0;
                     conv3 = reader[5].ToString().Trim();
-                    dr[4] = conv3.StartsWith("N") ? -1 : Convert.ToDouble(conv3);
+                    dr[4] = (conv3.Length == 0 || conv3.StartsWith("N")) ? -1 : Convert.ToDouble(conv3);
                     dr[5] = reader.IsDBNull(7) ? -1 : Convert.ToInt32(reader[7]);
                     dr[6] = 0.0f;
                     dr[7] = 0.0f;
@@ -921,7 +929,7 @@ namespace QUALANIX
                     {
                         // measures are national
                         addmeas = new SqlCommand("INSERT into Measures (MeasureCode, MeasureName) Values(@MeasureCode, @MeasureName)", conn);
-                        addmeas.Parameters.AddWithValue("@MeasureCode", reader[2].ToString().Trim());
+                        addmeas.Parameters.AddWithValue("@MeasureCode", reader[2].ToString().Trim().Replace("_", "-"));
                         addmeas.Parameters.AddWithValue("@MeasureName", reader[0].ToString().Trim());
                         dummy = addmeas.ExecuteNonQuery();
                     }
@@ -1514,6 +1522,12 @@ namespace QUALANIX
             {
                 Log("\nError loading data: " + count.ToString() + "\n" + e.Message + "\n");
                 return -1;
+            }
+            finally
+            {
+                if (reader != null) reader.Close();
+                if (OLEDB_conn != null) OLEDB_conn.Close();
+                if (copy != null) copy.Close();
             }
             if (count == (-2))
             {
