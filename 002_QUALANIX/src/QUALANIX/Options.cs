@@ -155,9 +155,10 @@ namespace QUALANIX
 
         public static void SaveKeepersToCSV(string FileName)
         {
-            SqlConnection W_SerialConnection;
+            SqlConnection W_SerialConnection = null;
             SqlCommand W_SerialCommand;
             SqlDataReader myReader;
+            StreamWriter SR = null;
 
             try
             {
@@ -168,14 +169,14 @@ namespace QUALANIX
 
                 myReader = W_SerialCommand.ExecuteReader();
 
-                StreamWriter SR = new StreamWriter(FileName);
+                SR = new StreamWriter(FileName);
 
                 while (myReader.Read())
                 {
                     string Name = myReader.GetString(0);
                     string intV = myReader.IsDBNull(1) ? "NULL" : myReader.GetInt32(1).ToString();
                     string boolV = myReader.IsDBNull(2) ? "NULL" : myReader.GetString(2);
-                    string strV = myReader.IsDBNull(3) ? "NULL" : "\"" + myReader.GetString(3) + "\"";
+                    string strV = myReader.IsDBNull(3) ? "NULL" : "\"" + myReader.GetString(3).Replace("\"", "\"\"") + "\"";
 
                     if (Keepers.Contains(Name))
                     {
@@ -189,6 +190,13 @@ namespace QUALANIX
             catch (SqlException Ex)
             {
                 global.Logger.ShowError(Ex);
+            }
+            finally
+            {
+                if (SR != null)
+                    SR.Close();
+                if (W_SerialConnection != null)
+                    W_SerialConnection.Close();
             }
 
         }
@@ -231,6 +239,7 @@ namespace QUALANIX
                 while ((LineData = SR.ReadLine()) != null && !FoundError)
                 {
                     LineNum++;
+                    InString = false;
 
                     int i = 0;
                     string Str = "";
@@ -275,7 +284,15 @@ namespace QUALANIX
                         }
                         else if (C == '\"')
                         {
-                            InString = !InString;
+                            if (InString && j + 1 < LineData.Length && LineData[j + 1] == '\"')
+                            {
+                                Str += C;
+                                j++;
+                            }
+                            else
+                            {
+                                InString = !InString;
+                            }
                         }
                         else
                         {
@@ -1503,7 +1520,7 @@ namespace QUALANIX
 
                 if (CurrentDatabaseSettings.Contains(name))
                 {
-                    cmd = new SqlCommand("UPDATE Options SET bool_val = @bool_val WHERE name = @name AND bool_val <> @bool_val ", conn);
+                    cmd = new SqlCommand("UPDATE Options SET bool_val = @bool_val WHERE name = @name AND (bool_val <> @bool_val OR bool_val IS NULL) ", conn);
                 }
                 else
                 {
@@ -1539,7 +1556,7 @@ namespace QUALANIX
 
             if (CurrentDatabaseSettings.Contains(name))
             {
-                cmd = new SqlCommand("UPDATE Options SET int_val = @int_val WHERE name = @name AND int_val <> @int_val ", conn);
+                cmd = new SqlCommand("UPDATE Options SET int_val = @int_val WHERE name = @name AND (int_val <> @int_val OR int_val IS NULL) ", conn);
             }
             else
             {
