@@ -38,10 +38,17 @@ namespace QUALANIX
             }
 
             global.Logger.iAmAt("Clearing previous report");
-            ClearOldReports(conn);
-            indicators = GetIndicators(conn);
+            try
+            {
+                ClearOldReports(conn);
+                indicators = GetIndicators(conn);
 
-            BuildProviderReports(conn);
+                BuildProviderReports(conn);
+            }
+            finally
+            {
+                conn.Dispose();
+            }
         }
 
         #region Provider Report
