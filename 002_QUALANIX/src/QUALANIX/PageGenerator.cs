@@ -144,7 +144,7 @@ namespace QUALANIX
                  "ORDER BY Substring(Code,1,1), Seq"
                 , conn);
                 da.Fill(qualityTopics);
-                global.Logger.ShowError("Total Topics: " + qualityTopics.Rows.Count.ToString());
+                global.Logger.Log("Total Topics: " + qualityTopics.Rows.Count.ToString());
 
                 return qualityTopics;
             }
@@ -207,7 +207,7 @@ namespace QUALANIX
                 StringBuilder proC = new StringBuilder("");
                 string probe = topic["topic_id"].ToString();
 
-                if (dsTopicList.Rows.Count > 0)
+                if (dsTopicList != null && dsTopicList.Rows.Count > 0)
                 {
                     
                     StringBuilder js = new StringBuilder("<script type=\"text/javascript\" language=\"javascript\">\r\n\t$(function() {\r\n");
@@ -261,10 +261,12 @@ namespace QUALANIX
                 string filename = string.Format("{0}/T_{1}_{2}.html", mPubTargDir, probe, (bmark == 1 ? "A" : "B"));
                 try
                 {
-                    StreamWriter file = new StreamWriter(filename);
-                    global.Logger.Log("Saving file " + filename);
-                    file.Write(preamble.Replace("HDNG", nm2) + pageC.ToString() + extension);
-                    file.Close();
+                    using (StreamWriter file = new StreamWriter(filename))
+                    {
+                        global.Logger.Log("Saving file " + filename);
+                        file.Write(preamble.Replace("HDNG", nm2) + pageC.ToString() + extension);
+                        file.Close();
+                    }
                 }
                 catch
                 {
@@ -274,10 +276,12 @@ namespace QUALANIX
                 
                 try
                 {
-                    StreamWriter file = new StreamWriter(filename);
-                    global.Logger.Log("Saving file " + filename);
-                    file.Write(preamble.Replace("HDNG", nm2) + proC.ToString() + extension);
-                    file.Close();
+                    using (StreamWriter file = new StreamWriter(filename))
+                    {
+                        global.Logger.Log("Saving file " + filename);
+                        file.Write(preamble.Replace("HDNG", nm2) + proC.ToString() + extension);
+                        file.Close();
+                    }
                 }
                 catch
                 {
@@ -656,17 +660,18 @@ namespace QUALANIX
 										break;
 								}
 								#endregion
+                                counter++;
                             }
                             #endregion
 
                             rowHtml += clsID + cellClose;
 
-                            if (counter != nMeasure && global.options.VerboseLog)
-                            {
-                                global.Logger.LogVerbose("Missing Measure: " + subTopic.ID + " for Hospital: " + hospId);
-                            }
                             allBMHospital.Append(rowHtml);
                             j++;
+                        }
+                        if (counter != nMeasure && global.options.VerboseLog)
+                        {
+                            global.Logger.LogVerbose("Missing Measure: " + subTopic.ID + " for Hospital: " + hospId);
                         }
                         z++;
                         #endregion
