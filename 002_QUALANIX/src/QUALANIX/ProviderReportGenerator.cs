@@ -8,6 +8,8 @@ namespace QUALANIX
 {
 	public class ProviderReportGenerator : GReportGenerator
 	{               
+		private bool buildFailed = false;
+
 		public ProviderReportGenerator()
 		{
 			
@@ -35,7 +37,20 @@ namespace QUALANIX
 			indicators = GetIndicators(conn);
 
             ShowReport.Text = "Provider";
+			buildFailed = false;
 			BuildProviderReports( conn );
+			if( buildFailed )
+			{
+				SpinStop();
+				if( conn != null && conn.State == ConnectionState.Open)
+					conn.Close();
+				if (global.BatchMode)
+				{
+					DialogResult = Wizard.ErrorResult;
+					this.Close();
+				}
+				return;
+			}
 
             ShowReport.Text = "Completed";
             ShowStratifiers.Text = "-";
@@ -213,10 +228,12 @@ namespace QUALANIX
 			{
 				global.Logger.ShowQuery("Provider discharge insert", sql);
 				global.Logger.ShowError( sqlEx.Message );
+				buildFailed = true;
 			}
 			catch( Exception ex)
 			{
 				global.Logger.ShowError( ex );
+				buildFailed = true;
 			}
 			finally
 			{
