@@ -27,7 +27,7 @@ namespace QUALANIX
 
 			connStr = "Provider=Microsoft.Jet.OLEDB.4.0;" +
 				@"Data Source=" + @global.options.SelectedInputFilename + ";" + @"Extended Properties=""Excel 8.0;IMEX=1;HDR=NO;""";
-			if (@global.options.SelectedInputFilename.EndsWith(".xlsx")) {
+			if (@global.options.SelectedInputFilename.EndsWith(".xlsx", StringComparison.OrdinalIgnoreCase)) {
 				connStr = "Provider=Microsoft.ACE.OLEDB.12.0;" +
 					@"Data Source=" + @global.options.SelectedInputFilename + ";" + @"Extended Properties=""Excel 12.0;IMEX=1;HDR=NO;""";
 			}
@@ -84,7 +84,7 @@ namespace QUALANIX
 
 			connStr = "Provider=Microsoft.Jet.OLEDB.4.0;" +
 				@"Data Source=" + @global.options.SelectedInputFilename + ";" + @"Extended Properties=""Excel 8.0;IMEX=1;HDR=NO;""";
-			if (@global.options.SelectedInputFilename.EndsWith(".xlsx")) {
+			if (@global.options.SelectedInputFilename.EndsWith(".xlsx", StringComparison.OrdinalIgnoreCase)) {
 				connStr = "Provider=Microsoft.ACE.OLEDB.12.0;" +
 					@"Data Source=" + @global.options.SelectedInputFilename + ";" + @"Extended Properties=""Excel 12.0;IMEX=1;HDR=NO;""";
 			}
@@ -105,7 +105,7 @@ namespace QUALANIX
 				FileInfo fi = new FileInfo (@global.options.SelectedInputFilename);
 				screen.SetFileSize( fi.Length/1024 );
 
-				while ( !CancelPressed && rdr.Read()  && ( (++rowsRead < debug.MaxLinesToRead) || (debug.MaxLinesToRead == 0) )  ) {
+				while ( !CancelPressed && ( (rowsRead < debug.MaxLinesToRead) || (debug.MaxLinesToRead == 0) ) && rdr.Read() && (++rowsRead > 0) ) {
 					if ((rowsRead % 1000) == 0) screen.SetFileProgress( -1, rowsRead );
 					String[] cellsInRow = new String[rdr.FieldCount];
 					int cells=0;
