@@ -31,7 +31,7 @@ namespace QUALANIX
                 dataconnection = @"Provider=Microsoft.ACE.OLEDB.12.0;Data Source=" + @global.options.SelectedInputFilename + ";Persist Security Info=False;";
             }
 
-            OleDbConnection objConnection;
+            OleDbConnection objConnection = null;
             OleDbCommand objCommand;
             OleDbDataReader objDataReader;
             // The table name is wrapped in brackets with any ']' removed, so it cannot end the
@@ -47,6 +47,8 @@ namespace QUALANIX
             catch (Exception ex)
             {
                 @global.Logger.ShowError("Reading header info for MS Access file", ex);
+                if (objConnection != null)
+                    objConnection.Close();
                 return null;
             }
             // Only the reader's schema is used here; no row is read before the connection is
@@ -70,7 +72,7 @@ namespace QUALANIX
                 dataconnection = @"Provider=Microsoft.ACE.OLEDB.12.0;Data Source=" + @global.options.SelectedInputFilename + ";Persist Security Info=False;";
             }
 
-            OleDbConnection objConnection;
+            OleDbConnection objConnection = null;
             OleDbCommand objCommand;
             OleDbDataReader objDataReader;
             string query = "SELECT * FROM [" + (mapping.AccessTableName ?? "").Replace("]", "") + "]";
@@ -84,6 +86,8 @@ namespace QUALANIX
             catch (Exception ex)
             {
                 @global.Logger.ShowError("Reading header info for MS Access file", ex);
+                if (objConnection != null)
+                    objConnection.Close();
                 return false;
             }
             // More fields than MAXCOLS are still allowed. The row array keeps the full field
@@ -104,28 +108,35 @@ namespace QUALANIX
             // Reading stops on cancel, at the end of the table, or when the row counter reaches
             // MaxLinesToRead; zero means no limit. rowsRead is incremented before each row is
             // handled, so starting from zero the first row reaches ProcessRow as 1.
-            while (!CancelPressed && objDataReader.Read() && (++rowsRead < debug.MaxLinesToRead || debug.MaxLinesToRead == 0))
+            try
             {
-                // Progress is pushed every 1000 rows to limit screen updates, and once more after
-                // the loop with the final count.
-                if (rowsRead % 1000 == 0)
-                    screen.SetFileProgress(-1, rowsRead);
-
-                string[] line = new string[objDataReader.FieldCount];
-                for (int i = 0; i < objDataReader.FieldCount && i < @global.MAXCOLS; i++)
+                while (!CancelPressed && (rowsRead < debug.MaxLinesToRead || debug.MaxLinesToRead == 0) && objDataReader.Read() && ++rowsRead > 0)
                 {
-                    // Database nulls become null strings, keeping them apart from empty text.
-                    if (objDataReader.IsDBNull(i))
-                        line[i] = null;
-                    else
-                        line[i] = objDataReader[i].ToString();
-                }
+                    // Progress is pushed every 1000 rows to limit screen updates, and once more after
+                    // the loop with the final count.
+                    if (rowsRead % 1000 == 0)
+                        screen.SetFileProgress(-1, rowsRead);
 
-                screen.ProcessRow(rowsRead, line, line.Length);
+                    string[] line = new string[objDataReader.FieldCount];
+                    for (int i = 0; i < objDataReader.FieldCount && i < @global.MAXCOLS; i++)
+                    {
+                        // Database nulls become null strings, keeping them apart from empty text.
+                        if (objDataReader.IsDBNull(i))
+                            line[i] = null;
+                        else
+                            line[i] = objDataReader[i].ToString();
+                    }
+
+                    screen.ProcessRow(rowsRead, line, line.Length);
+                }
+                screen.FinishWithFile();
+                screen.SetFileProgress(-1, rowsRead);
             }
-            screen.FinishWithFile();
-            screen.SetFileProgress(-1, rowsRead);
-            objConnection.Close();
+            finally
+            {
+                objDataReader.Close();
+                objConnection.Close();
+            }
             return true;
         }
     }
