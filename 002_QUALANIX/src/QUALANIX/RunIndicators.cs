@@ -99,7 +99,8 @@ namespace QUALANIX
                 myConnection.Open();
 
                 // build up the query set
-                GetIndicatorFlagQueries(myConnection);
+                if (!GetIndicatorFlagQueries(myConnection))
+                    return;
 
                 Application.DoEvents();
                 if (StopMe)
@@ -184,6 +185,7 @@ namespace QUALANIX
                 int lastInd = -1;
                 int clauseNum = 0;
                 string mbit = null;
+                IndicatorQueries.Clear();
                 while (reader.Read())
                 {
                     IndicatorQuery indQ = new IndicatorQuery();
@@ -319,7 +321,7 @@ namespace QUALANIX
                     ShowIndicator.Text = ind.ShowIndicator;
                     ShowIndicator.Update();
                     ShowRule.Text = ind.ShowClause;
-                    ShowIndicator.Update();
+                    ShowRule.Update();
 
                     SqlCommand sqlcmd = new SqlCommand(ind.text, conn);
                     try
@@ -463,7 +465,7 @@ namespace QUALANIX
             {
                 if (TimeoutError)
                     this.CloseWithTimeoutError();
-                else if (RiskAdjError)
+                else
                 {
                     global.Logger.ShowError(Ex);
                     this.CloseWithError();
