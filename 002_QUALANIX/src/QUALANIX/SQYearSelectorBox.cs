@@ -34,10 +34,10 @@ namespace QUALANIX
 			CheckBoxToQuarter = new Hashtable();
 			QuarterCbToYearCb = new Hashtable();
 
-			myYear = year == null ? (short) 0 : (short) year;
+			myYear = (year == null || year == DBNull.Value) ? (short) -1 : (short) year;
 			myTarget = target;
 			thereIsOnlyOneYearQuarter = onlyOneYearQuarter;
-			if (myYear == 0)
+			if (myYear == -1)
 			{
 				Text = "Discharges With Missing Year";
 			}
