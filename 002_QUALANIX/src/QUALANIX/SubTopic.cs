@@ -280,6 +280,7 @@ namespace QUALANIX
             string rkey = "";
             string ckey = "";
             string hkey = "";
+            bool openedHere = false;
 
             try
             {
@@ -288,8 +289,13 @@ namespace QUALANIX
                 hMeasTypesCmd.Parameters.AddWithValue("@Code", m_ID ?? "");
 
                 // ExecuteReader needs an already open connection, unlike the Fill calls, which
-                // open and close a closed one themselves; on a closed connection it throws
-                // InvalidOperationException, which the handler below does not catch.
+                // open and close a closed one themselves; a closed connection is opened here and
+                // closed again in the finally block.
+                if (m_Conn != null && m_Conn.State == ConnectionState.Closed)
+                {
+                    m_Conn.Open();
+                    openedHere = true;
+                }
                 rMeasTypes = hMeasTypesCmd.ExecuteReader();
 
                 while (rMeasTypes.Read())
@@ -331,6 +337,10 @@ namespace QUALANIX
                 if (rMeasTypes != null)
                 {
                     rMeasTypes.Close();
+                }
+                if (openedHere && m_Conn.State == ConnectionState.Open)
+                {
+                    m_Conn.Close();
                 }
             }
             return rkey + ckey + hkey;
