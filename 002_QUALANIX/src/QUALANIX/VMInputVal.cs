@@ -108,7 +108,7 @@ namespace QUALANIX
         public string warningMessage = "";
         /// <summary>
         /// Holds the values added to the drop-down in the same order as MatchValue.Items, so one
-        /// selected index addresses both. Values are appended, never cleared.
+        /// selected index addresses both. Values are appended, and cleared on each fill.
         /// </summary>
         public ArrayList DSValues;
         public bool errorIfEmpty;
@@ -156,6 +156,8 @@ namespace QUALANIX
         public void SetDatasetVals(ArrayList list)
         {
             actualValueIsInDSValList = false;
+            MatchValue.Items.Clear();
+            DSValues.Clear();
             foreach (VMQIValue dsv in list)
             {
                 // A null input counts as present, which keeps the placeholder out of the list
