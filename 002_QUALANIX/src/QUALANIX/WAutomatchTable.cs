@@ -336,7 +336,7 @@ namespace QUALANIX {
 						CheckBox src = (CheckBox)SourceCols[i];
 						Label tgt = (Label)TargetCols[i];
 						param0.Value = src.Text;
-						if (cmd.ExecuteNonQuery() != 1)
+						if ((bool)FromDatabase[i] && cmd.ExecuteNonQuery() != 1)
 							global.Logger.ShowError("Could not remove column " + src.Text);
 						src.Dispose();
 						tgt.Dispose();
@@ -365,10 +365,11 @@ namespace QUALANIX {
 			if (SpecialChar)
 			{
 			    MessageBox.Show("Special characters not allowed in source name");
-				if (NewSourceCol.Text.Length > 1)
-				   NewSourceCol.Text = NewSourceCol.Text.Substring(0,NewSourceCol.Text.Length-1);
-				else
-				    NewSourceCol.Text = "";
+				string kept = NewSourceCol.Text;
+				while (global.options.HasSpecialChar(kept))
+				    foreach (string bad in new string[] { ";", "/*", "*/", "*", "xp_", "--", "'" })
+				        kept = kept.Replace(bad, "");
+				NewSourceCol.Text = kept;
 			}
 		}
 
