@@ -371,7 +371,7 @@ namespace QUALANIX
 					sql = " SELECT new_id, coef " + 
 						" FROM ra_risk_category ra JOIN ra_collapsed_categories cc " +
 						"  ON new_field = discharge_var AND new_id = discharge_value" + 
-						" JOIN ra_parameters parm ON ra.has_poa = 'X' OR parm.has_poa = ra.has_poa" + 
+						" JOIN ra_parameters parm ON parm.has_poa = 'X' OR parm.has_poa = ra.has_poa" + 
 						" WHERE old_field = 'pdi11_risk_cat' AND old_id = @OLD_ID";
 					cmd = new SqlCommand(sql, conn);
 					cmd.Parameters.AddWithValue("@OLD_ID", this.pdi11_risk_cat);
