@@ -61,6 +61,7 @@ namespace QUALANIX
 
             @global.Logger.LogHeading("Case Information for " + module + indicatorNumber + ", Row " + rowNumber);
 			this.myHelp = Help.Case_Details_;
+            this.pallitiveTracking = PallitiveTracking;
 
             if (this.module.Equals("PDI"))
                 isORPROC = "is_ped_orproc";
@@ -73,6 +74,7 @@ namespace QUALANIX
 		}
 
         private string isORPROC = "is_orproc";
+        private bool pallitiveTracking;
 
 
         public ArrayList GetRules(SqlConnection conn, string module, int indicatorNumber, string clauseType)
@@ -127,7 +129,7 @@ namespace QUALANIX
 
                 string unionRules = "";
 
-                if (clauseType == "Exclusion")
+                if (clauseType == "Exclusion" && !pallitiveTracking)
                 {
                     unionRules = " UNION " + sql + "  AND ir.clause_type = 'Flag' AND (ir.pal_code  = " + "'" + "SET_PAL_ONLY" + "'" + " AND diag_set_1 != " + "'" + "PALLIAD" + "'" + ") ";
                 }
@@ -344,7 +346,7 @@ namespace QUALANIX
 				NameValLookup("MDC", reader["mdc"], reader["mdc_desc"]);
 				NameVal("MDRG", reader["mdrg"]);
 
-                if (predictedProbability != 0)
+                if (predictedProbability > 0)
                     box.AppendText(
                           "\n\tPredicted Probability\t"
                         + (predictedProbability * 100)
@@ -766,6 +768,8 @@ namespace QUALANIX
                 box.AppendText("MS-DRG matches a MS-DRG");
             else if (option == "Match" && codetype == "MDRG")
                 box.AppendText("Modified DRG matches a Modified DRG");
+            else if (option == "Secondary AND NOT POA")
+                box.AppendText("Secondary DX that is not POA");
             else
                 @global.Logger.ShowError("Unknown option in describe: " + option + " for " + codetype + " " + codeset);
 
@@ -887,7 +891,7 @@ namespace QUALANIX
                   + " AND NOT EXISTS ("
 			      + " SELECT * FROM discharge_procedures pri " 
                   + " WHERE " 
-			      + "   pri.is_orproc = 1 "
+			      + "   pri." + isORPROC + " = 1 "
                   + " AND pri.row_number = @ROW_NUMBER AND ("
 			      + "    pri.prday < orproc.prday "
 			      + "    OR orproc.prday IS NULL AND pri.prday IS NOT NULL)"
@@ -957,7 +961,7 @@ namespace QUALANIX
 				+ " dp_or.row_number = @ROW_NUMBER AND NOT EXISTS ("
 				+ "  SELECT * FROM discharge_procedures pri " 
 				+ "   WHERE "
-				+ "   pri.is_orproc = 1 "
+				+ "   pri." + isORPROC + " = 1 "
 				+ " AND pri.row_number = @ROW_NUMBER AND ("
 				+ "    pri.prday < dp_or.prday "
 				+ "    OR dp_or.prday IS NULL AND pri.prday IS NOT NULL)"
@@ -1294,7 +1298,7 @@ namespace QUALANIX
 				    + " JOIN icd9cm_codes codes ON dd.code = codes.code " 
 				    + " WHERE dd.row_number = @ROW_NUMBER AND codes.set_name = @CODE_SET";
 
-                if (option.Equals("Primary"))
+                if (option.Equals("Primary") || option.Equals("Not Primary"))
                     sql = sql + " AND dd.num = 1 ";
 			
                 if (option.Equals("Primary or POA"))
