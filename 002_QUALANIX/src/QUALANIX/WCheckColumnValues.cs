@@ -17,9 +17,10 @@ namespace QUALANIX
 
         protected override void ShowReport()
         {
+            SqlConnection connection = null;
             try
             {
-                SqlConnection connection = new SqlConnection(global.ExtractStringFromSS(global.dbSecureConnString));
+                connection = new SqlConnection(global.ExtractStringFromSS(global.dbSecureConnString));
                 connection.Open();
                 Section("Data Errors Report");
                 PageCaption("The Data Import Wizard has scanned your input file and found the following warnings and errors. No data have yet been loaded. You may choose to exclude data based on the values of certain variables on the following screen.\n", 80);
@@ -37,6 +38,13 @@ namespace QUALANIX
             catch (SqlException exception)
             {
                 global.Logger.ShowError(exception);
+            }
+            finally
+            {
+                if (connection != null)
+                {
+                    connection.Dispose();
+                }
             }
         }
 
