@@ -22,9 +22,10 @@ namespace QUALANIX
         {
             SqlCommand command;
             SqlDataReader reader = null;
+            SqlConnection connection = null;
             try
             {
-                SqlConnection connection = new SqlConnection(global.ExtractStringFromSS(global.dbSecureConnString));
+                connection = new SqlConnection(global.ExtractStringFromSS(global.dbSecureConnString));
                 connection.Open();
                 this.ReportBox.SelectionTabs = new int[] { 5, 300 };
                 Section("Summary of Variables");
@@ -105,6 +106,17 @@ namespace QUALANIX
             catch (SqlException exception)
             {
                 global.Logger.ShowError(exception);
+            }
+            finally
+            {
+                if (reader != null)
+                {
+                    reader.Close();
+                }
+                if (connection != null)
+                {
+                    connection.Dispose();
+                }
             }
         }
 
