@@ -160,8 +160,8 @@ namespace QUALANIX
                         // Truncate if too long
                         if (label_text.Length > indLength)
                             label_text = label_text.Substring(0, indLength) + "...";
-                        float weight = (float)(double)dr["weight"];
-                        float weight_wopoa = (float)(double)dr["weight_wopoa"];
+                        double weight = (double)dr["weight"];
+                        double weight_wopoa = (double)dr["weight_wopoa"];
 
                         // Put an indented label with text body matching the indicator_name
                         Label indic = new Label();
@@ -189,13 +189,13 @@ namespace QUALANIX
                         {
                             indic.Enabled = true;
                             TextBox weightLabel = new TextBox();
-                            weightLabel.Text = weight.ToString();
+                            weightLabel.Text = weight.ToString("R");
                             weightLabel.Size = weightSize;
                             weightLabel.Location = weightLoc;
                             weightLabel.Parent = WorkArea;
 
                             TextBox weightLabelWOPoa = new TextBox();
-                            weightLabelWOPoa.Text = weight_wopoa.ToString();
+                            weightLabelWOPoa.Text = weight_wopoa.ToString("R");
                             weightLabelWOPoa.Size = weightSize;
                             weightLabelWOPoa.Location = weight_woPoaLoc;
                             weightLabelWOPoa.Parent = WorkArea;
