@@ -18,6 +18,7 @@ namespace QUALANIX
 		private System.ComponentModel.IContainer components = null;
 
 		private VMInputColumn[] Cols = new VMInputColumn[0];
+		private bool loadFailed = false;
 		private System.Windows.Forms.Label TitleLabel;
 		private System.Windows.Forms.Label instructionsLine2;
 
@@ -47,17 +48,22 @@ namespace QUALANIX
 
 		public override void CompleteScreen()
 		{
+			if (loadFailed)
+				return;
+
 			SqlConnection objConn = new SqlConnection(@global.ExtractStringFromSS(@global.dbSecureConnString));
 
 			SqlCommand objCmd = null;
+			SqlTransaction objTrans = null;
 
 			try
 			{
 				objConn.Open();
-				objCmd = new SqlCommand("UPDATE STAGE_VALUES  set dataset_value_id = null", objConn);
+				objTrans = objConn.BeginTransaction();
+				objCmd = new SqlCommand("UPDATE STAGE_VALUES  set dataset_value_id = null", objConn, objTrans);
 				objCmd.ExecuteNonQuery();
 
-				objCmd = new SqlCommand("UPDATE STAGE_VALUES  set dataset_value_id = @tg  WHERE target_column = @col  AND (value = @val OR value IS NULL AND @val IS NULL)",objConn);
+				objCmd = new SqlCommand("UPDATE STAGE_VALUES  set dataset_value_id = @tg  WHERE target_column = @col  AND (value = @val OR value IS NULL AND @val IS NULL)",objConn, objTrans);
 				objCmd.Prepare();
 
 				// Create and prepare an SQL statement.
@@ -88,13 +94,16 @@ namespace QUALANIX
 						}
 					}
 				}
+				objTrans.Commit();
 			}
 			catch (SqlException theException) 
 			{ 
+				RollBackQuietly(objTrans);
 				@global.Logger.ShowError("SQL exception error in SQL Command: " + (objCmd != null ? objCmd.CommandText : ""), theException);
 			}
 			catch (Exception sqlError) 
 			{
+				RollBackQuietly(objTrans);
 				@global.Logger.ShowError("Error in SQL Command: " + (objCmd != null ? objCmd.CommandText : ""), sqlError);
 			}
 			finally
@@ -102,6 +111,14 @@ namespace QUALANIX
 				if( objConn != null )
 					objConn.Close();
 			}
+		}
+
+		private static void RollBackQuietly(SqlTransaction theTrans)
+		{
+			if (theTrans == null)
+				return;
+			try { theTrans.Rollback(); }
+			catch (Exception) { }
 		}
 
 		private void GetColumns()
@@ -211,7 +228,7 @@ namespace QUALANIX
 				objDataReader.Close();
 
 			}
-			catch (SqlException theException) { @global.Logger.ShowError(theException); }
+			catch (SqlException theException) { loadFailed = true; @global.Logger.ShowError(theException); }
 			catch(BadImageFormatException imageException) 
 			{
 				@global.Logger.ShowError(imageException);
