@@ -85,9 +85,13 @@ namespace QUALANIX
 			}
 			catch (SqlException ex) {
 				@global.Logger.ShowError(ex);
+				sqlConnection1.Close();
+				throw;
 			}
 			catch (Exception ex) {
 				@global.Logger.ShowError(ex);
+				sqlConnection1.Close();
+				throw;
 			}
 			finally {
 			  // always call Close when done reading.
