@@ -150,6 +150,11 @@ namespace Qualanix.Tests
             return Db.Scalar("SELECT " + column + " FROM Options WHERE name = @p0", name);
         }
 
+        static string Names()
+        {
+            return string.Join("|", Db.Rows("SELECT name FROM discharge_hospital ORDER BY hospid").Select(r => r[0]));
+        }
+
         static string Hospital(string hospid)
         {
             return string.Join("|", Db.Rows("SELECT name, zip, hospstco, region_id, provid, selected FROM discharge_hospital WHERE hospid = @p0", hospid).Single());
@@ -190,7 +195,7 @@ namespace Qualanix.Tests
                     "510001,51059,Fairfax Community Hospital,22042,,,490063\n" +
                     "510002,51013,Arlington Regional Hospital,22201,0.3,,490032\n");
 
-                string refusal = null, loadStatus = null, linkLabel = null, countText = null;
+                string refusal = null, loadStatus = null, linkLabel = null, countText = null, namesBefore = null, namesUnmasked = null;
                 int year = 0;
                 object unknownZipRegion = null;
                 StartWizard()
@@ -223,6 +228,15 @@ namespace Qualanix.Tests
                     .On<WEditHospitalTable>(e =>
                     {
                         unknownZipRegion = Db.Scalar("SELECT region_id FROM discharge_hospital WHERE hospid = '110001'");
+                        namesBefore = Names();
+                        Ui.Find<Button>(e, "btnMaskHosp").PerformClick();       // "Mask Hospital Names"
+                        Click(Ui.Find<Button>(e, "btnLoadFromFile"));
+                    })
+                    .On<WLoadHospitals>(l => Click(l.Buttons.CancelBtn))     // closed without loading a file
+                    .On<WEditHospitalTable>(e =>
+                    {
+                        Ui.Find<Button>(e, "btnMaskHosp").PerformClick();       // "Unmask Hospital Names"
+                        namesUnmasked = Names();
                         Click(Ui.Find<Button>(e, "btnLoadFromFile"));
                     })
                     .On<WLoadHospitals>(l =>
@@ -290,7 +304,9 @@ namespace Qualanix.Tests
                 Assert.Equal("Baltimore|MD", string.Join("|", Db.Rows("SELECT region_title, state_abbr FROM web_regions WHERE region_id = 21002").Single()));
                 Assert.Equal(0, Convert.ToInt32(unknownZipRegion));      // UNKNOWN
 
-                // Discharge Hospital Editor: the file loaded, one hospital edited
+                // Discharge Hospital Editor: names masked, a Load From File closed without a file, names unmasked again
+                Assert.Equal(namesBefore, namesUnmasked);
+                // the file loaded, one hospital edited
                 Assert.Equal("Finished reading file.  5 updated, 0 skipped", loadStatus);
                 Assert.Equal("Capitol General Hospital|20010|11001|9001|090004|Y", Hospital("110001"));
                 Assert.Equal("Baltimore County Medical Center, Main|21201|24005|21002|210009|Y", Hospital("210001"));

@@ -29,6 +29,7 @@ namespace QUALANIX
 
 		private System.ComponentModel.Container components;
 		public bool zipNotSaved;
+		private bool saveFailed;
 
 		private ArrayList hospitals = new ArrayList();
 		private int ySpacing = 5;
@@ -225,6 +226,7 @@ namespace QUALANIX
 		{
 			global.Logger.LogHeading("Saving hospital information");
 			zipNotSaved = false;
+			saveFailed = false;
 			string sqlcode = null;
 			SqlConnection conn = null;
 			try
@@ -281,6 +283,7 @@ namespace QUALANIX
 			}
 			catch (SqlException sqlError)
 			{
+				saveFailed = true;
 				global.Logger.ShowQuery("Save hospital information.", sqlcode);
 				global.Logger.ShowError(sqlError);
 			}
@@ -300,6 +303,11 @@ namespace QUALANIX
 		public override void CompleteScreen()
 		{
 			SaveScreenData();
+			if (saveFailed)
+			{
+				global.WizardStayOnScreen = true;
+				return;
+			}
 			if (zipNotSaved)
 			{
 				MessageBox.Show("You must fill in the Zip code for each hospital listed.", "Warning");
@@ -570,7 +578,8 @@ namespace QUALANIX
 				GetHospitals();
 				conn = new SqlConnection(global.ExtractStringFromSS(global.dbSecureConnString));
 				conn.Open();
-				SqlCommand cmd = new SqlCommand("UPDATE discharge_hospital SET realname = name", conn);
+				SqlCommand cmd = new SqlCommand("UPDATE discharge_hospital SET realname = name " +
+					" WHERE name IS NULL OR name <> 'Hospital ' + CAST(web_id as varchar)", conn);
 				cmd.CommandTimeout = global.options.QueryShortTimeout;
 
 				cmd.ExecuteNonQuery();
@@ -591,6 +600,8 @@ namespace QUALANIX
 		void btnMaskHosp_Click(object sender, EventArgs e)
 		{
 			SaveScreenData();
+			if (saveFailed)
+				return;
 			string sqlcode = null;
 			SqlConnection conn = null;
 
@@ -640,6 +651,8 @@ namespace QUALANIX
 		void btnAssignC2C_Click(object sender, EventArgs e)
 		{
 			SaveScreenData();
+			if (saveFailed)
+				return;
 			string sqlcode = null;
 			SqlConnection conn = null;
 			int minYear = 2002;
@@ -648,10 +661,11 @@ namespace QUALANIX
 			{
 				conn = new SqlConnection(global.ExtractStringFromSS(global.dbSecureConnString));
 				conn.Open();
-				SqlCommand cmd = new SqlCommand("SELECT DISTINCT MAX(Year) from C2C_ratio", conn);
+				sqlcode = "SELECT DISTINCT MAX(Year) from C2C_ratio";
+				SqlCommand cmd = new SqlCommand(sqlcode, conn);
 				cmd.CommandTimeout = global.options.QueryShortTimeout;
 				maxYear = (int)cmd.ExecuteScalar();
-				cmd.CommandText = "SELECT DISTINCT MIN(Year) from C2C_ratio";
+				cmd.CommandText = sqlcode = "SELECT DISTINCT MIN(Year) from C2C_ratio";
 				minYear = (int)cmd.ExecuteScalar();
 
 				int yearToUse = global.options.WebCensusYear;
@@ -660,7 +674,7 @@ namespace QUALANIX
 				else if (yearToUse < minYear)
 					yearToUse = minYear;
 
-				cmd.CommandText = "UPDATE discharge_hospital SET cost_charge_ratio = C2C_ratio " +
+				cmd.CommandText = sqlcode = "UPDATE discharge_hospital SET cost_charge_ratio = C2C_ratio " +
 					" From discharge_hospital h JOIN C2C_ratio c on c.provid = h.provid " +
 					"	AND c.year = " + yearToUse.ToString();
 				cmd.ExecuteNonQuery();
