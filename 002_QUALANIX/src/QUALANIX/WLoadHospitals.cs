@@ -181,6 +181,7 @@ namespace QUALANIX{
 						string hosp_id = null, zip = null, hosp_name = null;
 						string stco = null, ccr = null, reg = null, prov = null;						
 
+						inQuotes = false;
 						line += ",";
 						foreach (char c in line) {
 							
@@ -392,6 +393,8 @@ namespace QUALANIX{
                 @global.options.SaveHospitalsPath();
                 return true;
 			} catch (Exception ex) {
+                if (file != null) { file.Close(); }
+                if (StartupConn != null) { StartupConn.Close(); }
                 @global.Logger.ShowError(ex); return false;                
 			}
 		}
