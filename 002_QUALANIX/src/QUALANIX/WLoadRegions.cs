@@ -143,7 +143,10 @@ namespace QUALANIX
 				cmd.CommandTimeout = @global.options.QueryShortTimeout;
 				if ( ckClearFirst.Checked )
 					{
-					int numDel = cmd.ExecuteNonQuery ();
+					SqlCommand cntCmd = new SqlCommand ( "SELECT COUNT(*) FROM web_regions", conn );
+					cntCmd.CommandTimeout = @global.options.QueryShortTimeout;
+					int numDel = Convert.ToInt32 ( cntCmd.ExecuteScalar () );
+					cmd.ExecuteNonQuery ();
 					@global.Logger.Log ( "Deleted " + numDel + " existing Web_Regions records." );
 					}
 				// Select - to find if it is there.
