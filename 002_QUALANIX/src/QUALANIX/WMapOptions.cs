@@ -159,14 +159,14 @@ namespace QUALANIX
 		}
 
 		/// <summary>
-		/// Expects both lists to have a selection, since SelectedValue.ToString() is called on
-		/// each. The population path is saved whatever the checkbox state.
+		/// A list with no selection keeps its previously saved value. The population path is
+		/// saved whatever the checkbox state.
 		/// </summary>
 		public override void CompleteScreen()
 		{
             Options options = global.options;
-            options.AreaMappingState = ddlState.SelectedValue.ToString();
-            options.AreaMappingYear = ddlYear.SelectedValue.ToString();
+            options.AreaMappingState = ddlState.SelectedValue != null ? ddlState.SelectedValue.ToString() : options.AreaMappingState;
+            options.AreaMappingYear = ddlYear.SelectedValue != null ? ddlYear.SelectedValue.ToString() : options.AreaMappingYear;
             options.AreaMappingOutput = txtOutputDirectory.Text;
             options.AreaMappingPopLoc = txtSecondaryPop.Text;
             options.SaveAreaMappingOptionsToDatabase();
