@@ -237,7 +237,7 @@ namespace QUALANIX
         if (KeyColumn != null)
         {
           // the -1 just lets us know this is the cell # to the user rather than internal coding
-          currentKey = vals[KeyColumn.columnNumber - 1];
+          currentKey = (KeyColumn.columnNumber - 1 < vals.Length) ? vals[KeyColumn.columnNumber - 1] : null;
         }
         else
         {
@@ -314,7 +314,7 @@ namespace QUALANIX
         {
           // note: IsNull refers to current row
 
-          if ((!AgeDayColumn.IsNull && ! AgeColumn.IsNull) && ((AgeColumn.myNum > 0) && (AgeDayColumn.myNum > 0)))
+          if ((!AgeDayColumn.IsNull && ! AgeColumn.IsNull) && (!AgeDayColumn.IsNotInteger && !AgeColumn.IsNotInteger) && ((AgeColumn.myNum > 0) && (AgeDayColumn.myNum > 0)))
           {
             AgeDayColumn.Both_Age_And_Ageday_Nonzero++;
             LogDataError(AgeDayColumn, "Age in Days has a value even though Age is non zero.", "(Age = " + AgeColumn.myNum
