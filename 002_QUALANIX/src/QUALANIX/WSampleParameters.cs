@@ -430,7 +430,7 @@ namespace QUALANIX
 				else 
 				{
 					float need = desired - Q;
-					float Soso = (float) need / (float)A;
+					float Soso = (A > 0) ? (float) need / (float)A : 1;
 
 					sill1 = 1;
 					bum1 = Soso;
