@@ -170,7 +170,8 @@ namespace QUALANIX
                 return;
             }
 
-            SaveSample();
+            if (!SaveSample())
+                return;
 
             base.CompleteScreen();
         }
@@ -319,6 +320,7 @@ namespace QUALANIX
             SqlCommand cmd = null;
             string sSQLString = null;
             SqlDataReader dr = null;
+            StreamWriter sw = null;
 
             try
             {
@@ -332,7 +334,7 @@ namespace QUALANIX
 
                 @global.Logger.Log("Sample file name: " + fi.Name + ", extension: " + fi.Extension + ", rtf: " + rtfname);
 
-                StreamWriter sw = new StreamWriter(Filename.Text.Trim());
+                sw = new StreamWriter(Filename.Text.Trim());
                 sw.WriteLine("Quality Indicators Sample Wizard Results");
                 sw.WriteLine("Created " + DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToShortTimeString());
                 sw.WriteLine("Currently loaded file: " + @global.options.LoadedInputFilename);
@@ -413,6 +415,8 @@ namespace QUALANIX
             {
                 if (conn != null && conn.State == ConnectionState.Open)
                     conn.Close();
+                if (sw != null)
+                    sw.Close();
             }
         }
 
