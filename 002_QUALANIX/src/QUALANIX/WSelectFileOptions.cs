@@ -331,7 +331,7 @@ namespace QUALANIX {
 
             try {
                 string connectionString = @"Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + fn;
-                if (fn.EndsWith(".xls"))
+                if (fn.EndsWith(".xls", StringComparison.OrdinalIgnoreCase))
                     connectionString = connectionString + @";Extended Properties=Excel 8.0;";
 
                 conn = new OleDbConnection(connectionString);
@@ -413,8 +413,9 @@ namespace QUALANIX {
         private void EditMapperShortcuts_Click(object sender, EventArgs e) {
 
             try {
-                WAutomatchTable LookupTableForm = new WAutomatchTable();
-                LookupTableForm.ShowDialog(this);
+                using (WAutomatchTable LookupTableForm = new WAutomatchTable()) {
+                    LookupTableForm.ShowDialog(this);
+                }
             }
             catch (Exception exc) {
                 global.Logger.ShowError(exc);
