@@ -83,7 +83,7 @@ namespace QUALANIX
                         " lc.state_long_desc, hosp.num_discharges, hosp.is_selected, hosp.name FROM lookup_hospital hosp " +
                         " LEFT OUTER JOIN lookup_county lc ON lc.fips_stco = hosp.hospstco " +
                         " WHERE num_discharges > 0 " +
-                        " ORDER BY county_desc "
+                        " ORDER BY state_long_desc, county_desc "
                         , dbConnection);
                     rsHospitalQueryCmd.CommandTimeout = @global.options.QueryShortTimeout;
                     rsHospital = rsHospitalQueryCmd.ExecuteReader();
@@ -91,6 +91,11 @@ namespace QUALANIX
                     string curState = null;
                     ArrayList curStateList = null;
                     CheckBox cbState = null;
+                    if (this.components == null)
+                    {
+                        this.components = new System.ComponentModel.Container();
+                    }
+                    ToolTip tt = new ToolTip(this.components);
                     while (rsHospital.Read())
                     {
                         // Gather some information about the hospital
@@ -143,7 +148,6 @@ namespace QUALANIX
                         curYLocation += cbHospital.Height;
                         cbHospital.Parent = HospitalListPanel;
 
-                        ToolTip tt = new ToolTip();
                         tt.SetToolTip(cbHospital, hospCounty + " County, Hospital " + hospid);
                         cbHospital.CheckedChanged += new EventHandler(this.hospitalChecked);
 
