@@ -100,9 +100,9 @@ namespace QUALANIX
 					string indName = reader.GetString(reader.GetOrdinal("name"));
 					string target = reader.GetString(reader.GetOrdinal("target"));
 					bool isSel = false;
-					if (!reader.IsDBNull(5))
+					if (!reader.IsDBNull(6))
 						isSel = reader["is_selected"].Equals("Y");
-					string modDesc = reader.GetString(6);
+					string modDesc = reader.GetString(7);
 					Indicator indicator =
 					  new Indicator(ind, mod, target, text, indName, isSel);
 					indText.Add(mod + ind, indicator); // store the indicator so we can pick it up when setting up the display
@@ -147,11 +147,12 @@ namespace QUALANIX
 						continue;
 					}
 
-					if (currentOuter == null || !OuterTabText.Equals(currentOuter.tabtext))
+					bool newOuter = currentOuter == null || !OuterTabText.Equals(currentOuter.tabtext);
+					if (newOuter)
 					{ // time for a new page
 						currentOuter = new OuterTab(OuterTabText, MainTabControl);
 					}
-					if (currentInner == null || !OuterTabText.Equals(currentOuter.tabtext)
+					if (currentInner == null || newOuter
 						|| !InnerTabText.Equals(currentInner.Text))
 					{ // time for a new sub-tab
 						currentInner = new InnerTab(InnerTabText, currentOuter, this);
