@@ -134,8 +134,12 @@ namespace QUALANIX
             int minHeight = 350;
             int maxHeight = 600;
 
-            SQYearSelectorBox last = (SQYearSelectorBox)years[years.Count - 1];
-            int lastpoint = last.Location.Y + last.Height;
+            int lastpoint = 0;
+            if (years.Count > 0)
+            {
+                SQYearSelectorBox last = (SQYearSelectorBox)years[years.Count - 1];
+                lastpoint = last.Location.Y + last.Height;
+            }
             int reqsize = lastpoint;
             if (lastpoint < minHeight)
                 reqsize = minHeight;
