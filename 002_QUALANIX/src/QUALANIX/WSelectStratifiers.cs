@@ -227,11 +227,13 @@ namespace QUALANIX
 		public void SaveStrats()
 		{
 			SqlConnection conn = new SqlConnection(global.ExtractStringFromSS(global.dbSecureConnString));
+			SqlTransaction trans = null;
 			try
 			{
 				conn.Open();
+				trans = conn.BeginTransaction();
 				// delete all saved strats for THIS target
-				SqlCommand myCommand = new SqlCommand("DELETE STRATIFIER_GROUPS WHERE group_target = @target", conn);
+				SqlCommand myCommand = new SqlCommand("DELETE STRATIFIER_GROUPS WHERE group_target = @target", conn, trans);
 				myCommand.Parameters.AddWithValue("@target", target);
 				myCommand.ExecuteNonQuery();
 
@@ -239,7 +241,7 @@ namespace QUALANIX
 				string insertCommand = "INSERT INTO STRATIFIER_GROUPS " +
 					" (group_number, group_target, sort_order, strat_id) " +
 					" VALUES (@group_number, @group_target, @sort_order, @strat_id)";
-				myCommand=new SqlCommand(insertCommand, conn);
+				myCommand=new SqlCommand(insertCommand, conn, trans);
 
 				// make some paramters
 				SqlParameter group_numberParam = new SqlParameter("@group_number",SqlDbType.Int);
@@ -273,9 +275,12 @@ namespace QUALANIX
 						logStatement += strats[j] + ", ";
 					}
 				}
+				trans.Commit();
 			}
 			catch(SqlException SQLexc)
 			{
+				if (trans != null)
+					trans.Rollback();
 				global.Logger.ShowError(SQLexc);
 			}
 			finally
@@ -311,7 +316,7 @@ namespace QUALANIX
 		public void ArrangeSets()
 		{
       Point ScrollPosition = StratGroupsPanel.AutoScrollPosition;
-      Point oldPanelPosition = new Point(ScrollPosition.X, StratGroupsPanel.AutoScrollPosition.Y);
+      Point oldPanelPosition = new Point(-ScrollPosition.X, -StratGroupsPanel.AutoScrollPosition.Y);
       StratGroupsPanel.AutoScrollPosition = new System.Drawing.Point(0,0);
 
       StratGroupsPanel.SuspendLayout();
@@ -511,6 +516,7 @@ namespace QUALANIX
 
       if (enabled) {
         ToolTip sT = new ToolTip();
+        this.Disposed += delegate { sT.Dispose(); };
 				if (numVals >= 0)
         	sT.SetToolTip(this, "Stratifier " + name + " has "+ numVals + " distinct values in your data.");
 				else
@@ -524,6 +530,7 @@ namespace QUALANIX
       }
       else {
         ToolTip sT = new ToolTip();
+        this.Disposed += delegate { sT.Dispose(); };
         sT.SetToolTip(this, "Your input data mapping does not include data for this stratifier.");
       }
 
