@@ -231,7 +231,7 @@ namespace QUALANIX
                                             hasSelection[i] = true;
                                         }
                                         else 
-                                            command.Parameters[2].Value = 'N';
+                                            command.Parameters[2].Value = "N";
 
                                         // Each box is written straight away, with no transaction.
                                         // Updates already executed stay in the database if a later
@@ -255,7 +255,7 @@ namespace QUALANIX
                     // Each single-letter code from A to Z is updated, set to "Y" only if a checked
                     // measure's topic began with that letter.
                     Char code = (Char)(65 + i);
-                    command.Parameters[0].Value = code;
+                    command.Parameters[0].Value = code.ToString();
                     if (hasSelection[i]) command.Parameters[1].Value = "Y";
                     else command.Parameters[1].Value = "N";
                     command.ExecuteNonQuery();
