@@ -235,8 +235,15 @@ namespace QUALANIX
                         if (StateIndex[i4] > 0) listStates.SelectedIndices.Add(StateIndex[i4] - 1);
                     }
                 }
-                catch
-                { }
+                catch (Exception ex)
+                {
+                    global.Logger.ShowError("Cannot load the list of states", ex);
+                }
+                finally
+                {
+                    if (dr != null) dr.Close();
+                    dbConn.Close();
+                }
                     
             }
 
@@ -379,8 +386,10 @@ namespace QUALANIX
                 }
                 global.options.SaveWebPageOptions();
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show("Invalid value in logo or map settings. " + ex.Message);
+                return false;
             }
             return true;
         }
@@ -652,6 +661,7 @@ namespace QUALANIX
             if (cb.generateSQLStatements() > 0)
             {
                 lblUserMsg.Text = "Errors have ocurred while aggregating data for rates and utilization pages. Check Session Log.";
+                ErrorCnt++;
                 cb.Close();
                 return;
             }
@@ -714,6 +724,7 @@ namespace QUALANIX
                     global.Logger.ShowError("Error running SQL statement "+stmts[step], ex);
                 newconn.Close();
             }
+            newconn.Close();
             if (err)
             {
                 global.Logger.Log(steps + " SQL statements were executed with errors in " + Util.PageWriter.elapsedTime(startC) + "\r\n");
@@ -723,6 +734,7 @@ namespace QUALANIX
 
             if (err)
             {
+                ErrorCnt++;
                 return;
             }
 
@@ -743,6 +755,7 @@ namespace QUALANIX
             if (res == 2)
             {
                 lblUserMsg.Text ="Error at step " + step+pw.getLastErrorMessage();
+                ErrorCnt++;
             }
             else
             {
