@@ -207,8 +207,10 @@ namespace QUALANIX
             }
             catch (Exception ex)
             {
-                // Errors are only logged, so any tabs built before the failure stay on the form.
+                // Errors are logged and saving is turned off; any tabs built before the failure
+                // stay on the form.
                 global.Logger.Log(ex.Message);
+                btnOK.Enabled = false;
             }
             finally
             {
@@ -224,6 +226,9 @@ namespace QUALANIX
                 {
                 }
             }
+
+            this.ResumeLayout(false);
+            this.PerformLayout();
         }
 
 		/// <summary>
@@ -235,6 +240,8 @@ namespace QUALANIX
 			SqlConnection conn = new SqlConnection(QUALANIX.global.dsn);
 			conn.Open();
 			SqlCommand cmd = new SqlCommand("Update web_topic_measures Set selected = @V Where T_Code = @T and Seq = @S", conn);
+			try
+			{
 			// Indexed by topic letter, so index 0 is 'A' and index 25 is 'Z'.
 			bool[] anyselections = new bool[26];
 
@@ -286,7 +293,7 @@ namespace QUALANIX
 									}
 									else
 									{
-										cmd.Parameters[2].Value = 'N';
+										cmd.Parameters[2].Value = "N";
 									}
 
 									cmd.ExecuteNonQuery();
@@ -310,7 +317,7 @@ namespace QUALANIX
 				// All 26 letters are written, so a topic with no shown or checked measures is set
 				// to 'N'.
 				char topic = (char) (65+i);
-				cmd.Parameters[0].Value = topic;
+				cmd.Parameters[0].Value = topic.ToString();
 				if (anyselections[i] == true) 
 					cmd.Parameters[1].Value = "Y";
 				else
@@ -320,6 +327,12 @@ namespace QUALANIX
 
 			if (conn != null && conn.State != ConnectionState.Closed)
 				conn.Close();
+			}
+			finally
+			{
+				cmd.Dispose();
+				conn.Dispose();
+			}
 		}
 
 		
