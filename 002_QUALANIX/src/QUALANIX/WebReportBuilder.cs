@@ -12,7 +12,7 @@ namespace QUALANIX {
             string strSQL = "not set";
             #region Setup stratifier
             try {
-                System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection(@global.ExtractStringFromSS(@global.dbSecureConnString));
+                using (System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection(@global.ExtractStringFromSS(@global.dbSecureConnString))) {
                 conn.Open();
                 strSQL = "DELETE stratifier_groups WHERE group_target = 'Provider'";
 
@@ -26,6 +26,7 @@ namespace QUALANIX {
 
                 cmd = new System.Data.SqlClient.SqlCommand(strSQL, conn);
                 cmd.ExecuteNonQuery();
+                }
 
                 @global.options.ApplyCellSuppression = false;
                 @global.options.CalculateConfidenceInterval = true;
