@@ -155,6 +155,11 @@ namespace QUALANIX
             {
                 global.Logger.Log(oops.Message);
             }
+            finally
+            {
+                if (qConn != null) qConn.Close();
+                ResumeLayout();
+            }
         }
 
         override public void CompleteScreen()
@@ -166,6 +171,8 @@ namespace QUALANIX
 
         private void SaveQIs() {
             SqlConnection qConn = new SqlConnection(global.dsn);
+            try
+            {
             qConn.Open();
             SqlCommand qCmd = new SqlCommand("Update web_topic_measures Set is_selected = @V Where T_Code = @T and Seq = @S",qConn);
             bool[] tb = new bool[26];
@@ -205,7 +212,7 @@ namespace QUALANIX
                                     }
                                     else
                                     {
-                                        qCmd.Parameters[2].Value = 'N';
+                                        qCmd.Parameters[2].Value = "N";
                                     }
                                     qCmd.ExecuteNonQuery();
 
@@ -220,12 +227,16 @@ namespace QUALANIX
             for (int i = 0; i < tb.Length; i++)
             {
                 char tc = (char)(65 + i);
-                qCmd.Parameters[0].Value = tc;
+                qCmd.Parameters[0].Value = tc.ToString();
                 if (tb[i]) qCmd.Parameters[1].Value = "Y";
                 else qCmd.Parameters[1].Value = "N";
                 qCmd.ExecuteNonQuery();
             }
-            if (qConn != null && qConn.State !=0) qConn.Close();
+            }
+            finally
+            {
+                if (qConn != null && qConn.State !=0) qConn.Close();
+            }
         }
 
         /// <summary>
