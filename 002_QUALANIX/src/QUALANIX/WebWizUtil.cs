@@ -355,7 +355,11 @@ namespace QUALANIX
           }
 
         }
-        catch { }
+        catch (Exception ex)
+        {
+          MessageBox.Show(ex.Message);
+          return false;
+        }
         finally
         {
           try
@@ -420,7 +424,16 @@ namespace QUALANIX
         // Update writes the rows using the commands the builder derives from RegionDA's select.
         if (dsChanges != null)
         {
-          RegionDA.Update(dsChanges);
+          try
+          {
+            RegionDA.Update(dsChanges);
+          }
+          catch (Exception ex)
+          {
+            MessageBox.Show(ex.Message);
+            global.WizardStayOnScreen = true;
+            return;
+          }
         }
 
         // end Region save
@@ -437,7 +450,7 @@ namespace QUALANIX
       }
       catch { }
 
-      // Runs even if the steps above threw, because their exceptions are swallowed.
+      // Runs even if the other steps above threw, because their exceptions are swallowed.
       global.options.SaveWebGeneralOptionsToDatabase();
 
       global.SkipNextScreen = true;
