@@ -98,7 +98,7 @@ namespace QUALANIX
                                 {
                                     global.Logger.ShowError("Invoking screen " + OneScreen.ScreenClass.Name, e);
                                     global.WizardErrorOccurred = true;
-                                    return; 
+                                    break; 
                                 }
 
 
@@ -107,6 +107,7 @@ namespace QUALANIX
                                     global.SkipNextScreen = false;
                                     OneScreen.SkipWhenBackIsPressed = true;
                                     s++;
+                                    iForm.Dispose();
                                 } else {
 
                                   // set global flag forcing WIzard to stay on screen in response
@@ -132,6 +133,7 @@ namespace QUALANIX
                                     iForm.SetLoadHandler();
 
                                     Stage = iForm.ShowDialog(main);
+                                    iForm.Dispose();
 
                                     global.Logger.Log(OneScreen.MenuDescription + " result is " + Stage);
                                     
@@ -259,6 +261,8 @@ namespace QUALANIX
             {
                 return t;
             }
+            for (int u = 0; u < s; u++)
+                screens[u].SkipWhenBackIsPressed = true;
             return s;
         }
 
