@@ -99,7 +99,8 @@ namespace QUALANIX
                     " Join composites cmp On ci.composite_id = cmp.id " +
                     " Join indicators ind ON pop.indicator_id = ind.id " +
                     " Where ci.composite_id = " + composite_id +
-                    " AND ( has_povcat = 'X' OR has_povcat = 'N') ";
+                    " AND ( has_povcat = 'X' OR has_povcat = 'N') " +
+                    " ORDER BY ci.module, ci.indicator_number ";
 
                 conn.Open();
 
@@ -208,7 +209,10 @@ namespace QUALANIX
             double observed_rate = 0;
             double risk_adjusted_rate = 0;
             double numerator_expected_var = 0;
+            SqlConnection connComp = null;
 
+            try
+            {
             conn = new SqlConnection(@global.ExtractStringFromSS(@global.dbSecureConnString));
             conn.Open();
 
@@ -226,7 +230,7 @@ namespace QUALANIX
 
             string strat1, strat2, strat3;
 
-            SqlConnection connComp = new SqlConnection(@global.ExtractStringFromSS(@global.dbSecureConnString));
+            connComp = new SqlConnection(@global.ExtractStringFromSS(@global.dbSecureConnString));
             connComp.Open();
             while (myReader.Read())
             {
@@ -345,13 +349,18 @@ namespace QUALANIX
                 #endregion
             }
 
-            myReader.Close();
-            connComp.Close();
+            }
+            finally
+            {
+                if (myReader != null)
+                    myReader.Close();
+                if (connComp != null)
+                    connComp.Close();
 
-            myReader.Close();
-            if (conn != null)
-                if (conn.State == ConnectionState.Open)
-                    conn.Close();
+                if (conn != null)
+                    if (conn.State == ConnectionState.Open)
+                        conn.Close();
+            }
 
             return true;
         }
@@ -405,6 +414,8 @@ namespace QUALANIX
             else
                 usePOA = 0;
 
+            try
+            {
             conn = new SqlConnection(@global.ExtractStringFromSS(@global.dbSecureConnString));
             conn.Open();
 
@@ -482,13 +493,17 @@ namespace QUALANIX
                 
 
             }
-            if (myReader != null)
-                if (!myReader.IsClosed)
-                    myReader.Close();
+            }
+            finally
+            {
+                if (myReader != null)
+                    if (!myReader.IsClosed)
+                        myReader.Close();
 
-            if (conn != null)
-                if (conn.State == ConnectionState.Open)
-                    conn.Close();
+                if (conn != null)
+                    if (conn.State == ConnectionState.Open)
+                        conn.Close();
+            }
 
             return true;
         }
