@@ -66,8 +66,8 @@ namespace RARates
             HOSPID = "";
             KEY = "";
             query = "Select dm.row_number as [KEY],  dm.HOSPID,  lka.age_cat_id as POPCAT,   lka.age_cat_id as AGECAT,  sex as SEXCAT,  "
-                + "   Case dm.payer     when null Then 6     When 0 Then 6     Else dm.payer End as PAYCAT,   "
-                + "Case dm.race     when null Then 6     When 0 Then 6     Else dm.race End as RACECAT,   "
+                + "   Case IsNull(dm.payer, 0)     When 0 Then 6     Else dm.payer End as PAYCAT,   "
+                + "Case IsNull(dm.race, 0)     When 0 Then 6     Else dm.race End as RACECAT,   "
                 + indicator + " as QIValue,  IsNull(apr_drg, 0) as APRDRG, IsNull(riskmort, 0) AS RISKMORT, IsNull(xriskmort, 0) AS XRISKMORT,  "
                 + "1 as DISCWT, IsNull(no_poa,  1) as NOPOA,  MDRG, "
                 + " Case     When (atype != 4 And (asource = 2 Or point_of_origin = 4)) Then 1     Else 0 End As TRNSFER,   "
@@ -84,6 +84,8 @@ namespace RARates
 
             swQI = new StreamWriter(raWorkFolder + "GEE_PIQ" + fInd + ".csv");
             rdrInd = null;
+            try
+            {
             conn.Open();
             try
             {
@@ -192,9 +194,13 @@ namespace RARates
 
                 WriteDischarge();
             }
-            swQI.Close();
-            rdrInd.Close();
-            conn.Close();
+            }
+            finally
+            {
+                swQI.Close();
+                if (rdrInd != null) rdrInd.Close();
+                conn.Close();
+            }
             ExecuteRAPrediction(module, indicator_number);
         }
 
