@@ -150,6 +150,8 @@ namespace RARates
             cmdInd.CommandTimeout = QUALANIX.global.options.QueryFlagTimeout; ;
             rdrInd = null;
 
+            try
+            {
             conn.Open();
             try
             {
@@ -323,8 +325,12 @@ namespace RARates
 
             }
            
+            }
+            finally
+            {
             swQI.Close();
             conn.Close();
+            }
 
             ExecuteRAPrediction(module, indicator_number);
         }
