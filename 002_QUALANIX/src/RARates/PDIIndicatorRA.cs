@@ -82,11 +82,11 @@ namespace RARates
                     " IsNull(hpd1, 0) As HPPD01, IsNull(hpd6, 0) As HPPD06, IsNull(hpd10, 0) As HPPD10, " +
             " IsNull(pdi1_risk_cat, 0) As GPPD01, IsNull(pdi2_risk_cat, 0) As GPPD02, IsNull(pdi8_risk_cat, 0) As GPPD08, " +
             " IsNull(pdi10_risk_cat, 0) As GPPD10, IsNull(pdi11_risk_cat, 0) As GPPD11, IsNull(pdi12_risk_cat, 0) As GPPD12, " +
-            " Case dm.payer " +
+            " Case IsNull(dm.payer, 0) " +
             "    when null Then 6 " +
             "    When 0 Then 6 " +
             "    Else dm.payer End as PAYCAT, " +
-            "  Case dm.race " +
+            "  Case IsNull(dm.race, 0) " +
             "    when null Then 6 " +
             "    When 0 Then 6 " +
             "    Else dm.race End as RACECAT, " +
@@ -154,6 +154,8 @@ namespace RARates
                     " dm.row_number";
 
             swQI = new StreamWriter(raWorkFolder + "GEE_PPD" + fInd + ".csv");
+            try
+            {
             cmdInd = new SqlCommand(query, conn);
             cmdInd.CommandTimeout = global.options.QueryFlagTimeout;
             rdrInd = null;
@@ -348,8 +350,12 @@ namespace RARates
                 WriteDischarge();
             }
 
+            }
+            finally
+            {
             swQI.Close();
             conn.Close();
+            }
 
             ExecuteRAPrediction(module, indicator_number);
         }
