@@ -221,7 +221,8 @@ namespace RARates
             cmd.CommandTimeout = QUALANIX.global.options.QueryFlagTimeout;
 
             conn.Open();
-
+            try
+            {
             foreach(DataRow dr in d.Rows)
             {
                 indicator_id = int.Parse(dr["id"].ToString());
@@ -266,6 +267,8 @@ namespace RARates
                 if (fiv.Exists)
                 {
                     System.IO.StreamReader srv = new System.IO.StreamReader(raCSVIndividual);
+                    try
+                    {
 
                     raMod = srv.ReadLine();
                     raMod = srv.ReadLine();
@@ -313,11 +316,18 @@ namespace RARates
                         }
                         raMod = srv.ReadLine();
                     }
-
+                    }
+                    finally
+                    {
                     srv.Close();
+                    }
                 }
             }
+            }
+            finally
+            {
             conn.Close();
+            }
         }
     }
 }
