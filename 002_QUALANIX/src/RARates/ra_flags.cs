@@ -116,6 +116,11 @@ namespace RARates
 			{
 				throw new Exception("RA_Flags.SetRAFlag; Clear flag files", se);
 			}
+			finally
+			{
+				if (this.connPSI != null)
+					this.connPSI.Close();
+			}
 			// Set flags for POALUF files
 			try
 			{
@@ -328,6 +333,9 @@ namespace RARates
 				}
 				catch(SqlException se)
 				{
+					this.rdrInd.Close();
+					this.connPSI.Close();
+					this.connFlg.Close();
 					throw new Exception("RA_Flags.CMBFlag; Insert CMB Flag at row " +  row_number.ToString(), se);
 				}
 
