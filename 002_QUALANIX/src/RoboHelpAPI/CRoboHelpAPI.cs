@@ -486,8 +486,9 @@ namespace RoboHelpAPI
 		{
 			SHDocVw.IWebBrowserApp cBrowser = CWinBrowser.GetBrowser();
 			object cNull = null;
-            if (cBrowser != null)
-                cBrowser.Navigate(strURL, ref cNull, ref cNull, ref cNull, ref cNull);
+            if (cBrowser == null)
+                return false;
+            cBrowser.Navigate(strURL, ref cNull, ref cNull, ref cNull, ref cNull);
 			return true;
 		}
 		private string GetHorzSize(string strSize, bool bPercent)
@@ -630,10 +631,12 @@ namespace RoboHelpAPI
 				{
 					ResetEnterpriseHelpURL(ref strHelpURL, nCommand, nData, cWindow);
 					strFileName = CreateEnterpriseHelpPage(strServer, cWindow, strHelpURL);
-					SHDocVw.InternetExplorer cExplorer = (SHDocVw.InternetExplorer)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("0002DF01-0000-0000-C000-000000000046")));
-					SHDocVw.IWebBrowserApp cWindow2 = (SHDocVw.IWebBrowserApp)cExplorer;
-					cWindow2.Navigate(strFileName, ref cNull, ref cNull, ref cNull, ref cNull);
-					bOK = true;
+					SHDocVw.IWebBrowserApp cWindow2 = CWinBrowser.GetBrowser();
+					if (cWindow2 != null)
+					{
+						cWindow2.Navigate(strFileName, ref cNull, ref cNull, ref cNull, ref cNull);
+						bOK = true;
+					}
 				}
 				else
 				{
