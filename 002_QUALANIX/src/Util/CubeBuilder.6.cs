@@ -46,7 +46,7 @@ namespace Util
                 {
                     for (medIndex = 0; medIndex < medFields.Length; medIndex++)
                     {
-                        if (hasTable(altDBSchema, ("UT_HOSP_" + medFields[medIndex]))) { SQLStatements[nSQLStatements++] = ("DROP TABLE UT_HOSP_" + medFields[medIndex]); }
+                        if (hasTable("UT_HOSP_" + medFields[medIndex])) { SQLStatements[nSQLStatements++] = ("DROP TABLE UT_HOSP_" + medFields[medIndex]); }
                         SQLStatements[nSQLStatements++] = ("CREATE TABLE UT_HOSP_" + medFields[medIndex] + " ("
                                                         + hospidDef + ","
                                                         + catDef + ", "
