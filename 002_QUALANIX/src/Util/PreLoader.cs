@@ -100,7 +100,7 @@ namespace Util
                     int i = 0;
                     while (columns.Read())
                     {
-                        int fldtype = (Int16)columns.GetInt16(1);
+                        int fldtype = columns.GetByte(1);
 
                         types[i++] = fldtype;
                     }
@@ -109,6 +109,8 @@ namespace Util
                 }
                 catch (Exception error)
                 {
+                    if (columns != null)
+                        columns.Close();
                     lastErrorMessage = error.ToString();
                     nFlds = 0;
                 }
@@ -268,6 +270,7 @@ namespace Util
 
             if (success == 0)
             {
+                StreamReader inFile = null;
                 try
                 {
                     int[] types = getFieldTypes(table);
@@ -365,8 +368,6 @@ namespace Util
                         }
                     }
 
-                    StreamReader inFile = null;
-
                     inFile = new StreamReader(dataDir + "\\" + table + ".DAT");
 
                     string line = "";
@@ -387,8 +388,8 @@ namespace Util
                                 value = "";
                             try
                             {
-                                if (!types[fld].Equals("text") && !types[fld].Equals("ntext") && !types[fld].Equals("char") &&
-                                    !types[fld].Equals("nchar") && !types[fld].Equals("varchar") && !types[fld].Equals("nvarchar") &&
+                                if (types[fld] != 35 && types[fld] != 99 && types[fld] != 175 &&
+                                    types[fld] != 239 && types[fld] != 167 && types[fld] != 231 &&
                                     value.ToLower().Equals("null"))
                                     comm.Parameters["@P" + fld].Value = DBNull.Value;
                                 else
@@ -407,6 +408,8 @@ namespace Util
                 }
                 catch (Exception error)
                 {
+                    if (inFile != null)
+                        inFile.Close();
                     lastErrorMessage = error.ToString();
                     success = 1;
                 }
