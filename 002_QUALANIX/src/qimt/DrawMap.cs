@@ -103,6 +103,7 @@ namespace qimt
             {
                 global.Logger.ShowQuery("getting hospital data", cmd.CommandText);
                 global.Logger.ShowError(ex);
+                return;
 
             }
             catch (Exception e)
@@ -124,7 +125,7 @@ namespace qimt
 
         public void BuildMap(String MapDir, String userState, Dictionary<string, List<double>> rates, Dictionary<string, List<string>> areas, DataTable dtMapTitle, String btnText)
         {
-            BuildMap(MapDir, userState, rates, areas, dtMapTitle, btnText, global.options.WebMapWidth, global.options.WebMapHeight);
+            BuildMap(MapDir, userState, rates, areas, dtMapTitle, btnText, global.options.WebMapHeight, global.options.WebMapWidth);
 
         }
 
@@ -243,6 +244,10 @@ namespace qimt
                 global.Logger.ShowQuery("getting state fips table", cmd.CommandText);
                 global.Logger.ShowError(ex);
             }
+            finally
+            {
+                cmd.Connection.Close();
+            }
 
 
             try
@@ -310,7 +315,7 @@ namespace qimt
                         mapHTM.WriteLine("<head>");
                         mapHTM.WriteLine(global.PageHeadJS);
                         mapHTM.WriteLine("</head>\r\n<body class=\"thrColLiqHdr\" onload=\"createRequestObject();\">");
-                        mapHTM.WriteLine("<script type=\"text/javascript\">var heading = '" + (qiRow["mapTitle"].ToString()) + "'; ");
+                        mapHTM.WriteLine("<script type=\"text/javascript\">var heading = '" + (qiRow["mapTitle"].ToString().Replace("\\", "\\\\").Replace("'", "\\'")) + "'; ");
                         mapHTM.WriteLine("var mapmodalname = '" + ((btnText != "") ? "AvoidableStays" : "CountyRates") + "'; var whofor = '" + ((btnText != "") ? "Maps of Avoidable Stays" : "County Rates") + "';</script>");
                         if (btnText != "")
                         {
@@ -422,7 +427,7 @@ namespace qimt
                         tableHTM.WriteLine("</script>");
                         tableHTM.WriteLine("</head>\r\n<body class=\"thrColLiqHdr\" onload=\"createRequestObject();\">");
 
-                        tableHTM.WriteLine("<script type=\"text/javascript\">var heading = '" + qiRow["mapTitle"].ToString() + "';  var whofor = '" + ((btnText != "") ? "Maps of Avoidable Stays" : "County Rates") + "';</script>");
+                        tableHTM.WriteLine("<script type=\"text/javascript\">var heading = '" + qiRow["mapTitle"].ToString().Replace("\\", "\\\\").Replace("'", "\\'") + "';  var whofor = '" + ((btnText != "") ? "Maps of Avoidable Stays" : "County Rates") + "';</script>");
                         tableHTM.WriteLine("<script type=\"text/javascript\" language=\"javascript\" src=\"../../../js/header.js\"></script>");
                         tableHTM.WriteLine("<div id=\"MapAsTable\" class=\"rounded box\"><h1>" + HtmlEncode(qiRow["mapTitle"].ToString()) + " <a href=\"javascript:HelpModal('" + ((btnText != "") ? "AvoidableStays" : "CountyRates") + "','3');\">" + MapPageTop);
 
@@ -950,6 +955,8 @@ namespace qimt
             SqlDataReader rdrLoop = null;
             SqlCommand cmdInner = null;
             SqlDataReader reader = null;
+            StreamWriter sw = null;
+            StreamWriter csv = null;
 
 
             try
@@ -996,8 +1003,8 @@ namespace qimt
 
                     int counter = 0;
                     StringBuilder sb = new StringBuilder();
-                    StreamWriter sw = new StreamWriter(outpath + "\\" + "s_" + code.ToUpper() + ".html");
-                    StreamWriter csv = new StreamWriter(outpath + "\\" + "s_" + code.ToUpper() + ".csv");
+                    sw = new StreamWriter(outpath + "\\" + "s_" + code.ToUpper() + ".html");
+                    csv = new StreamWriter(outpath + "\\" + "s_" + code.ToUpper() + ".csv");
 
                     #region HTML and CSV headers
                     string mesrHeader = "";
@@ -1253,6 +1260,8 @@ namespace qimt
                     sw.WriteLine("</body></html>");
                     sw.Close();
                     csv.Close();
+                    reader.Close();
+                    cmdInner.Connection.Close();
                 }
                 allTables.WriteLine("</div>\r\n</div>\r\n</div>\r\n<script language='javascript' type='text/javascript' src='../../../js/footer.js'></script>\r\n</body></html>");
                 allTables.Close();
@@ -1271,6 +1280,9 @@ namespace qimt
             }
             finally
             {
+                if (sw != null) sw.Close();
+                if (csv != null) csv.Close();
+                allTables.Close();
                 if (cmdInner != null && cmdInner.Connection != null && cmdInner.Connection.State != System.Data.ConnectionState.Closed)
                 {
                     cmdInner.Connection.Close();
