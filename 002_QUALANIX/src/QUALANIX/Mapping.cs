@@ -178,7 +178,7 @@ namespace QUALANIX
       }
 
       /// <summary>
-      /// Chooses the type from the extension alone, using case-sensitive EndsWith, so "data.csv",
+      /// Chooses the type from the extension alone (.xls and .xlsx in any case), so "data.csv",
       /// "data.txt" or a name with no extension all become CommaSeparatedText. A trailing backslash
       /// is taken as a folder and yields Error.
       /// </summary>
@@ -188,7 +188,7 @@ namespace QUALANIX
          {
             return FileType.Error;
          }
-         else if (filename.EndsWith(".xls") || filename.EndsWith(".xlsx"))
+         else if (filename.EndsWith(".xls", StringComparison.OrdinalIgnoreCase) || filename.EndsWith(".xlsx", StringComparison.OrdinalIgnoreCase))
          {
             return FileType.Excel;
          }

@@ -158,12 +158,12 @@ namespace QUALANIX
                 // String for Excel 2007 files
                 string connectstring2007 = "Provider=Microsoft.ACE.OLEDB.12.0;Excel 12.0;HDR=YES;Data Source=" + fn;
                 string connectstringmdb = "Provider=Microsoft.ACE.OLEDB.12.0;Persist Security Info=False;Data Source=" + fn;
-                if (fn.EndsWith(".xls"))
+                if (fn.EndsWith(".xls", StringComparison.OrdinalIgnoreCase))
                 {
                     connectstring += ";Extended Properties=Excel 8.0;";
                 }
                 // Using 2007 connection string if using a .xlsx file
-                if (fn.EndsWith(".xlsx"))
+                if (fn.EndsWith(".xlsx", StringComparison.OrdinalIgnoreCase))
                 {
                     connectstring = connectstring2007;
                 }
@@ -180,7 +180,7 @@ namespace QUALANIX
                     {
                         string tableName = dr["TABLE_NAME"].ToString();
                         // Show Excel tables
-                        if (fn.EndsWith(".xls") || fn.EndsWith(".xlsx"))
+                        if (fn.EndsWith(".xls", StringComparison.OrdinalIgnoreCase) || fn.EndsWith(".xlsx", StringComparison.OrdinalIgnoreCase))
                         {
                             TableSelector.Items.Add(tableName);
                         }
