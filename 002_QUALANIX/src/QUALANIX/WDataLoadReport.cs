@@ -40,9 +40,10 @@ namespace QUALANIX
 
         protected override void ShowReport()
         {
+            SqlConnection connection = null;
             try
             {
-                SqlConnection connection = new SqlConnection(global.ExtractStringFromSS(global.dbSecureConnString));
+                connection = new SqlConnection(global.ExtractStringFromSS(global.dbSecureConnString));
                 connection.Open();
                 Section("Data Load Report");
                 PageCaption("The Data Import Wizard has loaded your input file into the database. The following warnings and errors were found while loading the data.\n", 80);
@@ -60,6 +61,13 @@ namespace QUALANIX
             catch (SqlException exception)
             {
                 global.Logger.ShowError(exception);
+            }
+            finally
+            {
+                if (connection != null)
+                {
+                    connection.Dispose();
+                }
             }
         }
     }
