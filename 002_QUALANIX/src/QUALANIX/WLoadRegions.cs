@@ -205,6 +205,7 @@ namespace QUALANIX
 					// The trailing separator makes the last field close like the others:
 					// "1,North,MN" becomes "1,North,MN," and yields id 1, title North and state
 					// MN, with fieldno ending at 3.
+					inQuotes = false;
 					line = line + sep; // Add a separator to the end to ensure all fields processed
 					// Process one character at a time .. building the fields
 					foreach ( char c in line )
