@@ -921,7 +921,7 @@ namespace QUALANIX
                page.Append("<script type='text/javascript' language='javascript' src='../../../js/sortdetail.js'></script>\r\n");
                page.Append("<script type='text/javascript' language='javascript' src='../../../js/detailhead.js'></script>\r\n");
                page.Append("</head>\r\n<body class=\"thrColLiqHdr\" onload=\"createRequestObject();\">\r\n");
-               page.Append("<script type='text/javascript'>var heading = '" + heading + "'; var mapmodalname = 'AvoidableStays'; var whofor = 'Detailed Quality Statistics';</script>\r\n");
+               page.Append("<script type='text/javascript'>var heading = '" + heading.Replace("\\", "\\\\").Replace("'", "\\'") + "'; var mapmodalname = 'AvoidableStays'; var whofor = 'Detailed Quality Statistics';</script>\r\n");
                page.Append("<script type=\"text/javascript\" language=\"javascript\" src=\"../../../js/header.js\"></script>\r\n"); // start of content
 
                page.Append("<div class=\"rounded box\"><h1>Measure details for " + heading + "\r\n");
@@ -983,7 +983,7 @@ namespace QUALANIX
                sw.WriteLine("<head>");   // START HEAD
                sw.WriteLine(global.PageHeadJS);
                sw.WriteLine("</head>\r\n<body class=\"thrColLiqHdr\" onload=\"createRequestObject();\">");
-               sw.WriteLine("<script type=\"text/javascript\" >var heading = '" + MsrTitle + "'; var whofor = 'Detailed Quality Statistics';</script>\r\n");
+               sw.WriteLine("<script type=\"text/javascript\" >var heading = '" + MsrTitle.Replace("\\", "\\\\").Replace("'", "\\'") + "'; var whofor = 'Detailed Quality Statistics';</script>\r\n");
                sw.WriteLine("<script type=\"text/javascript\" language=\"javascript\" src=\"../../../js/header.js\"></script>");
 
                sw.WriteLine("<p class=\"nodata\">There are no data available for measure " + MsrTitle + " in region " + Rgn + ".</p>");
