@@ -157,9 +157,10 @@ namespace QUALANIX
 			SqlCommand cmd = null;
 			try {
 				sqlConnection1.Open();
-				cmd = new SqlCommand("UPDATE STAGE_COLUMNS set target_column = null", sqlConnection1);
+				SqlTransaction trans = sqlConnection1.BeginTransaction();
+				cmd = new SqlCommand("UPDATE STAGE_COLUMNS set target_column = null", sqlConnection1, trans);
 				cmd.ExecuteNonQuery();
-				cmd = new SqlCommand("UPDATE STAGE_COLUMNS set target_column = @tg WHERE column_number = @num", sqlConnection1);
+				cmd = new SqlCommand("UPDATE STAGE_COLUMNS set target_column = @tg WHERE column_number = @num", sqlConnection1, trans);
 				cmd.Prepare();
 				SqlParameter tgPara = new SqlParameter("@tg", SqlDbType.VarChar, 30); 
 				SqlParameter numPara = new SqlParameter("@num", SqlDbType.Int, 30); 
@@ -172,6 +173,7 @@ namespace QUALANIX
 						cmd.ExecuteNonQuery();
 					}
 				}
+				trans.Commit();
 			}
 			finally {
 				if (sqlConnection1 != null) sqlConnection1.Close();
