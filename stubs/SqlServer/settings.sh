@@ -5,7 +5,7 @@
 set -e
 top=$(cd "$(dirname "$0")/../.." && pwd)
 db=${1:-qualityindicators}
-key=$(sed -n 's/.*REGISTRY_KEY = "\(.*\)";.*/\1/p' "$top/002_QUALANIX/src/QUALANIX/Util.cs" | sed 's/\\\\/\//g; s/\/$//' | tr 'A-Z' 'a-z')
+key=$(sed -n 's/.*REGISTRY_KEY = "\(.*\)";.*/\1/p' "$top/src/QUALANIX/Util.cs" | sed 's/\\\\/\//g; s/\/$//' | tr 'A-Z' 'a-z')
 dir="$HOME/.mono/registry/CurrentUser/$key"
 mkdir -p "$dir"
 if [ -f "$dir/values.xml" ] && grep -q IS_SQLSERVER_SERVER "$dir/values.xml"; then exit 0; fi
