@@ -1,7 +1,8 @@
 /*
  * The core part of the partial CubeBuilder: its fields, constructor, setters and the entry point
- * generateSQLStatements(). The other parts (CubeBuilder.cs, .2 to .8) each append the statements
- * of one cube to SQLStatements; WebMaker then runs the list on its own connection.
+ * generateSQLStatements(). The other parts, each named for its cubes (CubeBuilder.DrgMdc.cs, ...),
+ * append the statements of those cubes to SQLStatements, and CubeBuilder.Statements.cs hands them
+ * out; WebMaker then runs the list on its own connection.
  *
  * generateSQLStatements() first builds, on this object's connection, the inputs those statements
  * read: <schema>UT_DISCH (one row per discharge of a selected hospital, with the columns the cubes
