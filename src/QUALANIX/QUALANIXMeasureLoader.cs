@@ -7,8 +7,6 @@ namespace QUALANIX
     using System.Drawing;
     using System.Collections.Generic;
 
-    using LMS = QUALANIX.global;
-    using MDL = QUALANIX.global;
     using System.ComponentModel;
     using System.Resources;
     using System.Data;
@@ -59,13 +57,13 @@ namespace QUALANIX
             /// STEP 0: INITIALIZE KNOWN MEASURE CODES
             try
             {
-                conn = new SqlConnection(LMS.ExtractStringFromSS(MDL.dbSecureConnString));
+                conn = new SqlConnection(global.ExtractStringFromSS(global.dbSecureConnString));
                 conn.Open();
 
                 SqlCommand cmd = new SqlCommand(
                     "SELECT Code FROM web_measures WHERE MeasureType IN ('QIprovider','QIvolume','QIcomposite','QIarea')",
                     conn);
-                cmd.CommandTimeout = MDL.options.QueryShortTimeout;
+                cmd.CommandTimeout = global.options.QueryShortTimeout;
                 int k = 1;
 
                 SqlDataReader dr = cmd.ExecuteReader();
@@ -78,7 +76,7 @@ namespace QUALANIX
             }
             catch (Exception e)
             {
-                MDL.Logger.ShowError(e);
+                global.Logger.ShowError(e);
                 Log("\n \n ERROR: \n " + e + "\n");
 
                 this.btnLoadData.Enabled = false;
@@ -105,7 +103,7 @@ namespace QUALANIX
             /// STEP 2: PROCESS LOADED DATA
             try
             {
-                conn = new SqlConnection(LMS.ExtractStringFromSS(MDL.dbSecureConnString));
+                conn = new SqlConnection(global.ExtractStringFromSS(global.dbSecureConnString));
                 conn.Open();
 
                 // insert any new discharge hospital stub records
@@ -122,7 +120,7 @@ namespace QUALANIX
                 ";
                 SqlCommand cmd = new SqlCommand(sql, conn);
                 int rTv = cmd.ExecuteNonQuery();
-                MDL.Logger.Log("Inserted " + rTv + " new discharge hospitals.");
+                global.Logger.Log("Inserted " + rTv + " new discharge hospitals.");
 
                 // mark what measures are imported, note this does not mean all selected and selected not always imported
                 sql =
@@ -134,9 +132,9 @@ namespace QUALANIX
 						SET   [Imported] = 'Y'
                         FROM   web_measures INNER JOIN WhatsImported ON  [MeasureCode] = [Code]";
                 cmd = new SqlCommand(sql, conn);
-                cmd.CommandTimeout = MDL.options.QueryShortTimeout;
+                cmd.CommandTimeout = global.options.QueryShortTimeout;
                 rTv = cmd.ExecuteNonQuery();
-                MDL.Logger.Log("Marked " + rTv + " Measures.");
+                global.Logger.Log("Marked " + rTv + " Measures.");
 
                 // topic selections reset when loading
                 cmd.CommandText = @"  UPDATE web_topic_measures 
@@ -154,7 +152,7 @@ namespace QUALANIX
                 /// Optional STEP 3: GUESS at THE STATE FIPS FROM Areas with most Num
                 // .. yes, it is a guess, and...
                 // .. shouldn't it be optional since user perhaps does not want state to be somewhat arbitrarily selected?
-                if (LoadedArea && MDL.options.RegionStateFips.Length < 4)
+                if (LoadedArea && global.options.RegionStateFips.Length < 4)
                 {
                     cmd.CommandText = @"SELECT TOP 1 [Strat_ID] 
                         FROM [web_data] 
@@ -169,18 +167,18 @@ namespace QUALANIX
                     string fips = (string)cmd.ExecuteScalar();
                     if (fips != null && fips.Length > 2)
                     {
-                        MDL.options.RegionStateFips = "'" + fips.Substring(0, 2) + "'";
-                        MDL.options.SaveRegionOptions();
+                        global.options.RegionStateFips = "'" + fips.Substring(0, 2) + "'";
+                        global.options.SaveRegionOptions();
                     }
                 }
             }
             catch (Exception e)
             {
-                MDL.Logger.ShowError(e);
+                global.Logger.ShowError(e);
                 this.Log("\n\nERROR: Cannot process loaded data, view the session log.\n");
-                MDL.options.LoadedQIArea = 0;
-                MDL.options.LoadedQIProvider = 0;
-                MDL.options.LoadedQIComposite = 0;
+                global.options.LoadedQIArea = 0;
+                global.options.LoadedQIProvider = 0;
+                global.options.LoadedQIComposite = 0;
             }
             finally
             {
@@ -195,7 +193,7 @@ namespace QUALANIX
                 {
                 }
             }
-            MDL.options.SaveQILoadToDatabase();
+            global.options.SaveQILoadToDatabase();
         }
 
         #region "Windows Form Designer generated code "
@@ -417,7 +415,7 @@ namespace QUALANIX
 
             try
             {
-                conn = new SqlConnection(LMS.ExtractStringFromSS(MDL.dbSecureConnString));
+                conn = new SqlConnection(global.ExtractStringFromSS(global.dbSecureConnString));
                 conn.Open();
 
                 string sql = @"INSERT INTO web_data 
@@ -432,7 +430,7 @@ namespace QUALANIX
 
 
                 SqlCommand ins_cmd = new SqlCommand(sql, conn);
-                ins_cmd.CommandTimeout = MDL.options.QueryShortTimeout;
+                ins_cmd.CommandTimeout = global.options.QueryShortTimeout;
                 SqlParameter param1 = new SqlParameter("@MeasureCode", SqlDbType.VarChar, 30);
                 SqlParameter param2 = new SqlParameter("@strat_ID", SqlDbType.VarChar, 12);
                 SqlParameter param3 = new SqlParameter("@provider_ID", SqlDbType.VarChar, 12);
@@ -685,7 +683,7 @@ namespace QUALANIX
             }
             catch (Exception e)
             {
-                MDL.Logger.ShowError(e);
+                global.Logger.ShowError(e);
                 Log("Cannot load this file, it may have already been loaded.\n");
                 rowsLoaded = 0;
             }
@@ -694,22 +692,22 @@ namespace QUALANIX
                 //update options, ...
                 if (loadingProvider)
                 {
-                    MDL.options.LoadedQIProvider = rowsLoaded;
+                    global.options.LoadedQIProvider = rowsLoaded;
                 }
 
                 if (loadingComposite)
                 {
-                    MDL.options.LoadedQIComposite = rowsLoaded;
+                    global.options.LoadedQIComposite = rowsLoaded;
                 }
 
                 if (loadingArea)
                 {
-                    MDL.options.LoadedQIArea = rowsLoaded;
+                    global.options.LoadedQIArea = rowsLoaded;
                 }
 
                 if (addedWebCosts)
                 {
-                    MDL.options.WebAreaCosts = true;
+                    global.options.WebAreaCosts = true;
                 }
 
                 //..., close files, feedback...
@@ -768,7 +766,7 @@ namespace QUALANIX
             try
             {
                 cmd = new SqlCommand(sql, conn);
-                cmd.CommandTimeout = MDL.options.QueryShortTimeout;
+                cmd.CommandTimeout = global.options.QueryShortTimeout;
                 cmd.ExecuteNonQuery();
 
                 // Higher is better
@@ -792,7 +790,7 @@ namespace QUALANIX
                 AND wm.BetterHighLow = 'L' AND (wd.risk_adj_ci_high < (wd.Peer_Benchmark_Rate)) ";
                 ratedRows += cmd.ExecuteNonQuery();
 
-                MDL.Logger.Log("\t" + ratedRows + " rated better than average");
+                global.Logger.Log("\t" + ratedRows + " rated better than average");
 
                 cmd.CommandText =
                 @" UPDATE web_data 
@@ -814,7 +812,7 @@ namespace QUALANIX
                 AND wm.BetterHighLow = 'L' AND (wd.risk_adj_ci_low > (wd.Peer_Benchmark_Rate)) ";
                 ratedRows += cmd.ExecuteNonQuery();
 
-                MDL.Logger.Log("\t" + ratedRows + " rated worse than average");
+                global.Logger.Log("\t" + ratedRows + " rated worse than average");
 
                 cmd.CommandText =
                 @" UPDATE web_data 
@@ -835,7 +833,7 @@ namespace QUALANIX
 				WHERE  (wd.Strat_ID NOT IN ('US', 'AVG')) AND wm.BetterHighLow = 'L' AND (wd.risk_adj_ci_high < (wd.Nat_Benchmark_Rate)) ";
                 ratedRows += cmd.ExecuteNonQuery();
 
-                MDL.Logger.Log("\t" + ratedRows + " rated better than average");
+                global.Logger.Log("\t" + ratedRows + " rated better than average");
 
                 cmd.CommandText =
                 @" UPDATE web_data 
@@ -857,14 +855,14 @@ namespace QUALANIX
                 AND wm.BetterHighLow = 'L' AND (wd.risk_adj_ci_low > (wd.Nat_Benchmark_Rate)) ";
                 ratedRows += cmd.ExecuteNonQuery();
 
-                MDL.Logger.Log("\t" + ratedRows + " rated worse than average");
+                global.Logger.Log("\t" + ratedRows + " rated worse than average");
 
             }
             catch (SqlException e)
             {
                 Log("RateQIData failed: " + e.Message);
-                MDL.Logger.ShowQuery("RateQIData query failed: ", cmd == null ? "none" : cmd.CommandText);
-                MDL.Logger.ShowError(e.Message);
+                global.Logger.ShowQuery("RateQIData query failed: ", cmd == null ? "none" : cmd.CommandText);
+                global.Logger.ShowError(e.Message);
                 return;
             }
         }
@@ -872,7 +870,7 @@ namespace QUALANIX
         #region INSERT BENCHMARKS
         bool InsertProviderBenchmarks()
         {
-            if (MDL.options.LoadedQIProvider == 0)
+            if (global.options.LoadedQIProvider == 0)
             {
                 return true;
             }
@@ -889,9 +887,9 @@ namespace QUALANIX
                 WHERE     (MeasureType IN ('QIprovider','QIvolume') and wd.Strat_ID = 'AVG') ";
 
                 cmd = new SqlCommand(sql, conn);
-                cmd.CommandTimeout = MDL.options.QueryShortTimeout;
+                cmd.CommandTimeout = global.options.QueryShortTimeout;
                 int rTv = cmd.ExecuteNonQuery();
-                MDL.Logger.Log("Updated " + rTv + " Provider Peer Benchmarks.");
+                global.Logger.Log("Updated " + rTv + " Provider Peer Benchmarks.");
 
 
                 //Le sigh ... we don't know the source stratum for nationals! US designated manually???
@@ -906,12 +904,12 @@ namespace QUALANIX
 					FROM  web_measures WHERE MeasureType IN ('QIprovider') ";
 
                 rTv = cmd.ExecuteNonQuery();
-                MDL.Logger.Log("Inserted " + rTv + " Provider National Benchmarks.");
+                global.Logger.Log("Inserted " + rTv + " Provider National Benchmarks.");
             }
             catch (SqlException e)
             {
                 Log("InsertProviderBenchmarks failed: " + e.Message);
-                MDL.Logger.ShowQuery("InsertProviderBenchmarks query failed: ", cmd == null ? "none" : cmd.CommandText);
+                global.Logger.ShowQuery("InsertProviderBenchmarks query failed: ", cmd == null ? "none" : cmd.CommandText);
                 Console.Beep(500, 150);
                 return false;
             }
@@ -920,7 +918,7 @@ namespace QUALANIX
 
         bool InsertCompositeBenchmarks()
         {
-            if (MDL.options.LoadedQIComposite == 0)
+            if (global.options.LoadedQIComposite == 0)
             {
                 return true;
             }
@@ -940,16 +938,16 @@ namespace QUALANIX
                     " WHERE MeasureType = 'QIcomposite' GROUP BY wd.MeasureCode";
 
                 cmd = new SqlCommand(sql, conn);
-                cmd.CommandTimeout = MDL.options.QueryShortTimeout;
+                cmd.CommandTimeout = global.options.QueryShortTimeout;
                 int rTv = cmd.ExecuteNonQuery();
-                MDL.Logger.Log("Inserted " + rTv + " Composite Peer Benchmarks.");
+                global.Logger.Log("Inserted " + rTv + " Composite Peer Benchmarks.");
 
                 cmd.CommandText =
                 "INSERT into web_data (MeasureCode,Strat_ID,risk_adjusted_rate,Nat_Rating,Peer_Rating)" +
                 " SELECT Code, 'US' as Strat_ID, 1.0 as Risk_Adjusted_Rate, 'n/a' as Nat_Rating, 'n/a' as Peer_Rating" +
                 " FROM  web_measures WHERE MeasureType = 'QIcomposite' ";
                 rTv = cmd.ExecuteNonQuery();
-                MDL.Logger.Log("Inserted " + rTv + " Composite Natioanl Benchmarks.");
+                global.Logger.Log("Inserted " + rTv + " Composite Natioanl Benchmarks.");
 
 
                 //NOTE: WE POTENTIALLY OVERWRITE PEER AND NAT. BENCHMARKS SET INDEPENDENTLY BY USER!
@@ -966,7 +964,7 @@ namespace QUALANIX
             catch (SqlException e)
             {
                 Log("InsertCompositeBenchmarks failed: " + e.Message);
-                MDL.Logger.ShowQuery("InsertCompositeBenchmarks query failed: ", cmd == null ? "none" : cmd.CommandText);
+                global.Logger.ShowQuery("InsertCompositeBenchmarks query failed: ", cmd == null ? "none" : cmd.CommandText);
                 Console.Beep(500, 150);
                 return false;
             }
@@ -1002,7 +1000,7 @@ namespace QUALANIX
             LogWindow.Refresh();
             if (!msg.Equals("."))
             {
-                MDL.Logger.Log(msg);
+                global.Logger.Log(msg);
             }
         }
 
@@ -1016,7 +1014,7 @@ namespace QUALANIX
             LogWindow.AppendText(msg + "\n");
             LogWindow.SelectionColor = old;
             LogWindow.SelectionFont = oldFont;
-            MDL.Logger.Log(msg);
+            global.Logger.Log(msg);
 
             LogWindow.ScrollToCaret();
         }
@@ -1026,15 +1024,15 @@ namespace QUALANIX
         {
             try
             {
-                conn = new SqlConnection(LMS.ExtractStringFromSS(MDL.dbSecureConnString));
+                conn = new SqlConnection(global.ExtractStringFromSS(global.dbSecureConnString));
                 conn.Open();
 
                 string sql = "TRUNCATE TABLE Hospitals_CMS; TRUNCATE TABLE Measures_CMS; TRUNCATE TABLE Data_Hospital_Compare; TRUNCATE TABLE web_data;";
                 SqlCommand cmd = new SqlCommand(sql, conn);
-                cmd.CommandTimeout = MDL.options.QueryShortTimeout;
+                cmd.CommandTimeout = global.options.QueryShortTimeout;
                 cmd.ExecuteNonQuery();
                 Log("Web-Data table has been cleared.\n");
-                MDL.options.ClearLoadsToDatabase();
+                global.options.ClearLoadsToDatabase();
             }
             catch
             {
