@@ -275,7 +275,7 @@ namespace QUALANIX
 						Col += ( rdr.IsDBNull(3) ) ? "\tcolumn" : "\t" + rdr.GetInt32(3).ToString("n0");
 					}
 					string msg = rdr.GetString(2);
-					if (rdr.GetString(0) == "Major Diagnostic Group" && pass == 1)
+					if (rdr.GetString(0) == "Major Diagnostic Group" && pass == global.DataValidationPass)
 						msg = msg.Replace("Value will be changed to 'Missing'", "Will try to derive from DRG");
 					Col += "\t" +  msg + "\n";
 					switch ( severity )

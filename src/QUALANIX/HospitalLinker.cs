@@ -208,7 +208,7 @@ namespace QUALANIX
                 SqlCommand cmd = new SqlCommand(sqlcode, conn);
                 cmd.CommandTimeout = global.options.QueryShortTimeout;
                 SqlParameter provParam = new SqlParameter("@provid", SqlDbType.VarChar, 12);
-                SqlParameter hospParam = new SqlParameter("@hospid", SqlDbType.VarChar, 12);
+                SqlParameter hospParam = new SqlParameter("@hospid", SqlDbType.VarChar, global.MAXHOSPID);
                 cmd.Parameters.Add(provParam);
                 cmd.Parameters.Add(hospParam);
 

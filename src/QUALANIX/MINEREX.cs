@@ -86,8 +86,8 @@ namespace QUALANIX
         public const short NULLYEAR = -1;
         public const byte NULLQTR = 132;
 
-        public short year = -1;
-        public byte dqtr = 132;
+        public short year = NULLYEAR;
+        public byte dqtr = NULLQTR;
         public int numDischarges;
 
         public DQuarter(object year, object dqtr, int numDischarges)

@@ -36,14 +36,14 @@ namespace QUALANIX {
 
             switch (btnName) {
                 case "btn_ImportWizard":
-                    new Wizard(mw, 1);
+                    new Wizard(mw, Wizard.DataLoad);
                     break;
                 case "btn_RegionHosp":
                     if (global.options.LoadedRows == 0 && global.options.LoadedCMS == 0 && global.options.LoadedQIProvider == 0 && global.options.LoadedQIComposite == 0) {
                         MessageBox.Show("Please load hospital data before using this menu item.", "Important");
                         return;
                     }
-                    new Wizard(mw, 11);
+                    new Wizard(mw, Wizard.EditHospital);
                     break;
                 case "btn_DataLoadRpt":
                     WDataLoadReport rpt = new WDataLoadReport();

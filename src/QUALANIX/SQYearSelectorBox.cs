@@ -211,7 +211,7 @@ namespace QUALANIX
 				else
 					cmd += "is_selected_area = @sel";
 					
-				cmd += " WHERE ISNULL(dqtr, " + 132 + ") = @qq";
+				cmd += " WHERE ISNULL(dqtr, " + DQuarter.NULLQTR + ") = @qq";
 				if (myYear == -1)
 					cmd += " AND year IS NULL";
 				else

@@ -81,9 +81,9 @@ namespace QUALANIX
 				}
 			}
 			// check to see if too many
-			if (this.StratLabels.Count >= stratSpacing)
+			if (this.StratLabels.Count >= @global.MAXSTRATS)
 			{
-				MessageBox.Show ("Cannot add another stratifier.  You already have the maximum number (" + stratSpacing + ")");
+				MessageBox.Show ("Cannot add another stratifier.  You already have the maximum number (" + @global.MAXSTRATS + ")");
 				return;
 			}
 			// create a new one

@@ -116,7 +116,7 @@ namespace QUALANIX{
 					SQL = "SELECT hospid FROM discharge_hospital WHERE hospid = @hospid";
 					SqlCommand FindCmd = new SqlCommand(SQL, StartupConn);
                     FindCmd.CommandTimeout = @global.options.QueryShortTimeout;
-					SqlParameter FindId = new SqlParameter("@hospid", SqlDbType.VarChar, 12);
+					SqlParameter FindId = new SqlParameter("@hospid", SqlDbType.VarChar, @global.MAXHOSPID);
 					FindCmd.Parameters.Add(FindId);
 					
 					// insert this hospital
@@ -125,9 +125,9 @@ namespace QUALANIX{
                     
 					SqlCommand InsertCmd = new SqlCommand(SQL, StartupConn);
                     InsertCmd.CommandTimeout = @global.options.QueryShortTimeout;
-					SqlParameter InsertId = new SqlParameter("@hospid", SqlDbType.VarChar, 12);
+					SqlParameter InsertId = new SqlParameter("@hospid", SqlDbType.VarChar, @global.MAXHOSPID);
 					SqlParameter InsertStco = new SqlParameter("@hospstco", SqlDbType.VarChar, 5);
-					SqlParameter InsertName = new SqlParameter("@name", SqlDbType.VarChar, 50);					
+					SqlParameter InsertName = new SqlParameter("@name", SqlDbType.VarChar, @global.MAXHOSPNAME);					
 					SqlParameter InsertZip = new SqlParameter("@zip", SqlDbType.VarChar, 5);
 					SqlParameter InsertCCR = new SqlParameter("@ccr", SqlDbType.Float);
 					SqlParameter InsertReg = new SqlParameter("@reg", SqlDbType.Int);
@@ -151,9 +151,9 @@ namespace QUALANIX{
                     }
                     SqlCommand UpdateCmd = new SqlCommand(SQL, StartupConn);
                     UpdateCmd.CommandTimeout = @global.options.QueryShortTimeout;
-                    SqlParameter UpdateId = new SqlParameter("@hospid", SqlDbType.VarChar, 12);
+                    SqlParameter UpdateId = new SqlParameter("@hospid", SqlDbType.VarChar, @global.MAXHOSPID);
                     SqlParameter UpdateStco = new SqlParameter("@hospstco", SqlDbType.VarChar, 5);
-                    SqlParameter UpdateName = new SqlParameter("@name", SqlDbType.VarChar, 50);
+                    SqlParameter UpdateName = new SqlParameter("@name", SqlDbType.VarChar, @global.MAXHOSPNAME);
                     SqlParameter UpdateZip = new SqlParameter("@zip", SqlDbType.VarChar, 5);
                     SqlParameter UpdateCCR = new SqlParameter("@ccr", SqlDbType.Float);
                     SqlParameter UpdateReg = new SqlParameter("@reg", SqlDbType.Int);
@@ -222,15 +222,15 @@ namespace QUALANIX{
 							rejected++;
 							continue;
 						}
-						else if (hosp_id.Length > 12) {
-							@global.Logger.ShowError("Maximum hospital id length (" + 12 + ") exceed for id = " + hosp_id);
+						else if (hosp_id.Length > @global.MAXHOSPID) {
+							@global.Logger.ShowError("Maximum hospital id length (" + @global.MAXHOSPID + ") exceed for id = " + hosp_id);
 							rejected++;
 							continue;
 						}
 
-						if (hosp_name != null && hosp_name.Length > 50) { 
+						if (hosp_name != null && hosp_name.Length > @global.MAXHOSPNAME) { 
                             truncated++; 
-                            hosp_name = hosp_name.Substring(0, 50);
+                            hosp_name = hosp_name.Substring(0, @global.MAXHOSPNAME);
                         }
                         if (hosp_name == "") { hosp_name = null; }  // replace "" with null
 						
@@ -327,7 +327,7 @@ namespace QUALANIX{
 
 
                     #region make sure region_id and region_title match
-                    if (@global.options.RegionGrouping == 2)
+                    if (@global.options.RegionGrouping == WHospitalRegions.HSARegions)
                     {
                         SQL = "Update discharge_hospital Set region_id = ZA.HSAnum "
                             + " From discharge_hospital Join ZipcodeAtlas ZA on discharge_hospital.zip = ZA.Zipcode";
@@ -354,7 +354,7 @@ namespace QUALANIX{
                     }
                     
                     }
-                    else if (@global.options.RegionGrouping == 3)
+                    else if (@global.options.RegionGrouping == WHospitalRegions.HRRRegions)
                     {
                         SQL = "UPDATE discharge_hospital SET region_id = ZA.HRRnum "
                             + " FROM discharge_hospital JOIN ZipcodeAtlas ZA on discharge_hospital.zip = ZA.Zipcode";

@@ -303,7 +303,7 @@ namespace QUALANIX
                         "WHERE ISNULL(hospid, '-nullval-') = ISNULL(@hospid, '-nullval-')";
                     cmd = new SqlCommand(sql, dbConnection);
                     cmd.CommandTimeout = @global.options.QueryShortTimeout;
-                    SqlParameter hospidParam = new SqlParameter("@hospid", SqlDbType.VarChar, 12);
+                    SqlParameter hospidParam = new SqlParameter("@hospid", SqlDbType.VarChar, @global.MAXHOSPID);
                     cmd.Parameters.Add(hospidParam);
 
                     // Iterate through all the check boxes

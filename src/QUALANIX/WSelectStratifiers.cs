@@ -326,7 +326,7 @@ namespace QUALANIX
 			foreach(SSStratifierSet set in Sets)
 			{
 				set.Location = currentLocation;
-				currentLocation.Y += set.Height + 8;
+				currentLocation.Y += set.Height + SetSpacingY;
 			}
 			UserControl lastSet = (UserControl)Sets[0];
 
@@ -483,7 +483,7 @@ namespace QUALANIX
   {
     public static Font regularFont = new Font("Microsoft Sans Serif", 10, FontStyle.Regular);
     public static Font boldFont = new Font("Microsoft Sans Serif", 10, FontStyle.Bold);
-    public static Size StratSize = new Size(185, 23);
+    public static Size StratSize = new Size(WSelectStratifiers.StratWidth, WSelectStratifiers.StratHeight);
     public static Color StratBg = Color.LightGray;
     public static Color HighlightColor = Color.LightYellow;
     public SSStratifierSet Set;

@@ -150,7 +150,7 @@ namespace QUALANIX
                                         global.WizardErrorOccurred = true;
                                         break;
                                     }
-                                    else if (Stage == DialogResult.Retry) 
+                                    else if (Stage == TimeoutError) 
                                     {
                                         MessageBox.Show("A Timeout error has occurred.  \nThe 'Indicator Flag Query Timeout' value in Program Options may be to small for this dataset");
                                         global.WizardErrorOccurred = true;

@@ -780,7 +780,7 @@ FROM pg_attribute a LEFT JOIN pg_attrdef d ON d.adrelid = a.attrelid AND d.adnum
                     }
                     rows++;
                 }
-                else if (tok == 0xFD) break;
+                else if (tok == TdsWriter.TokDone) break;
                 else throw new SqlError(4804, $"Bulk load: unexpected token 0x{tok:X2}.");
             }
             imp.Complete();
