@@ -538,7 +538,7 @@ namespace QUALANIX
                     row = dt.NewRow();
 
                     Int32 Condition = 0;
-                    String MeasureCode = "";
+                    String scoreText = "";
                     String MeasureName = reader[1].ToString().Trim().Replace("_", "-");
                     
                     row[0] = reader[0]; // State
@@ -551,11 +551,11 @@ namespace QUALANIX
                     }
                     else
                     {
-                        MeasureCode = reader[2].ToString().Trim();
-                        if (MeasureCode.StartsWith("N"))
+                        scoreText = reader[2].ToString().Trim();
+                        if (scoreText.StartsWith("N"))
                             row[4] = -1.0;
                         else
-                            row[4] = Convert.ToDouble(MeasureCode);
+                            row[4] = Convert.ToDouble(scoreText);
                     }
                     row[5] = 0; // Denom
                     row[6] = 0f; // StdErr
@@ -613,7 +613,7 @@ namespace QUALANIX
                     row = dt.NewRow();
 
                     Int32 Condition = 0;
-                    String MeasureCode = "";
+                    String scoreText = "";
                     String MeasureName = reader[1].ToString().Trim().Replace("_", "-");
 
                     String temp = ((String)reader[0]);
@@ -636,11 +636,11 @@ namespace QUALANIX
                     }
                     else
                     {
-                        MeasureCode = reader[2].ToString();
-                        if (MeasureCode.StartsWith("N"))
+                        scoreText = reader[2].ToString();
+                        if (scoreText.StartsWith("N"))
                             row[4] = -1.0;
                         else
-                            row[4] = Convert.ToDouble(MeasureCode);
+                            row[4] = Convert.ToDouble(scoreText);
                     }
                     row[5] = 0; // Denom
                     row[6] = 0f; // StdErr

@@ -125,13 +125,13 @@ namespace QUALANIX
 							ErrorOccurred = true;
 							break;
 						}
-						bool noflags = (args[index+1].ToLower().IndexOf("flag") > -1);
+						bool flags = (args[index+1].ToLower().IndexOf("flag") > -1);
 						bool exp = (args[index+1].ToLower().IndexOf("exp") > -1);
 						bool data = (args[index+1].ToLower().IndexOf("data") > -1);
 						bool comorb = (args[index+1].ToLower().IndexOf("comorb") > -1);
 						bool ptsdx = (args[index+1].ToLower().IndexOf("icd") > -1);
 						string filename = args[index+2];
-						if (this.Export (filename, data, ptsdx, noflags, exp, comorb) == false)
+						if (this.Export (filename, data, ptsdx, flags, exp, comorb) == false)
 						{
 							ErrorOccurred = true;
 						}
@@ -287,22 +287,22 @@ namespace QUALANIX
 		private bool PatientReport(string filename, string module, int indicatorNumber, RecordSelect sel)
 		{
 			@global.Logger.iAmAt ("Batch Patient Report -- processing arguments");
-			bool err = true;
+			bool succeeded = true;
 			try
 			{
 				@global.Logger.Log ("Running the patient report for "+module + indicatorNumber + " " + sel);
 				PatientReporting pr = new PatientReporting(filename, module, indicatorNumber, sel);
 				if (pr.BatchErrorOccurred)
 				{
-					err = false;
+					succeeded = false;
 				}
 			}
 			catch (Exception e)
 			{
 				@global.Logger.ShowError ("Error in command line processing of patient report", e);
-				err = false;
+				succeeded = false;
 			}
-			return err;
+			return succeeded;
 		}
 		private bool Export (string filename, bool data, bool icd9s, bool flags, bool exp, bool comorb)
 		{

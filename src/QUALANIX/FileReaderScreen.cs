@@ -135,7 +135,7 @@ namespace QUALANIX
             }
             catch (SqlException ex)
             {
-                @global.Logger.ShowError((Exception)ex);
+                @global.Logger.ShowError(ex);
                 Buttons.DisableNext("Could not connect to database");
                 return;
             }
@@ -650,7 +650,7 @@ namespace QUALANIX
             }
             catch (SqlException e)
             {
-                @global.Logger.ShowError((Exception)e);
+                @global.Logger.ShowError(e);
                 return false;
             }
             catch (Exception e)

@@ -691,9 +691,8 @@ namespace QUALANIX
          int len = (MappingType == MappingType.ByPosition) ? 3 : 30;
          while (sdr.Read())
          {
-            // Ordinal 2 is target_column, despite the variable name; NULL is written as "Not
-            // Used", which the reader turns back into a null target.
-            string column_heading = (sdr.IsDBNull(2)) ? "Not Used" : sdr.GetString(2);
+            // A NULL target is written as "Not Used", which the reader turns back into a null target.
+            string target_column = (sdr.IsDBNull(2)) ? "Not Used" : sdr.GetString(2);
             // GetInt16 requires column_number to be a smallint column.
             int column_number = sdr.GetInt16(0);
             string column_name = (sdr.IsDBNull(1)) ? "" : sdr.GetString(1);
@@ -704,7 +703,7 @@ namespace QUALANIX
             // file is read back.
             if (MappingType == MappingType.ByPosition && firstRowIsColumnHeadings)   // append the column heading
             { colheading = "  #  " + column_name; }
-            sw.WriteLine(column_id.PadRight(len, ' ') + " -> " + column_heading.PadRight(30, ' ') + colheading);
+            sw.WriteLine(column_id.PadRight(len, ' ') + " -> " + target_column.PadRight(30, ' ') + colheading);
          }
          sdr.Close();
          sw.WriteLine("");

@@ -366,7 +366,7 @@ namespace QUALANIX
             catch (SqlException Ex)
             {
                 global.Logger.ShowError(Ex);
-                return Ex.Message.ToString();
+                return Ex.Message;
             }
             finally
             {

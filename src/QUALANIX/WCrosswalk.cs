@@ -101,10 +101,10 @@ namespace QUALANIX
 				RollBackQuietly(objTrans);
 				@global.Logger.ShowError("SQL exception error in SQL Command: " + (objCmd != null ? objCmd.CommandText : ""), theException);
 			}
-			catch (Exception sqlError) 
+			catch (Exception ex) 
 			{
 				RollBackQuietly(objTrans);
-				@global.Logger.ShowError("Error in SQL Command: " + (objCmd != null ? objCmd.CommandText : ""), sqlError);
+				@global.Logger.ShowError("Error in SQL Command: " + (objCmd != null ? objCmd.CommandText : ""), ex);
 			}
 			finally
 			{

@@ -162,7 +162,7 @@ namespace QUALANIX
                     if (colObj.hasMapping || colObj.calculated)
                         if (colObj.databaseTable.Equals("discharge_main"))
                         {
-                            //  JIRA 221 change removed [] qualifiers
+                            //  column names are used without [] qualifiers
                             queryFirst += ", " + colObj.databaseColumn;
                             if (colObj.hasRetainValue) queryFirst += ", " + colObj.databaseColumn + "_text";
                         }
@@ -308,7 +308,7 @@ namespace QUALANIX
                     procsBcp = new SqlBulkCopy(conn);
                     procsBcp.DestinationTableName = ("discharge_procedures");
                     procsBcp.BulkCopyTimeout = @global.options.QueryShortTimeout;
-                    //  JIRA 221 change removed [] qualifiers
+                    //  column names are used without [] qualifiers
                     procsBcp.ColumnMappings.Add(new SqlBulkCopyColumnMapping("row_number", "row_number"));
                     procsBcp.ColumnMappings.Add(new SqlBulkCopyColumnMapping("num", "num"));
                     procsBcp.ColumnMappings.Add(new SqlBulkCopyColumnMapping("code", "code"));
@@ -416,7 +416,7 @@ namespace QUALANIX
         {
             int dpstcoval, mdcnum;
             string tempStr;
-            bool isNotNull, doo1, doo2;
+            bool isNotNull, belowMin, aboveMax;
             DataRow loopMainRow;
             DataRow loopIdRow;
             Column pnumCol;
@@ -465,13 +465,13 @@ namespace QUALANIX
             //  Get Version Number
             int icdVersion = 0, drgVersion = 0;
             int dqtr = -1, dyear = -1;
-            bool dqtrNoInt = false, dyearNoInt = false;
+            bool dyearIsInt = false, dqtrIsInt = false;
             if (vals[dyearColumnNum] != null && vals[dqtrColumnNum] != null)
             {
-                dqtrNoInt = IsInteger(vals[dyearColumnNum], out dyear);
-                dyearNoInt = IsInteger(vals[dqtrColumnNum], out dqtr);
+                dyearIsInt = IsInteger(vals[dyearColumnNum], out dyear);
+                dqtrIsInt = IsInteger(vals[dqtrColumnNum], out dqtr);
             }
-            if (dqtrNoInt && dyearNoInt)
+            if (dyearIsInt && dqtrIsInt)
             {
                 icdVersion = dyear - 1983;
                 if (dqtr >= 4) icdVersion++;
@@ -657,21 +657,21 @@ namespace QUALANIX
                             if (loopColObj.qiDataType.Equals("INTEGER"))
                             {
                                 isNotNull = IsInteger(tempStr, out loopColObj.myNum);
-                                doo1 = isNotNull && (loopColObj.myNum < loopColObj.minAllowedValue);
-                                doo2 = isNotNull && (loopColObj.myNum > loopColObj.maxAllowedValue);
-                                if (isNotNull && !doo1 && !doo2) loopColObj.parmValue = loopColObj.myNum;
+                                belowMin = isNotNull && (loopColObj.myNum < loopColObj.minAllowedValue);
+                                aboveMax = isNotNull && (loopColObj.myNum > loopColObj.maxAllowedValue);
+                                if (isNotNull && !belowMin && !aboveMax) loopColObj.parmValue = loopColObj.myNum;
                                 else
                                 {
                                     if (loopColObj.isRequired && !loopColObj.setNullsToZero)
                                     {
                                         if (!isNotNull) loopColObj.Exclude_Due_To_Nonnumeric_Required_Value++;
-                                        else if (doo1) loopColObj.Exclude_Due_To_Int_Value_Less_Than_Min++;
+                                        else if (belowMin) loopColObj.Exclude_Due_To_Int_Value_Less_Than_Min++;
                                         else loopColObj.Exclude_Due_To_Int_Value_Greater_Than_Max++;
                                         totalRowsNotLoaded++;
                                         return;
                                     }
                                     if (!isNotNull) loopColObj.Null_Due_To_Nonnumeric_Value++;
-                                    else if (doo1) loopColObj.Null_Due_To_Int_Value_Less_Than_Min++;
+                                    else if (belowMin) loopColObj.Null_Due_To_Int_Value_Less_Than_Min++;
                                     else loopColObj.Null_Due_To_Int_Value_Greater_Than_Max++;
                                     if (loopColObj.setNullsToZero) loopColObj.parmValue = 0;
                                     else loopColObj.parmValue = System.DBNull.Value;
@@ -1003,8 +1003,8 @@ namespace QUALANIX
 
             @global.options.SaveLoadedFilenameToDatbase(conn);
             @global.MainWindow.ShowCurrentFile();
-            TimeSpan time2 = DateTime.Now - startTime;
-            double timeSecs = Math.Round(time2.TotalSeconds, 2);
+            TimeSpan elapsed = DateTime.Now - startTime;
+            double timeSecs = Math.Round(elapsed.TotalSeconds, 2);
             double rowsPerSec = Math.Round(TotalRowsLoaded / timeSecs, 2);
             @global.DataLoadElapsedSeconds = timeSecs;
             if (timeSecs > 0 && TotalRowsLoaded > 0)
@@ -1361,9 +1361,9 @@ namespace QUALANIX
             int count = 0;
             foreach (Column loopColObj in columns)
             {
-                string xxx = loopColObj.databaseColumn + "=" + loopColObj.parmValue.ToString();
+                string entry = loopColObj.databaseColumn + "=" + loopColObj.parmValue.ToString();
                 count++;
-                dbg = dbg + xxx.PadRight(20, ' ');
+                dbg = dbg + entry.PadRight(20, ' ');
                 if (count % 5 == 0) dbg = dbg + "\n";
             }
             @global.Logger.Log(dbg);

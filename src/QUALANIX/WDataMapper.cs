@@ -40,12 +40,12 @@ namespace QUALANIX
 			DataView.ColumnHeadersVisible=true;
 
 			// tooltip help for the window
-			ToolTip mySetColorToolTip = new ToolTip();
-			mySetColorToolTip.SetToolTip(this.WindowHeader, "In this screen you indicate what information is in your file."+
+			ToolTip toolTip = new ToolTip();
+			toolTip.SetToolTip(this.WindowHeader, "In this screen you indicate what information is in your file."+
 				"\nYou do so by dragging the name of the MINEREX variable onto the name"+
 				" of the corresponding column in your file.");
-			mySetColorToolTip = new ToolTip();
-			mySetColorToolTip.SetToolTip(this.DataView, "This is the first "+@global.numRowsToStageBeforeColumnMatcher+" rows of your file.  \n\nYou can not change anything here.  However, as you update the data "+
+			toolTip = new ToolTip();
+			toolTip.SetToolTip(this.DataView, "This is the first "+@global.numRowsToStageBeforeColumnMatcher+" rows of your file.  \n\nYou can not change anything here.  However, as you update the data "+
 				" mapping, this will be updated,\nshowing you a sample "+
 				" of  the data you are assigning to each MINEREX variable.\n\n"
 				+ "Typically, the first row is a file header with column names. They may be the same "

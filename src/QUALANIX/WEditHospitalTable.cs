@@ -240,8 +240,8 @@ namespace QUALANIX
 				SqlCommand updateCmd = new SqlCommand(sqlcode, conn);
 				updateCmd.CommandTimeout = global.options.QueryLongTimeout;
 
-				SqlParameter hospidParam = new SqlParameter("@hospid", SqlDbType.VarChar, 12);
-				SqlParameter nameParam = new SqlParameter("@name", SqlDbType.VarChar, 50);
+				SqlParameter hospidParam = new SqlParameter("@hospid", SqlDbType.VarChar, global.MAXHOSPID);
+				SqlParameter nameParam = new SqlParameter("@name", SqlDbType.VarChar, global.MAXHOSPNAME);
 				SqlParameter zipParam = new SqlParameter("@zip", SqlDbType.VarChar, 5);
 				SqlParameter hospstcoParam = new SqlParameter("@hospstco", SqlDbType.Char, 5);
 				SqlParameter RegionParam = new SqlParameter("@region_id", SqlDbType.Int);
@@ -274,7 +274,7 @@ namespace QUALANIX
 						zipParam.Value = (he.ZipCodeStr() == null) ? (object)DBNull.Value : he.ZipCodeStr();
 						hospstcoParam.Value = (he.HospstcoStr() == null) ? (object)DBNull.Value : he.HospstcoStr();
 						RegionParam.Value = (he.RegionIndexInt() != -1) ? (object)he.HospitalRegion() : DBNull.Value;
-						CCRparam.Value = (object)he.CCRDbl();
+						CCRparam.Value = he.CCRDbl();
 						ProvidParam.Value = (he.getProviderID() == null) ? (object)DBNull.Value : he.getProviderID();
 
 						updateCmd.ExecuteNonQuery();

@@ -297,9 +297,9 @@ namespace QUALANIX
 						// The existence check decides between INSERT and UPDATE; the reader is
 						// closed first so the connection is free for the next command.
 						SqlDataReader res = sqlCheck.ExecuteReader();
-						bool b = res.Read();
+						bool regionExists = res.Read();
 						res.Close();
-						if ( !b ) // Nothing there for this region ... Insert
+						if ( !regionExists ) // Nothing there for this region ... Insert
 							{
 							pInsID.Value = regionIdStr;
 							pInsTitle.Value = titleStr;
