@@ -221,7 +221,6 @@ namespace QUALANIX
                                         chrHiStr = "0";
                                         stringCI = String.Concat(" (", chrLoStr, ",", chrHiStr, ")");
                                    }
-                                   stringCI = stringCI.ToString();
                               }
                          }
                          if (MsrType.StartsWith("QI") && MsrScale > 1)
@@ -275,10 +274,10 @@ namespace QUALANIX
                float loCI = 0;
                float upCIRA = 0;
                float loCIRA = 0;
-               float giverA = 0;
+               float standardErr = 0;
                bool isMcmc = false;
                bool isMissing = false;
-               int T = 0;
+               int threshold = 0;
                string classStr = "class='hid'";
 
                if (dtHospMsrDet.Rows.Count == 0)
@@ -321,8 +320,8 @@ namespace QUALANIX
                          upCIRA = (r["Risk_Adj_CI_High"] == DBNull.Value ? -1f : (float)r["Risk_Adj_CI_High"]);
                          loCIRA = (r["Risk_Adj_CI_Low"] == DBNull.Value ? -1f : (float)r["Risk_Adj_CI_Low"]);
                          exRate = (r["Expected_Rate"] == DBNull.Value ? -1f : (float)r["Expected_Rate"]);
-                         giverA = (r["Standard_Err"] == DBNull.Value ? (float)0 : (float)r["Standard_Err"]);
-                         T = (r["Threshold"] == DBNull.Value ? 0 : (int)r["Threshold"]);
+                         standardErr = (r["Standard_Err"] == DBNull.Value ? 0 : (float)r["Standard_Err"]);
+                         threshold = (r["Threshold"] == DBNull.Value ? 0 : (int)r["Threshold"]);
                          string natPeer = (r["Nat_Rating"] == DBNull.Value ? "n/a" : (string)r["Nat_Rating"]);
                          ratingPeer = (r["Peer_Rating"] == DBNull.Value ? "n/a" : (string)r["Peer_Rating"]);
                          
@@ -349,12 +348,12 @@ namespace QUALANIX
 
                     else if (MsrType.Equals("Binary"))
                     {
-                         WriteBinaryRow(noChr ? sb : sbz, isMissing, stRate, T, nObs, rowNumber);
+                         WriteBinaryRow(noChr ? sb : sbz, isMissing, stRate, threshold, nObs, rowNumber);
                     }
 
                     else if (MsrType.Equals("Categorical") || MsrType.Equals("Scale") || MsrType.Equals("YNM"))
                     {
-                         WriteCategoryRow(noChr ? sb : sbz, isMissing, stRate, exRate, obsRate, T, nObs, rowNumber);
+                         WriteCategoryRow(noChr ? sb : sbz, isMissing, stRate, exRate, obsRate, threshold, nObs, rowNumber);
 
                     }
                     else if (MsrType.Equals("QIvolume"))
@@ -457,7 +456,7 @@ namespace QUALANIX
                else if (BigN == 1)
                     sb.Append("Fewer than 100");
                else
-                    sb.Append("-");
+                    sb.Append(DASH_VALUE);
 
                sb.Append("</td>");
                sb.Append("<td headers=\"" + rwNum + " cF\" >");

@@ -95,7 +95,7 @@ namespace QUALANIX
                         gb.TabStop = false;
                         checktop = 24;
                         mGroupIndex++;
-                        thisCategory = Name.Clone().ToString();
+                        thisCategory = Name;
                     }
 
                     // The outer joins can return a topic with no measure row. Such a topic still
@@ -200,19 +200,19 @@ namespace QUALANIX
                     {
                         if (cont.GetType() == typeof(Panel))
                         {
-                            foreach (Control containingPanel in cont.Controls)
+                            foreach (Control groupBox in cont.Controls)
                             {
-                                foreach (Control groupBox in containingPanel.Controls)
+                                foreach (Control checkBox in groupBox.Controls)
                                 {
-                                    if (groupBox.GetType() == typeof(CheckBox))
+                                    if (checkBox.GetType() == typeof(CheckBox))
                                     {
-                                        if (((CheckBox)groupBox).Tag == null)
+                                        if (((CheckBox)checkBox).Tag == null)
                                         {
-                                            MessageBox.Show("Developer Warning: No Tag for " + groupBox.Name);
+                                            MessageBox.Show("Developer Warning: No Tag for " + checkBox.Name);
                                           continue;
                                         }
 
-                                        string[] s = ((CheckBox)groupBox).Tag.ToString().Split('.');
+                                        string[] s = ((CheckBox)checkBox).Tag.ToString().Split('.');
                                         // The topic is rebuilt from the first two pieces and the
                                         // sequence taken from the third. This assumes the topic
                                         // code holds exactly one '.'; otherwise the wrong values
@@ -220,7 +220,7 @@ namespace QUALANIX
                                         command.Parameters[0].Value = s[0] + "." + s[1];
                                         command.Parameters[1].Value = s[2];
 
-                                        if (((CheckBox)groupBox).CheckState.ToString() == "Checked")
+                                        if (((CheckBox)checkBox).CheckState.ToString() == "Checked")
                                         { 
                                             command.Parameters[2].Value = "Y";
                                             char c = s[0].ToCharArray()[0];

@@ -171,13 +171,13 @@ namespace QUALANIX
             // Year DropDown
             ddlYear.Items.Add("-Select-");
             ddlYear.SelectedIndex = 0;
-            int i2 = 1;
+            int yearItem = 1;
             for (int i = global.options.MaxRefYear; i > global.options.MaxRefYear - 10; i--)
             {
                 ddlYear.Items.Add(i.ToString());
                 if (global.options.WebCensusYear == i)
-                    ddlYear.SelectedIndex = i2;
-                i2++;
+                    ddlYear.SelectedIndex = yearItem;
+                yearItem++;
             }
 
             if (MapsOnly)
@@ -202,7 +202,7 @@ namespace QUALANIX
                     dtState.Columns.Add("state_name");
                     dtState.Columns.Add("abbr");
                     int[] StateIndex = new int[100];
-                    int i3 = 1;
+                    int statePosition = 1;
                     while (dr.Read())
                     {
                         DataRow newRow = dtState.NewRow();
@@ -219,9 +219,9 @@ namespace QUALANIX
                         dtState.Rows.Add(newRow);
                         if (FipsCSV.IndexOf(tFips) > 0)
                         {
-                            StateIndex[i3] = i3;
+                            StateIndex[statePosition] = statePosition;
                         }
-                        i3++;
+                        statePosition++;
                     }
                     dr.Close();
                     listStates.DataSource = dtState;
@@ -230,9 +230,9 @@ namespace QUALANIX
                     listStates.SelectedIndices.Clear();
                     if (FipsCSV.Length > 4)
                         listStates.SelectionMode = SelectionMode.MultiExtended;
-                    for (int i4 = 0; i4 < 100; i4++)
+                    for (int position = 0; position < 100; position++)
                     {
-                        if (StateIndex[i4] > 0) listStates.SelectedIndices.Add(StateIndex[i4] - 1);
+                        if (StateIndex[position] > 0) listStates.SelectedIndices.Add(StateIndex[position] - 1);
                     }
                 }
                 catch (Exception ex)
@@ -675,7 +675,7 @@ namespace QUALANIX
 
             DateTime startC = DateTime.Now;
             String[] stmts = null;
-            SqlCommand camdCommand;
+            SqlCommand cubeCommand;
             DateTime sqltime;
 
             try
@@ -688,18 +688,18 @@ namespace QUALANIX
 
                 newconn.ConnectionString = global.dsn;
                 newconn.Open();
-                camdCommand = new SqlCommand();
-                camdCommand.Connection = newconn;
-                camdCommand.CommandTimeout = 1200; //allow this long (20 min) for the sql server to respond
+                cubeCommand = new SqlCommand();
+                cubeCommand.Connection = newconn;
+                cubeCommand.CommandTimeout = 1200; //allow this long (20 min) for the sql server to respond
 
                 for (step = 0; step < stmts.Length; step++)
                 {
                     lblUserMsg.Text = "Building " + aggType + " Data Cubes - Step " + (step + 1) + " of " + stmts.Length;
                     lblUserMsg.Update();
 
-                    camdCommand.CommandText = stmts[step];
+                    cubeCommand.CommandText = stmts[step];
                     sqltime = DateTime.Now;
-                    camdCommand.ExecuteNonQuery();
+                    cubeCommand.ExecuteNonQuery();
                     Util.CubeBuilder.SQLNote(newconn, stmts[step], sqltime);
                     steps++;
                 }
@@ -748,7 +748,7 @@ namespace QUALANIX
             {
                 step++;
                 double pct = pw.getProgress() * 100.0;
-                lblUserMsg.Text = "Generating " + aggType + " Pages - " + string.Format(pct.ToString("F0"), new object[]{}) + "% complete";
+                lblUserMsg.Text = "Generating " + aggType + " Pages - " + pct.ToString("F0") + "% complete";
                 lblUserMsg.Update();
             }
 
@@ -815,8 +815,8 @@ namespace QUALANIX
         }
         private void btnSelectAreaMsrs_Click(object sender, EventArgs e)
         {
-            WebAreaMeasures PVCwin = new WebAreaMeasures();
-            PVCwin.Show();
+            WebAreaMeasures areaWin = new WebAreaMeasures();
+            areaWin.Show();
         }
         private void btnAllRadii_Click(object sender, EventArgs e)
         {

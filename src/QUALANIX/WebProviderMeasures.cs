@@ -151,7 +151,7 @@ namespace QUALANIX
 
                          gbCount++;
 
-                         subtopicKey = subtopicCode.Clone().ToString();
+                         subtopicKey = subtopicCode;
                     }
 
                     // GetByte throws if the Seq column is not a tinyint. The catch below then logs

@@ -111,14 +111,14 @@ namespace QUALANIX
                             gb.Text = sr.GetString(1);
                             ptop = 24;
                             ng++;
-                            t = nt.Clone().ToString();
+                            t = nt;
                         }
 
                         if (!sr.IsDBNull(2) && !sr.IsDBNull(4))
                         {
                             np = sr.GetByte(2);
                             string fullName = sr.GetString(4) + " [" + sr.GetString(5) + "]" + ((sr.GetString(6).Length > 0) ? " *" : "");
-                            string qiCode = sr.GetString(7).ToString();
+                            string qiCode = sr.GetString(7);
                             if (qiCode == "OP-9" || qiCode == "OP-10" || qiCode == "IQI90")
                             {
                                 fullName = fullName.Replace("*","");
@@ -131,10 +131,10 @@ namespace QUALANIX
                             else ck.CheckState = CheckState.Unchecked;
                             ck.Location = new System.Drawing.Point(10, ptop);
                             ck.Name = "ckT" + p + "." + np;
-                            int h1 = fullName.Length/99;
-                            h1++;
-                            h1 *= 20;
-                            ck.Size = new Size(625,h1);
+                            int boxHeight = fullName.Length/99;
+                            boxHeight++;
+                            boxHeight *= 20;
+                            ck.Size = new Size(625,boxHeight);
                             ck.TabIndex = tab++;
                             ck.Tag = p + "." +  np;
                             ck.Text = fullName;
@@ -142,10 +142,10 @@ namespace QUALANIX
                             ck.Text = ck.Text.Replace("&quot;", "\"");
                             ck.UseVisualStyleBackColor = false;
                             gb.Controls.Add(ck);
-                            h1 += 10; 
-                            ptop += h1;
-                            gtop += h1;
-                            gb.Height += h1;
+                            boxHeight += 10; 
+                            ptop += boxHeight;
+                            gtop += boxHeight;
+                            gb.Height += boxHeight;
                         }
                     }
                 }
@@ -175,13 +175,13 @@ namespace QUALANIX
             {
             qConn.Open();
             SqlCommand qCmd = new SqlCommand("Update web_topic_measures Set is_selected = @V Where T_Code = @T and Seq = @S",qConn);
-            bool[] tb = new bool[26];
+            bool[] hasSelection = new bool[26];
             qCmd.Parameters.AddWithValue("@T","");
             qCmd.Parameters.AddWithValue("@S","");
             qCmd.Parameters.AddWithValue("@V","");
-            for (int i = 0; i < tb.Length; i++)
+            for (int i = 0; i < hasSelection.Length; i++)
             {
-                tb[i] = false;
+                hasSelection[i] = false;
             }
             foreach (TabPage tp in tabCtrl.TabPages)
             {
@@ -208,7 +208,7 @@ namespace QUALANIX
                                         qCmd.Parameters[2].Value = "Y";
                                         char tc = par[0].ToCharArray()[0];
                                         int tci = ((int)tc) - 65;
-                                        tb[tci] = true;
+                                        hasSelection[tci] = true;
                                     }
                                     else
                                     {
@@ -224,18 +224,18 @@ namespace QUALANIX
             }
             qCmd.CommandText = "Update web_topics Set is_selected = @V Where Code = @T";
             qCmd.Parameters.Remove(qCmd.Parameters[1]);
-            for (int i = 0; i < tb.Length; i++)
+            for (int i = 0; i < hasSelection.Length; i++)
             {
                 char tc = (char)(65 + i);
                 qCmd.Parameters[0].Value = tc.ToString();
-                if (tb[i]) qCmd.Parameters[1].Value = "Y";
+                if (hasSelection[i]) qCmd.Parameters[1].Value = "Y";
                 else qCmd.Parameters[1].Value = "N";
                 qCmd.ExecuteNonQuery();
             }
             }
             finally
             {
-                if (qConn != null && qConn.State !=0) qConn.Close();
+                if (qConn != null && qConn.State != ConnectionState.Closed) qConn.Close();
             }
         }
 

@@ -97,7 +97,6 @@ namespace QUALANIX
                 string sSelect;
 
                 CheckBox c;
-                TabPage t;
 
                 while (rdr.Read())
                 {
@@ -110,8 +109,7 @@ namespace QUALANIX
                     // A checkbox nested inside another container on a page would never be matched.
                     foreach (TabPage tabPage in this.tabCtrl.TabPages)
                     {
-                        t = (TabPage)tabPage;
-                        foreach (Control ctrl in t.Controls)
+                        foreach (Control ctrl in tabPage.Controls)
                         {
                             // The exact type test skips controls derived from CheckBox.
                             if (ctrl.GetType() == typeof(CheckBox))

@@ -656,7 +656,7 @@ namespace QUALANIX
       this.lblSuppressionInstruction.Size = new System.Drawing.Size(267, 15);
       this.lblSuppressionInstruction.TabIndex = 37;
       this.lblSuppressionInstruction.Text = "Enter zero to disable ethier suppression modes.";
-      this.lblSuppressionInstruction.DoubleClick += new System.EventHandler(this.lblSuppressionInstruction_Click);
+      this.lblSuppressionInstruction.DoubleClick += new System.EventHandler(this.lblSuppressionInstruction_DoubleClick);
       // 
       // tbNumeratorSuppress
       // 
@@ -967,7 +967,7 @@ namespace QUALANIX
     /// Double-clicking the instruction label toggles the suppression test data flag, and the red
     /// warning label shows while it is on.
     /// </summary>
-    private void lblSuppressionInstruction_Click(object sender, EventArgs e)
+    private void lblSuppressionInstruction_DoubleClick(object sender, EventArgs e)
     {
       global.options.webMakeSuppressionTestData = ! global.options.webMakeSuppressionTestData;
       lblMakeSTD.Visible = global.options.webMakeSuppressionTestData; 
