@@ -399,10 +399,10 @@ namespace QUALANIX
             int SOI = -1;
             int ROM = -1;
 
-            int los2 = ageDaysAdmit.myNum + los.myNum;
-            if ((ageDaysAdmit.myNum < 0) || (ageDaysAdmit.myNum > 365) || (los2 < 0) || (los2 > 730))
+            int ageDaysDisch = ageDaysAdmit.myNum + los.myNum;
+            if ((ageDaysAdmit.myNum < 0) || (ageDaysAdmit.myNum > 365) || (ageDaysDisch < 0) || (ageDaysDisch > 730))
             {
-               los2 = -1;
+               ageDaysDisch = -1;
             }
             int ADrc;
             try
@@ -410,7 +410,7 @@ namespace QUALANIX
                ADrc = AprLimGroup(aprHandle, codeYear.myNum, codeQtr.myNum,
                                              SelectVersion(codeYear.myNum, codeQtr.myNum),
                                              num_diags, 5, diags, num_prs, 4, prs,
-                                             ageYears.myNum, ageDaysAdmit.myNum, los2,
+                                             ageYears.myNum, ageDaysAdmit.myNum, ageDaysDisch,
                                              sex.myNum, dischStatus.myNum, bwoption,
                                              birthWeight.myNum, DMV.myNum,
                                              ref DRG, ref SOI, ref ROM);

@@ -130,7 +130,7 @@ namespace QUALANIX
                 filePath = CompositeSaveFileDialog.FileName;
                 QUALANIX.global.Logger.Log("Writing to " + filePath);
 
-                string headerLine = "";
+                string line = "";
                 StreamWriter sw = new StreamWriter(filePath);
 
                 sw.WriteLine("Provider Composite Report");
@@ -143,16 +143,16 @@ namespace QUALANIX
                 {
                     if (firstCol)
                     {
-                        headerLine = CsvField(dc.ColumnName);
+                        line = CsvField(dc.ColumnName);
                         firstCol = false;
                     }
                     else
                     {
-                        headerLine += "," + CsvField(dc.ColumnName);
+                        line += "," + CsvField(dc.ColumnName);
                     }
                 }
-                sw.WriteLine(headerLine);
-                headerLine = "";
+                sw.WriteLine(line);
+                line = "";
                 foreach (DataRow dr in dtComposites.Rows)
                 {
                     firstCol = true;
@@ -160,16 +160,16 @@ namespace QUALANIX
                     {
                         if (firstCol)
                         {
-                            headerLine = CsvField(dr[dc.Ordinal].ToString());
+                            line = CsvField(dr[dc.Ordinal].ToString());
                             firstCol = false;
                         }
                         else
                         {
-                            headerLine += "," + CsvField(dr[dc.Ordinal].ToString());
+                            line += "," + CsvField(dr[dc.Ordinal].ToString());
                         }
                     }
-                    sw.WriteLine(headerLine);
-                    headerLine = "";
+                    sw.WriteLine(line);
+                    line = "";
                 }
                 sw.Close();
             }

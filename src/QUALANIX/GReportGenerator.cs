@@ -553,7 +553,7 @@ namespace QUALANIX
             if (!doRA && !doOB)
                 return;
 
-            double test = (global.options.ConfidenceIntervalPercent == 90 ? global.ConfInterval_90Pct : global.ConfInterval_95Pct);
+            double deflection = (global.options.ConfidenceIntervalPercent == 90 ? global.ConfInterval_90Pct : global.ConfInterval_95Pct);
 
             try
             {
@@ -599,12 +599,12 @@ namespace QUALANIX
 
                 sql = "UPDATE report_data SET ";
                 if (doOB)
-                    sql += " observed_ci_low = observed_rate - observed_se * " + test
-                        + ",  observed_ci_high = observed_rate + observed_se * " + test;
+                    sql += " observed_ci_low = observed_rate - observed_se * " + deflection
+                        + ",  observed_ci_high = observed_rate + observed_se * " + deflection;
 
                 if (doRA)
-                    sql += (doOB ? ", " : "") + " risk_adj_ci_low = risk_adjusted_rate - expected_se * " + test
-                        + ",  risk_adj_ci_high = risk_adjusted_rate + expected_se * " + test;
+                    sql += (doOB ? ", " : "") + " risk_adj_ci_low = risk_adjusted_rate - expected_se * " + deflection
+                        + ",  risk_adj_ci_high = risk_adjusted_rate + expected_se * " + deflection;
 
                 sql += " WHERE report_id = " + reportId;
                 if (debug.showEveryQuery) global.Logger.Log("QUERY: \n\n" + sql + "\n");

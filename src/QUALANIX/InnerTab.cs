@@ -52,7 +52,7 @@ namespace QUALANIX {
             this.checkAll.Show();
             this.checkAll.CheckedChanged += ToggleAll;
 
-            this.VisibleChanged += InnerTab_Paint;
+            this.VisibleChanged += InnerTab_VisibleChanged;
         }
 
 
@@ -129,7 +129,7 @@ namespace QUALANIX {
 			disableEventHandlers = false;
         }
 
-        public void InnerTab_Paint(object sender, EventArgs e) {
+        public void InnerTab_VisibleChanged(object sender, EventArgs e) {
             for (Int32 i = 0; i < this.indicatorCheckBoxes.Items.Count; i++) {
                 Indicator indicator = (Indicator)indicatorCheckBoxes.Items[i];
                 if (indicator.isSelected != indicatorCheckBoxes.GetItemChecked(i)) {

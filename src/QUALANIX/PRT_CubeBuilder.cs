@@ -165,7 +165,7 @@ namespace QUALANIX
                 }
                 sqlreader.Close();
 
-                bool noHosp = !discharges.Equals("");
+                bool hasStrats = !discharges.Equals("");
 
                 discharges = discharges.TrimEnd(commaspace);
 
@@ -190,18 +190,16 @@ namespace QUALANIX
                         {
                             ind++;
 
-                            string groupBy = lkupTableJoins;
-
-                            string withFiltering =
+                            SQLString =
                             " INSERT INTO report_data (report_id, module, indicator_number, is_total_row, " + 
-                                 (noHosp ? stratColumns + ", " : "") + @"
+                                 (hasStrats ? stratColumns + ", " : "") + @"
                                  observed_numerator " + (ctldata.summarizeDenominator ? ", observed_denominator " : "") + @"
                                    " + (ctldata.riskAdjustDischarge ? ", expected_numerator " : "") + @"
                                    " + (ctldata.riskAdjustDischarge ? ", expected_dse " : "")
                                  + @"
                                  ) 
                              SELECT " + reportID + @", '" + ctldata.module + "', " + ctldata.indicatorNumber + @", 'N', 
-                                  " + (noHosp ? discharges + ", " : "") + @"
+                                  " + (hasStrats ? discharges + ", " : "") + @"
                                   Round(SUM(numerator), 0) " +  
                                   (ctldata.summarizeDenominator ? ", Round(SUM(denominator), 0)" : "") + @" 
                                   " + (ctldata.riskAdjustDischarge ? ", SUM(expected_numerator)" : "") + @" 
@@ -210,14 +208,12 @@ namespace QUALANIX
                                JOIN " + ctldata.summaryTable + @" sm ON ky.id = sm.stratifier_key_id
                                JOIN lookup_hospital hosp ON hosp.hospid = ky.hospid AND hosp.is_selected  = 'Y' 
                                JOIN lookup_year_quarter yq ON yq.year = ky.year AND yq.dqtr = ky.dqtr AND yq.is_selected_provider = 'Y'"
-                                 + groupBy + @"
+                                 + lkupTableJoins + @"
                               WHERE  sm.indicator_id = " + ctldata.id + @" 
                                 AND " + (ctldata.summarizeDenominator ? "denominator" : "numerator") + @" > 0 
-                             " + (noHosp ? " GROUP BY " + discharges : "")
+                             " + (hasStrats ? " GROUP BY " + discharges : "")
                              + @"
-                             " + (noHosp ? " ORDER BY " + discharges : "") +  "";
-
-                            SQLString = withFiltering;
+                             " + (hasStrats ? " ORDER BY " + discharges : "") +  "";
 
                             sqlcommand = new SqlCommand(SQLString, conn);
                             sqlcommand.CommandTimeout = global.options.QueryShortTimeout;
@@ -227,7 +223,7 @@ namespace QUALANIX
 
                             if (global.options.CalculateTotals) 
                             { 
-                                if (noHosp) {  CalcTotalRow(conn, reportID, ctldata);  
+                                if (hasStrats) {  CalcTotalRow(conn, reportID, ctldata);  
                                 } 
                             }
                         }

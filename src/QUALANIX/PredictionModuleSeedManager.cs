@@ -10,7 +10,7 @@ namespace QUALANIX
 
         public PredictionModuleSeedManager(string installDir)
         {
-            _raFolder = installDir + @global.RA_WORKFOLDER_PATH.ToString();
+            _raFolder = installDir + global.RA_WORKFOLDER_PATH;
         }
 
         public void UpdateAllSeeds(uint seed1, uint seed2)
@@ -24,7 +24,7 @@ namespace QUALANIX
         private void SetSeedsByModule(string moduleName, uint seed1, uint seed2)
         {
             string parentFolder = _raFolder + moduleName + "\\";
-            string folder = parentFolder + @global.RA_WORKSUBFOLDER_NAME.ToString();
+            string folder = parentFolder + global.RA_WORKSUBFOLDER_NAME;
 
             FileInfo[] arrFiles = null;
             DirectoryInfo dtInfo = null;

@@ -40,8 +40,7 @@ namespace QUALANIX
             // under the root with a Data child. The fixed accessors require that element to exist,
             // because the node is used without a null check.
             XmlNode myNode = myRoot.SelectSingleNode("Input/Data");
-            string myValue = myNode.InnerXml.ToString();
-            return myValue;
+            return myNode.InnerXml;
         }
 
         public void SetInputDataNodeValue(string newValue)
@@ -58,9 +57,7 @@ namespace QUALANIX
         {
             XmlElement myRoot = _xmlDoc.DocumentElement;
             XmlNode myNode = myRoot.SelectSingleNode("Input/NumberOfPoaIndicators");
-            string myValue = myNode.InnerXml.ToString();
-
-            return myValue;
+            return myNode.InnerXml;
         }
 
         public void SetInputNumberOfPoaIndicatorsValue(string newValue)
@@ -74,8 +71,7 @@ namespace QUALANIX
         {
             XmlElement myRoot = _xmlDoc.DocumentElement;
             XmlNode myNode = myRoot.SelectSingleNode("Input/RegressionCoefficients");
-            string myValue = myNode.InnerXml.ToString();
-            return myValue;
+            return myNode.InnerXml;
         }
         public void SetInputRegressionCoefficientsValue(string newValue)
         {
@@ -88,8 +84,7 @@ namespace QUALANIX
         {
             XmlElement myRoot = _xmlDoc.DocumentElement;
             XmlNode myNode = myRoot.SelectSingleNode("Output/Folder");
-            string myValue = myNode.InnerXml.ToString();
-            return myValue;
+            return myNode.InnerXml;
         }
 
         public void SetOutputFolderNodeValue(string newValue)
@@ -103,8 +98,7 @@ namespace QUALANIX
         {
             XmlElement myRoot = _xmlDoc.DocumentElement;
             XmlNode myNode = myRoot.SelectSingleNode("Output/IndividualPredictions");
-            string myValue = myNode.InnerXml.ToString();
-            return myValue;
+            return myNode.InnerXml;
         }
 
         public void SetOutputIndividualPredictionsNodeValue(string newValue)
@@ -118,8 +112,7 @@ namespace QUALANIX
         {
             XmlElement myRoot = _xmlDoc.DocumentElement;
             XmlNode myNode = myRoot.SelectSingleNode("Output/HospitalPredictions");
-            string myValue = myNode.InnerXml.ToString();
-            return myValue;
+            return myNode.InnerXml;
         }
 
         public void SetOutputHospitalPredictionsNodeValue(string newValue)
@@ -133,8 +126,7 @@ namespace QUALANIX
         {
             XmlElement myRoot = _xmlDoc.DocumentElement;
             XmlNode myNode = myRoot.SelectSingleNode("Output/LogFile");
-            string myValue = myNode.InnerXml.ToString();
-            return myValue;
+            return myNode.InnerXml;
         }
 
         public void SetOutputLogFileNodeValue(string newValue)
@@ -166,7 +158,7 @@ namespace QUALANIX
                 {
                     if (nodeCount++ == vectorIndex)
                     {
-                        innerXml = anode.InnerXml.ToString();
+                        innerXml = anode.InnerXml;
                         foundNode = true;
                         break;
                     }
@@ -220,7 +212,7 @@ namespace QUALANIX
             node = myRoot.SelectSingleNode(xPath);
             if (node != null)
             {
-                innerXml = node.InnerXml.ToString();
+                innerXml = node.InnerXml;
                 foundNode = true;
             }
 

@@ -185,7 +185,6 @@ namespace QUALANIX
                         ShowIndicatorProgress.Text = ind_counter + " / " + indicators.Count;
                         ShowIndicator.Text = i.module + " " + i.indicatorNumber;
 
-						string joinQy = stratifierJoins;
 						sql = " INSERT INTO report_data (report_id, module, indicator_number, is_total_row, " 
 							+ (hasStrats ? stratColumnsDelim + ", " : "")
 							+ " observed_numerator "
@@ -203,7 +202,7 @@ namespace QUALANIX
 							+ " JOIN " + i.summaryTable + " sm ON ky.id = sm.stratifier_key_id "
 							+ " JOIN lookup_hospital hosp ON hosp.hospid = ky.hospid AND hosp.is_selected  = 'Y'"
 							+ " JOIN lookup_year_quarter yq ON yq.year = ky.year AND yq.dqtr = ky.dqtr AND yq.is_selected_provider = 'Y'"
-							+ joinQy
+							+ stratifierJoins
 							+ " WHERE "
 							+ " sm.indicator_id = " + i.id + " AND " + (i.summarizeDenominator ? "denominator" : "numerator" ) + " > 0 "
 							+ (hasStrats ? " GROUP BY " + dischargeStrats : "")

@@ -559,7 +559,7 @@ namespace QUALANIX
                     last_proc_num = this_proc_num;
                     proc_num.Add(this_proc_num.ToString());
                     proc_code.Add(reader["code"].ToString());
-                    proc_prday.Add(reader.IsDBNull(3) ? "" : (string)reader[3].ToString());
+                    proc_prday.Add(reader.IsDBNull(3) ? "" : reader[3].ToString());
                     sets = proc_set;
                 }
                 else
@@ -579,13 +579,13 @@ namespace QUALANIX
 
             ArrayList diag_num = new ArrayList();
             ArrayList diag_code = new ArrayList();
-            ArrayList diag_prday = new ArrayList();
+            ArrayList diag_poa = new ArrayList();
 
             while (reader.Read())
             {
                 diag_num.Add(reader["num"].ToString());
                 diag_code.Add(reader["code"].ToString());
-                diag_prday.Add((reader["poa"] == System.DBNull.Value) ? "-" : reader["poa"].ToString());
+                diag_poa.Add((reader["poa"] == System.DBNull.Value) ? "-" : reader["poa"].ToString());
             }
 
             reader.Close();
@@ -608,7 +608,7 @@ namespace QUALANIX
                     sql = sql
                         + "\t" + (string)diag_num[i]
                         + "\t" + (string)diag_code[i]
-                        + "\t" + (string)diag_prday[i];
+                        + "\t" + (string)diag_poa[i];
                 else
                     sql = sql + "\t\t\t";
 
@@ -813,11 +813,11 @@ namespace QUALANIX
                 SqlDataReader reader = cmd.ExecuteReader();
 
 
-				bool foundNone = false;
+				bool foundOrProc = false;
 				bool foundOtherOrProc = false;
 				string codes = "";
 				while (reader.Read()) {
-					foundNone = true;
+					foundOrProc = true;
 					codes = codes + "\t" + reader[0].ToString();
 					if (reader.IsDBNull(1)) {
 						foundOtherOrProc = true;
@@ -831,10 +831,10 @@ namespace QUALANIX
 					}
 				}
 				reader.Close();
-				if (!foundNone)
+				if (!foundOrProc)
 					codes = codes + "\t" + "- no orproc procedures -" + "\n";
 				
-				bool pass = foundNone && !foundOtherOrProc;
+				bool pass = foundOrProc && !foundOtherOrProc;
 				box.SelectionColor = pass ? YesColor : NoColor;
 			    box.AppendText("The only operating room procedures are in the set ");
 			    Link("Procedure",proc_set_1);
@@ -1065,9 +1065,9 @@ namespace QUALANIX
 			    return false;
 		    }
 
-		    string compError = "<";
+		    string comparison = "<";
 		    if (two_proc_option.Equals("Before Or On Same Day As")) 
-				compError = "<=";
+				comparison = "<=";
 		
 		    string sql = 
 				    " SELECT cm.code, cm.description, cm.set_name "
@@ -1082,7 +1082,7 @@ namespace QUALANIX
 				  + " proc1.row_number = @ROW_NUMBER AND ("
 				  + " (proc1.num = 1 "
 				  + " AND (proc1.prday IS NULL OR proc2.prday is null)) OR "
-				  + " proc1.prday " + compError + " proc2.prday "
+				  + " proc1.prday " + comparison + " proc2.prday "
 				  + " AND NOT EXISTS "
 				  + " ( "
 				  + " SELECT * FROM discharge_procedures earlier "

@@ -59,8 +59,7 @@ namespace QUALANIX
             try
             {
                 // Find ALL composites which have one or more indicators in the current selected module.  Select ONLY from selected composites
-                string cstring = global.ExtractStringFromSS(global.dbSecureConnString);
-                conn = new SqlConnection(cstring);
+                conn = new SqlConnection(global.ExtractStringFromSS(global.dbSecureConnString));
                 conn.Open();
 
                 DisallowControlsDueToStrats(conn);
@@ -188,24 +187,24 @@ namespace QUALANIX
                         else
                         {
                             indic.Enabled = true;
-                            TextBox weightLabel = new TextBox();
-                            weightLabel.Text = weight.ToString("R");
-                            weightLabel.Size = weightSize;
-                            weightLabel.Location = weightLoc;
-                            weightLabel.Parent = WorkArea;
+                            TextBox weightBox = new TextBox();
+                            weightBox.Text = weight.ToString("R");
+                            weightBox.Size = weightSize;
+                            weightBox.Location = weightLoc;
+                            weightBox.Parent = WorkArea;
 
-                            TextBox weightLabelWOPoa = new TextBox();
-                            weightLabelWOPoa.Text = weight_wopoa.ToString("R");
-                            weightLabelWOPoa.Size = weightSize;
-                            weightLabelWOPoa.Location = weight_woPoaLoc;
-                            weightLabelWOPoa.Parent = WorkArea;
+                            TextBox weight_wopoaBox = new TextBox();
+                            weight_wopoaBox.Text = weight_wopoa.ToString("R");
+                            weight_wopoaBox.Size = weightSize;
+                            weight_wopoaBox.Location = weight_woPoaLoc;
+                            weight_wopoaBox.Parent = WorkArea;
 
                             WCompositeMeasures.CompInd ci = new WCompositeMeasures.CompInd();
                             ci.module = iModule;
                             ci.indicatorNumber = iNumber;
                             ci.compositeCb = cb;
-                            ci.weightBox = weightLabel;
-                            ci.weight_wopoaBox = weightLabelWOPoa;
+                            ci.weightBox = weightBox;
+                            ci.weight_wopoaBox = weight_wopoaBox;
 
                             indicators.Add(ci);
                         }
@@ -296,8 +295,7 @@ namespace QUALANIX
             // Update composite weights.     
             try
             {
-                string cstring = global.ExtractStringFromSS(global.dbSecureConnString);
-                conn = new SqlConnection(cstring);
+                conn = new SqlConnection(global.ExtractStringFromSS(global.dbSecureConnString));
                 conn.Open();
 
                 // First, clear out the composites

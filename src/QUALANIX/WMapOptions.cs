@@ -53,7 +53,7 @@ namespace QUALANIX
 			InitializeComponent();
 
 			// Initialize common controls
-			helpPage = (int) global.Target == (int) Target.Area ? Help.Additional_Options_For_Data_Analysis : Help.Additional_Options_For_Data_Analysis_Provider_Report_Wizard;
+			helpPage = global.Target == Target.Area ? Help.Additional_Options_For_Data_Analysis : Help.Additional_Options_For_Data_Analysis_Provider_Report_Wizard;
 
 			// Must run after InitializeComponent, because it binds and fills the controls that
 			// method creates.

@@ -334,13 +334,13 @@ namespace QUALANIX
 		{
 			try 
 			{
-				int crazyfudge = 0;
+				int tabSequence = 0;
 				Point p = new Point(0,0);
 				foreach (SPIndicator i in Indicators)
 				{
 					i.SetLocationsAndSizes(IndicatorListPanel, p.Y, indHeight, HeadingIndicator, HeadingObserved,
-						HeadingSampleSet, HeadingCases, HeadingProb, crazyfudge);
-					crazyfudge+=3;
+						HeadingSampleSet, HeadingCases, HeadingProb, tabSequence);
+					tabSequence+=3;
 					p = i.NextLocation(indicatorSpacing);
 				}
 				p.Y += indicatorSpacing;
@@ -392,56 +392,54 @@ namespace QUALANIX
 					return;
 				}
 
-				int Q = 0;
-				int A = 0;
-				float Aindicators = 0;
-				float Qindicators = 0;
+				int fixedCases = 0;
+				int otherCases = 0;
+				float fixedIndicators = 0;
+				float otherIndicators = 0;
 				foreach (SPIndicator i in Indicators) 
 				{
 					if (i.probability == 100) 
 					{
-						Q += i.expectedCount;
-						Aindicators ++;
+						fixedCases += i.expectedCount;
+						fixedIndicators ++;
 					}
 					else 
 					{
-						A += i.expectedCount;
-						Qindicators ++;
+						otherCases += i.expectedCount;
+						otherIndicators ++;
 					}
 				}
 
-				@global.Logger.Log(Aindicators + " indicators (" + Q + " cases) are set at 100% "
+				@global.Logger.Log(fixedIndicators + " indicators (" + fixedCases + " cases) are set at 100% "
 					+ "and will not be scaled.");
 
-				float sill1 = 1;
-				float bum1 = 1;
+				float fixedFactor = 1;
+				float scaleFactor = 1;
 
-				if (Q+A==desired)
+				if (fixedCases+otherCases==desired)
 				{
 					@global.Logger.Log("Leaving current probabilities, because we already have the desired cases.");
 					return;
 				}
 
-				if (Q >= desired) 
+				if (fixedCases >= desired) 
 				{
-					sill1 = (float)desired / (float)Q;
-					bum1 = 0;
+					fixedFactor = (float)desired / (float)fixedCases;
+					scaleFactor = 0;
 				}
 				else 
 				{
-					float need = desired - Q;
-					float Soso = (A > 0) ? (float) need / (float)A : 1;
-
-					sill1 = 1;
-					bum1 = Soso;
+					float need = desired - fixedCases;
+					fixedFactor = 1;
+					scaleFactor = (otherCases > 0) ? need / otherCases : 1;
 				}
 
-				@global.Logger.Log("Leaving " + Aindicators + " indicators at 100% "
-					+ "and adjusting " + Qindicators + " other indicators by " + bum1);
+				@global.Logger.Log("Leaving " + fixedIndicators + " indicators at 100% "
+					+ "and adjusting " + otherIndicators + " other indicators by " + scaleFactor);
 
 				foreach (SPIndicator i in Indicators) 
 				{
-					float scale = (i.probability == 100) ? sill1 : bum1;
+					float scale = (i.probability == 100) ? fixedFactor : scaleFactor;
 
 					if (scale != 1) 
 					{

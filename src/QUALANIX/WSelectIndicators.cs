@@ -68,7 +68,7 @@ namespace QUALANIX
 			SqlCommand cmd;
 			SqlDataReader reader = null;
 			string sql = "not yet";
-			Hashtable indText = new Hashtable();
+			Hashtable indicatorsByKey = new Hashtable();
 
 			try
 			{ // catch any db error
@@ -105,7 +105,7 @@ namespace QUALANIX
 					string modDesc = reader.GetString(7);
 					Indicator indicator =
 					  new Indicator(ind, mod, target, text, indName, isSel);
-					indText.Add(mod + ind, indicator); // store the indicator so we can pick it up when setting up the display
+					indicatorsByKey.Add(mod + ind, indicator); // store the indicator so we can pick it up when setting up the display
 					Indicators.Add(indicator); // store the indicator so we can query selections later and number of total indicators
 				}
 				reader.Close();
@@ -140,7 +140,7 @@ namespace QUALANIX
 					string mod = reader.GetString(2);
 					int ind = reader.GetInt16(3); // indicator number
 					string modDesc = reader.GetString(4);
-					Indicator indicator = (Indicator)indText[mod + ind]; // pick up Indicator object saved earlier
+					Indicator indicator = (Indicator)indicatorsByKey[mod + ind]; // pick up Indicator object saved earlier
 					if (indicator == null)
 					{
 						global.Logger.Log("Lookup failed for indicator " + mod + ind);
@@ -265,13 +265,13 @@ namespace QUALANIX
 				string sql = "UPDATE INDICATORS SET IS_SELECTED = @sel "
 							+ " WHERE module = @mod AND indicator_number = @num "
 							+ " AND (is_selected is null OR is_selected <> @sel)";
-				var parm1 = new SqlParameter("@sel", SqlDbType.Char);
-				var parm2 = new SqlParameter("@mod", SqlDbType.VarChar, 3);
-				var parm3 = new SqlParameter("@num", SqlDbType.SmallInt);
+				var selParam = new SqlParameter("@sel", SqlDbType.Char);
+				var modParam = new SqlParameter("@mod", SqlDbType.VarChar, 3);
+				var numParam = new SqlParameter("@num", SqlDbType.SmallInt);
 				var update = new SqlCommand(sql, conn);
-				update.Parameters.Add(parm1);
-				update.Parameters.Add(parm2);
-				update.Parameters.Add(parm3);
+				update.Parameters.Add(selParam);
+				update.Parameters.Add(modParam);
+				update.Parameters.Add(numParam);
 				global.thereAreAreaIndicatorsSelected = false;
 				global.thereAreProviderIndicatorsSelected = false;
 				foreach (Indicator ind in Indicators) // loop through the indicator objects and save the 
@@ -284,9 +284,9 @@ namespace QUALANIX
 					{
 						global.thereAreProviderIndicatorsSelected = true;
 					}
-					parm1.Value = ind.isSelected ? 'Y' : 'N';
-					parm2.Value = ind.module;
-					parm3.Value = ind.indicatorNumber;
+					selParam.Value = ind.isSelected ? 'Y' : 'N';
+					modParam.Value = ind.module;
+					numParam.Value = ind.indicatorNumber;
 					update.ExecuteNonQuery();
 				}
 
@@ -335,7 +335,7 @@ namespace QUALANIX
 			{ // blind copy from InnerTab.CheckBox_Changed, which also sets the All/None link appropriately
 				var outer = (OuterTab)MainTabControl.SelectedTab;
 				var inner = (InnerTab)outer.control.SelectedTab;
-				inner.InnerTab_Paint(null, null);
+				inner.InnerTab_VisibleChanged(null, null);
 			}
 			catch (Exception ex)
 			{

@@ -20,7 +20,7 @@ namespace QUALANIX
 		private System.Windows.Forms.Label label1;
 		private System.Windows.Forms.Label Instructions;
 		private bool ThereIsOnlyOneYearQuarter = false;
-        private ArrayList years = new ArrayList();
+        private ArrayList yearBoxes = new ArrayList();
 		public WSelectQuarters()
 		{
 			//
@@ -59,11 +59,11 @@ namespace QUALANIX
                 sqlCommand = new SqlCommand(sql, conn);
 				sqlCommand.CommandTimeout = global.options.QueryShortTimeout;
 
-                int discinamba = (int) sqlCommand.ExecuteScalar();
+                int yearQuarterCount = (int) sqlCommand.ExecuteScalar();
 
-                QUALANIX.@global.Logger.Log("There are " + discinamba + " distinct (year, quarter) combinations including missing values.");
+                QUALANIX.@global.Logger.Log("There are " + yearQuarterCount + " distinct (year, quarter) combinations including missing values.");
 
-				ThereIsOnlyOneYearQuarter = (discinamba == 1);
+				ThereIsOnlyOneYearQuarter = (yearQuarterCount == 1);
 
                 sql = "SELECT distinct yq.year " + 
                       " FROM lookup_year_quarter yq " +
@@ -87,34 +87,34 @@ namespace QUALANIX
                 else
                     start = this.ProviderStart;
 
-                foreach (object Yb in years)
+                foreach (object year in years)
                 {
-                    selectYear = new SQYearSelectorBox(Yb, ThereIsOnlyOneYearQuarter, @global.Target, conn);
+                    selectYear = new SQYearSelectorBox(year, ThereIsOnlyOneYearQuarter, @global.Target, conn);
                     selectYear.Parent = this.WorkArea;
                     selectYear.Location = start;
                     start.Y += (selectYear.Size.Height + 10);
                     selectYear.Show();
-                    this.years.Add(selectYear);
+                    yearBoxes.Add(selectYear);
                 }
 
                 if (ThereIsOnlyOneYearQuarter)
                 {
-                    System.Windows.Forms.Label sampledata = new System.Windows.Forms.Label();
-                    sampledata.Text = "All of your discharges share the same values for Year and Quarter.  " +
-                                      "That quarter is automatically selected.";
+                    System.Windows.Forms.Label oneQuarterNote = new System.Windows.Forms.Label();
+                    oneQuarterNote.Text = "All of your discharges share the same values for Year and Quarter.  " +
+                                          "That quarter is automatically selected.";
                     if (@global.Target == Target.Area)
-                        sampledata.Text += " You may only change the denominator here.";
+                        oneQuarterNote.Text += " You may only change the denominator here.";
                     start.Y += 20;
-                    sampledata.Parent = this.WorkArea;
-                    sampledata.Visible = true;
-                    sampledata.Size = new Size(470, 40);
-                    sampledata.Location = start;
-                    sampledata.Font = new Font(this.Font.FontFamily, 9, FontStyle.Regular);
-                    sampledata.ForeColor = Color.Blue;
+                    oneQuarterNote.Parent = this.WorkArea;
+                    oneQuarterNote.Visible = true;
+                    oneQuarterNote.Size = new Size(470, 40);
+                    oneQuarterNote.Location = start;
+                    oneQuarterNote.Font = new Font(this.Font.FontFamily, 9, FontStyle.Regular);
+                    oneQuarterNote.ForeColor = Color.Blue;
 
                 }
 
-                ResizeScreenAroundYbs();
+                ResizeScreenAroundYearBoxes();
             }
             catch (Exception e)
             {
@@ -129,15 +129,15 @@ namespace QUALANIX
 
 		}
 
-        public void ResizeScreenAroundYbs()
+        public void ResizeScreenAroundYearBoxes()
         {
             int minHeight = 350;
             int maxHeight = 600;
 
             int lastpoint = 0;
-            if (years.Count > 0)
+            if (yearBoxes.Count > 0)
             {
-                SQYearSelectorBox last = (SQYearSelectorBox)years[years.Count - 1];
+                SQYearSelectorBox last = (SQYearSelectorBox)yearBoxes[yearBoxes.Count - 1];
                 lastpoint = last.Location.Y + last.Height;
             }
             int reqsize = lastpoint;
@@ -163,9 +163,9 @@ namespace QUALANIX
                 conn.Open();
 
                 int numberSelected = 0;
-                foreach (SQYearSelectorBox yeartim in years)
+                foreach (SQYearSelectorBox yearBox in yearBoxes)
                 {
-					numberSelected += yeartim.SaveSelections(conn);
+					numberSelected += yearBox.SaveSelections(conn);
                 }
 
                 QUALANIX.@global.Logger.Log("Selected a total of " + numberSelected + " quarters.");

@@ -47,7 +47,7 @@ namespace QUALANIX {
                 ReportBox.SelectionTabs = new int[] { 100, 200, 300 };
                 string prevSampleType = "blksde";
 
-                int totNumerator = 0;
+                int totAvailable = 0;
                 int totSelected = 0;
 
                 while (reader.Read()) {
@@ -61,14 +61,14 @@ namespace QUALANIX {
                     int numerator = (reader["total_numerator"] == System.DBNull.Value) ? 0 : (int)reader["total_numerator"];
                     int denominator = (reader["total_denominator"] == System.DBNull.Value) ? 0 : (int)reader["total_denominator"];
 
-                    int Outcome = ((string)reader["sample_type"] == "Flagged Cases") ? numerator : denominator - numerator;
+                    int available = ((string)reader["sample_type"] == "Flagged Cases") ? numerator : denominator - numerator;
 
                     int numSelected = (reader["num_selected"] == System.DBNull.Value) ? 0 : (int)reader["num_selected"];
                     float probability = (float)(double)reader["sampling_probability"];
-                    totNumerator += Outcome;
+                    totAvailable += available;
                     totSelected += numSelected;
                     Data((string)reader["module"] + reader["indicator_number"].ToString() + "\t" 
-                        + Outcome.ToString() + "\t" 
+                        + available.ToString() + "\t" 
                         + numSelected.ToString() + "\t" 
                         + probability.ToString() + "\n"
                     );

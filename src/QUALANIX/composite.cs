@@ -34,7 +34,7 @@ namespace QUALANIX
             public double noise_varience;
             public double risk_adj_ratio;
             public double reliability_adj_ratio;
-            public double observed_rate;
+            public double weighted_denominator;
             public double risk_adjusted_rate;
             public int observed_denominator;
             public double risk_adj_ci_high;
@@ -198,7 +198,7 @@ namespace QUALANIX
             SqlDataReader myReader = null;
             string strSQL = null;
             double risk_adj_ci_high = 0;
-            double observed_numerator_cur_ind = 0;
+            double expected_numerator = 0;
 
             double expected_dse = 0;
             double expected_rate = 0;
@@ -296,7 +296,7 @@ namespace QUALANIX
 
                     observed_denominator = (myReaderComp["observed_denominator"] == DBNull.Value) ? 0 : (int)myReaderComp["observed_denominator"];
                     observed_numerator = (myReaderComp["observed_numerator"] == DBNull.Value) ? 0 : (int)myReaderComp["observed_numerator"];
-                    observed_numerator_cur_ind = (myReaderComp["expected_numerator"] == DBNull.Value) ? 0 : (double)myReaderComp["expected_numerator"];
+                    expected_numerator = (myReaderComp["expected_numerator"] == DBNull.Value) ? 0 : (double)myReaderComp["expected_numerator"];
                     expected_dse = (myReaderComp["expected_dse"] == DBNull.Value) ? 0 : (double)myReaderComp["expected_dse"];
                     if (myReaderComp["rd_risk_adjusted_rate"] != DBNull.Value)
                         risk_adjusted_rate = (double)myReaderComp["rd_risk_adjusted_rate"];
@@ -310,7 +310,7 @@ namespace QUALANIX
                     if (observed_denominator != 0)
                     {
                         observed_rate = (double)observed_numerator * 1.0 / observed_denominator;
-                        expected_rate = observed_numerator_cur_ind * 1.0 / observed_denominator;
+                        expected_rate = expected_numerator * 1.0 / observed_denominator;
                     }
                     if (expected_rate != 0)
                         risk_adjusted_rate = observed_rate / expected_rate * ourCI.pop_rate;
@@ -526,12 +526,12 @@ namespace QUALANIX
             comp_indicator.reliability_adj_ratio = comp_indicator.risk_adj_ratio * comp_indicator.reliability_weight + 1.0 * (1 - comp_indicator.reliability_weight);
 
             if (comp_indicator.observed_denominator > 2)
-                comp_indicator.observed_rate = comp_indicator.observed_denominator * comp_indicator.weight;
+                comp_indicator.weighted_denominator = comp_indicator.observed_denominator * comp_indicator.weight;
             else
-                comp_indicator.observed_rate = 0;
+                comp_indicator.weighted_denominator = 0;
 
             COMP1 = COMP1 + (comp_indicator.reliability_adj_ratio * comp_indicator.weight);
-            COMP1WHT = COMP1WHT + comp_indicator.observed_rate;
+            COMP1WHT = COMP1WHT + comp_indicator.weighted_denominator;
             return true;
         }
         #endregion
@@ -614,7 +614,7 @@ namespace QUALANIX
                 ind.reliability_weight = 0;
                 ind.risk_adj_ratio = 0;
                 ind.reliability_adj_ratio = 0;
-                ind.observed_rate = 0;
+                ind.weighted_denominator = 0;
             }
             COMP1 = 0;
             COMP1LB = 0;
