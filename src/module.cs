@@ -137,7 +137,7 @@ internal partial class Module
 
 	public static unsafe void restoreCodes(stgdds *dest, stgdds *source)
 	{
-		memcpy((void *)dest, (void *)source, 250u);
+		memcpy(dest, source, 250u);
 		*(int *)((nint)dest + 1000) = *(int *)((nint)source + 1000);
 		memcpy((void *)((nint)dest + 250), (void *)((nint)source + 250), 250u);
 		*(int *)((nint)dest + 1004) = *(int *)((nint)source + 1004);
@@ -164,8 +164,8 @@ internal partial class Module
 			len--;
 		}
 		if (len == 0) return 0;
-		if (isdigit((int)*n) != 0) return 1;
-		if (len > 1 && *n == 46 && isdigit((int)*(sbyte *)((nint)n + 1)) != 0) return 1;
+		if (isdigit(*n) != 0) return 1;
+		if (len > 1 && *n == 46 && isdigit(*(sbyte *)((nint)n + 1)) != 0) return 1;
 		return 0;
 	}
 
@@ -178,7 +178,7 @@ internal partial class Module
 			len--;
 		}
 		if (len == 0) return 0;
-		return isdigit((int)*n);
+		return isdigit(*n);
 	}
 
 	public static unsafe void stccpy(sbyte *s1, sbyte *s2, int n)
@@ -202,31 +202,30 @@ internal partial class Module
 
 	public static unsafe int blank(sbyte *str, int n)
 	{
-		bool flag;
-		if (n <= 5) flag = memcmp((void *)str, (void *)Module.ct, (uint)n) == 0;
+		bool allBlank;
+		if (n <= 5) allBlank = memcmp(str, Module.ct, (uint)n) == 0;
 		else
 		{
-			flag = true;
+			allBlank = true;
 			while (n > 0)
 			{
 				if (*str != 32)
 				{
-					flag = false;
+					allBlank = false;
 					break;
 				}
 				n--;
 				str = (sbyte *)((nint)str + 1);
 			}
 		}
-		return flag ? 1 : 0;
+		return allBlank ? 1 : 0;
 	}
 
 	public static unsafe sbyte *NullStr(sbyte *instr, sbyte *outstr, int len)
 	{
-		memcpy((void *)outstr, (void *)instr, (uint)len);
+		memcpy(outstr, instr, (uint)len);
 		*(outstr + len) = 0;
-		sbyte *n = outstr;
-		return n;
+		return outstr;
 	}
 
 	public static unsafe int main(int argc, sbyte **argv) => testIt();

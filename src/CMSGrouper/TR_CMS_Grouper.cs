@@ -114,9 +114,9 @@ namespace CMSGrouper
                 }
                 // The principal procedure is always placed first; codes 2 to MAXPROCS (30) are
                 // added only when present and mapped.
-                QUALANIX.Column col1 = (QUALANIX.Column)datasetColumns["Principal Procedure"];
+                QUALANIX.Column principalProcedure = (QUALANIX.Column)datasetColumns["Principal Procedure"];
                 ArrayList tmpArr = new ArrayList();
-                tmpArr.Add(col1);
+                tmpArr.Add(principalProcedure);
                 for (int i = 2; i <= QUALANIX.global.MAXPROCS; ++i)
                 {
                     string proc = "Procedure Code " + i;
@@ -227,27 +227,27 @@ namespace CMSGrouper
                 {
                     gender = 'F';
                 }
-                int dummyDRG = -1;
-                int dummyMDC = -1;
-				int ret_codeQtr;
-				int ret_codeYear;
+                int groupedDrg = -1;
+                int groupedMdc = -1;
+				int groupQtr;
+				int groupYear;
 				// Type 0 uses the record's own quarter and year; type 1 always uses year 2007,
 				// quarter 3.
 				if (RDRGType == 0)
 				{
-					ret_codeQtr = codeQtr.myNum;
-					ret_codeYear = codeYear.myNum;
+					groupQtr = codeQtr.myNum;
+					groupYear = codeYear.myNum;
 				}
 				else
 				{
-					ret_codeYear = 2007;
-					ret_codeQtr = 3;
+					groupYear = 2007;
+					groupQtr = 3;
 				}
                 // If the native call throws, for example because the library or export cannot be
                 // loaded, all outputs are cleared, -1 goes into DRG Version and -99 is returned.
                 try
                 {
-                    ret = doGrouperByQuarter(gender, ageYears.myNum, ret_codeQtr, ret_codeYear, dischStatus.myNum, dx, dxNum, pr, prNum, ref dummyDRG, ref dummyMDC, ref grpVersion);
+                    ret = doGrouperByQuarter(gender, ageYears.myNum, groupQtr, groupYear, dischStatus.myNum, dx, dxNum, pr, prNum, ref groupedDrg, ref groupedMdc, ref grpVersion);
                 }
                 catch (Exception e)
                 {
@@ -268,35 +268,35 @@ namespace CMSGrouper
                 switch (RDRGType)
                 {
 					case 0:
-						mdc.parmValue = dummyMDC;
+						mdc.parmValue = groupedMdc;
 						// Versions above 24 fill MS DRG and lower ones fill the other DRG column;
 						// e.g. version 25 fills MS DRG and leaves Diagnosis Related Group null.
 						if (grpVersion > 24)
 						{
-							msdrg.parmValue = dummyDRG;
+							msdrg.parmValue = groupedDrg;
 						}
 						else
 						{
-							cmsdrg.parmValue = dummyDRG;
+							cmsdrg.parmValue = groupedDrg;
 						}
 						break;
 
 					case 1:
-						ratesdrg.parmValue = dummyDRG;
+						ratesdrg.parmValue = groupedDrg;
 						break;
 				}
 
 				if (ret != 0)
 				{
 					otherErrs++;
-					LastError = "Failed CMS Grouper: " + "Sex=" + gender + "Age=" + ageYears.myNum.ToString() + " Qtr=" + ret_codeQtr.ToString() + " Yr=" + ret_codeYear.ToString()
+					LastError = "Failed CMS Grouper: " + "Sex=" + gender + "Age=" + ageYears.myNum.ToString() + " Qtr=" + groupQtr.ToString() + " Yr=" + groupYear.ToString()
 						+ " D-Stat=" + dischStatus.myNum.ToString() + " Dx=" + dx + " Dxn=" + dxNum.ToString() + " Pr=" + pr + " Prn=" + prNum.ToString() + " err=" + ret.ToString();
 					return ret;
 				}
 				else
 				{
 					if (QUALANIX.global.options.VerboseLog == true)
-						QUALANIX.global.Logger.LogVerbose("MDC=" + dummyMDC + " DRG=" + dummyDRG + " Ver=" + grpVersion + " Sex=" + gender + " Age=" + ageYears.myNum.ToString() + " Qtr=" + ret_codeQtr.ToString() + " Yr=" + ret_codeYear.ToString()
+						QUALANIX.global.Logger.LogVerbose("MDC=" + groupedMdc + " DRG=" + groupedDrg + " Ver=" + grpVersion + " Sex=" + gender + " Age=" + ageYears.myNum.ToString() + " Qtr=" + groupQtr.ToString() + " Yr=" + groupYear.ToString()
 							+ " D-Stat=" + dischStatus.myNum.ToString() + " Dx=" + dx + " Dxn=" + dxNum.ToString() + " Pr=" + pr + " Prn=" + prNum.ToString() + " err=" + ret.ToString());
 					return 0;
 				}	

@@ -150,7 +150,7 @@ namespace RARates
                     MIDX = int.Parse(drRA["ra_value"].ToString());
                 }
 
-                string curKey = ("000" + APRDRG.ToString()).Substring(APRDRG.Length, 3) + int.Parse(RISKMORT);
+                string curKey = ("000" + APRDRG).Substring(APRDRG.Length, 3) + int.Parse(RISKMORT);
                 drRA = dtRA.Rows.Find(new object[] { N, "APRDRG", curKey });
                 if (drRA == null)
                 {
@@ -158,7 +158,7 @@ namespace RARates
                 }
                 ZIDX = int.Parse(drRA["ra_value"].ToString());
 
-                curKey = ("000" + APRDRG.ToString()).Substring(APRDRG.Length, 3) + int.Parse(XRISKMORT);
+                curKey = ("000" + APRDRG).Substring(APRDRG.Length, 3) + int.Parse(XRISKMORT);
                 drRA = dtRA.Rows.Find(new object[] { N, "APRDRG", curKey });
                 if (drRA == null)
                 {
@@ -226,9 +226,7 @@ namespace RARates
         //Used (03Mar2008) to handle any data issues.
         private void IQIIndicatorSpecific()
         {
-            int indNum = indicator_number;
-
-            switch (indNum)
+            switch (indicator_number)
             {
                 case 11:   // we don't care if the case is "Ruptured" if it's present on admission
                     if (RUPTURED) ZCV[11] = 1;
@@ -263,7 +261,7 @@ namespace RARates
             }
             if (NOPOA == false)
             {
-                switch (indNum)
+                switch (indicator_number)
                 {
                     case 11:   // we don't care if the case is "Ruptured" if it's present on admission
                         if (RUPTURED) XCV[11] = 1;

@@ -363,8 +363,7 @@ namespace RARates
         //	PDI specific coding of the patient risk adjustment variables
         private void IndicatorSpecific()
         {
-            int indNo = indicator_number;
-            switch (indNo)
+            switch (indicator_number)
             {
                 case 1:
                     ZCV[7] = 0.5; // '# Non-trauma trans indicator

@@ -107,7 +107,7 @@ namespace RARates
         protected void WriteDischargeHeader()
         {
             StringBuilder sb = new StringBuilder();
-            sb.Append("KEY,HOSPID,YT" + fInd.ToString() + ",P1,");
+            sb.Append("KEY,HOSPID,YT" + fInd + ",P1,");
             for (int Ip = 1; Ip <= Z; Ip++)
                 sb.Append("ZCV" + Ip.ToString() + ",");
 
@@ -181,6 +181,7 @@ namespace RARates
             string raMod = "";
             string raCSVIndividual;
             string[] varrray;
+            string line;
 
             // Create the read-only cursor for reading the indicator rates
             query = "Select ind.id, ind.indicator_number, irt.intercept_term, irt.pop_rate, irt.intercept_term_wopoa, irt.pop_rate_wopoa " +
@@ -270,12 +271,12 @@ namespace RARates
                     try
                     {
 
-                    raMod = srv.ReadLine();
-                    raMod = srv.ReadLine();
+                    line = srv.ReadLine();
+                    line = srv.ReadLine();
 
-                    while (raMod != null)
+                    while (line != null)
                     {
-                        varrray = raMod.Split(new string[] { "," }, StringSplitOptions.None);
+                        varrray = line.Split(new string[] { "," }, StringSplitOptions.None);
                         prow_number.Value = varrray[0];
 
                         if (prow_number.Value.ToString() != "")
@@ -314,7 +315,7 @@ namespace RARates
                                 throw new Exception(module + "CalcRARates.ReadRA; " + cmd.CommandText, ex);
                             }
                         }
-                        raMod = srv.ReadLine();
+                        line = srv.ReadLine();
                     }
                     }
                     finally

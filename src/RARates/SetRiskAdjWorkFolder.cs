@@ -20,7 +20,7 @@ namespace RARates
             RijndaelEncryptionClass rjdEncryp = new RijndaelEncryptionClass();
             RA_FLAG_INIT_FILE = rjdEncryp.DecryptASCIIString(global.RAFLL).ToString();
 
-            _raFolder = installDir + QUALANIX.global.RA_WORKFOLDER_PATH.ToString();   
+            _raFolder = installDir + QUALANIX.global.RA_WORKFOLDER_PATH;   
 
             // quick check for the flag to say this has been completed for this install previously
             if (!CheckDirectoryReset(RA_FLAG_INIT_FILE))
@@ -53,7 +53,7 @@ namespace RARates
         {
             // global setting of variables
             string inDir = raFolder + moduleName + "\\";   //c:\AHRQQI\IQI\
-            string newWorkDir = inDir + QUALANIX.global.RA_WORKSUBFOLDER_NAME.ToString();  //c:\AHRQQI\IQI\Working
+            string newWorkDir = inDir + QUALANIX.global.RA_WORKSUBFOLDER_NAME;  //c:\AHRQQI\IQI\Working
             FileInfo[] fInfoXml = null;
             DirectoryInfo di = null, diWork = null;
 
@@ -130,7 +130,7 @@ namespace RARates
             StreamReader sr = null;
             string lineStr = string.Empty;
 
-            bool firstTimeAfterDirectorySet = false;
+            bool directoriesAlreadySet = false;
 
             FileInfo fInfo = null;
 
@@ -160,7 +160,7 @@ namespace RARates
 
                 if (sParser[0] == "RADirectoriesSet" && sParser[1] == "true")
                 {
-                    firstTimeAfterDirectorySet = true;
+                    directoriesAlreadySet = true;
                 }
             }
             finally
@@ -169,7 +169,7 @@ namespace RARates
                     sr.Close();
             }
 
-            return firstTimeAfterDirectorySet;
+            return directoriesAlreadySet;
         }
     }
 }

@@ -336,7 +336,7 @@ namespace RARates
 					this.rdrInd.Close();
 					this.connPSI.Close();
 					this.connFlg.Close();
-					throw new Exception("RA_Flags.CMBFlag; Insert CMB Flag at row " +  row_number.ToString(), se);
+					throw new Exception("RA_Flags.CMBFlag; Insert CMB Flag at row " +  row_number, se);
 				}
 
                 rowCounter++;

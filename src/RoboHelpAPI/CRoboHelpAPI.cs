@@ -194,8 +194,8 @@ namespace RoboHelpAPI
 
 		public bool RH_AssociateOfflineHelp(string strPrimaryURL, string strBackupURL)
 		{
-			m_cPrimaryURLs.Add((object)strPrimaryURL);
-			m_cBackupURLs.Add((object)strBackupURL);
+			m_cPrimaryURLs.Add(strPrimaryURL);
+			m_cBackupURLs.Add(strBackupURL);
 			return true;
 		}
 		private bool Init()
@@ -346,7 +346,7 @@ namespace RoboHelpAPI
 				hOpen = CWin32API.InternetOpen("", 0, "", "", 0);
 				hURL = CWin32API.InternetOpenUrl(hOpen, strURL, "", 0, 0, 0);
 				lLength = 4;
-				if(hOpen != 0 && hURL != 0 && CWin32API.HttpQueryInfo(hURL, unchecked((int)(0x20000013)), ref lStatus, ref lLength, ref lIndex))
+				if(hOpen != 0 && hURL != 0 && CWin32API.HttpQueryInfo(hURL, 0x20000013, ref lStatus, ref lLength, ref lIndex))
 				{
 					bExists = lStatus < 400;
 				}
@@ -631,10 +631,10 @@ namespace RoboHelpAPI
 				{
 					ResetEnterpriseHelpURL(ref strHelpURL, nCommand, nData, cWindow);
 					strFileName = CreateEnterpriseHelpPage(strServer, cWindow, strHelpURL);
-					SHDocVw.IWebBrowserApp cWindow2 = CWinBrowser.GetBrowser();
-					if (cWindow2 != null)
+					SHDocVw.IWebBrowserApp cBrowser = CWinBrowser.GetBrowser();
+					if (cBrowser != null)
 					{
-						cWindow2.Navigate(strFileName, ref cNull, ref cNull, ref cNull, ref cNull);
+						cBrowser.Navigate(strFileName, ref cNull, ref cNull, ref cNull, ref cNull);
 						bOK = true;
 					}
 				}

@@ -100,9 +100,7 @@ namespace Util
                     int i = 0;
                     while (columns.Read())
                     {
-                        int fldtype = columns.GetByte(1);
-
-                        types[i++] = fldtype;
+                        types[i++] = columns.GetByte(1);
                     }
 
                     columns.Close();
@@ -157,9 +155,7 @@ namespace Util
                     int i = 0;
                     while (columns.Read())
                     {
-                        string fldtype = (string)columns.GetSqlString(1);
-
-                        types[i++] = fldtype;
+                        types[i++] = (string)columns.GetSqlString(1);
                     }
 
                     columns.Close();
@@ -230,7 +226,7 @@ namespace Util
 
         private int loadTable(string table, String createTableStmt)
         {
-            int success = 0;
+            int resultCode = 0;
             String sql = "";
 
             SqlCommand comm = null;
@@ -248,11 +244,11 @@ namespace Util
                 catch (Exception error)
                 {
                     lastErrorMessage = error.ToString();
-                    success = 1;
+                    resultCode = 1;
                 }
             }
 
-            if (success == 0)
+            if (resultCode == 0)
             {
                 try
                 {
@@ -264,11 +260,11 @@ namespace Util
                 catch (Exception error)
                 {
                     lastErrorMessage = error.ToString();
-                    success = 1;
+                    resultCode = 1;
                 }
             }
 
-            if (success == 0)
+            if (resultCode == 0)
             {
                 StreamReader inFile = null;
                 try
@@ -411,11 +407,11 @@ namespace Util
                     if (inFile != null)
                         inFile.Close();
                     lastErrorMessage = error.ToString();
-                    success = 1;
+                    resultCode = 1;
                 }
             }
 
-            return success;
+            return resultCode;
         }
 
         public int loadData()
@@ -423,76 +419,76 @@ namespace Util
             lastErrorMessage = "";
             lastSQLStatement = "";
 
-            int success = 0;
+            int resultCode = 0;
 
             try
             {
 
-                if (success == 0)
-                success = loadTable("DXCCS_LABEL", "CREATE TABLE DXCCS_LABEL (" +
+                if (resultCode == 0)
+                resultCode = loadTable("DXCCS_LABEL", "CREATE TABLE DXCCS_LABEL (" +
                     "DXCCS smallint NOT NULL, " +
                     "LABEL varchar(120) NOT NULL, " +
                     "FIRSTYEAR smallint, " +
                     "LASTYEAR smallint)");
 
-            if (success == 0)
-                success = loadTable("PRCCS_LABEL", "CREATE TABLE PRCCS_LABEL (" +
+            if (resultCode == 0)
+                resultCode = loadTable("PRCCS_LABEL", "CREATE TABLE PRCCS_LABEL (" +
                     "PRCCS smallint NOT NULL, " +
                     "LABEL varchar(120) NOT NULL, " +
                     "FIRSTYEAR smallint, " +
                     "LASTYEAR smallint)");
 
-            if (success == 0)
-                success = loadTable("DXICD_LABEL", "CREATE TABLE DXICD_LABEL (" +
+            if (resultCode == 0)
+                resultCode = loadTable("DXICD_LABEL", "CREATE TABLE DXICD_LABEL (" +
                     "DXICD varchar(5) NOT NULL, " +
                     "LABEL varchar(120) NOT NULL, " +
                     "FIRSTYEAR smallint, " +
                     "LASTYEAR smallint)");
 
-            if (success == 0)
-                success = loadTable("PRICD_LABEL", "CREATE TABLE PRICD_LABEL (" +
+            if (resultCode == 0)
+                resultCode = loadTable("PRICD_LABEL", "CREATE TABLE PRICD_LABEL (" +
                     "PRICD varchar(5) NOT NULL, " +
                     "LABEL varchar(120) NOT NULL, " +
                     "FIRSTYEAR smallint, " +
                     "LASTYEAR smallint)");
 
-            if (success == 0)
-                success = loadTable("DRG_LABEL", "CREATE TABLE DRG_LABEL (" +
+            if (resultCode == 0)
+                resultCode = loadTable("DRG_LABEL", "CREATE TABLE DRG_LABEL (" +
                     "DRG smallint NOT NULL, " +
                     "LABEL varchar(120) NOT NULL, " +
                     "FIRSTYEAR smallint, " +
                     "LASTYEAR smallint)");
 
-            if (success == 0)
-                success = loadTable("MDC_LABEL", "CREATE TABLE MDC_LABEL (" +
+            if (resultCode == 0)
+                resultCode = loadTable("MDC_LABEL", "CREATE TABLE MDC_LABEL (" +
                     "MDC smallint NOT NULL, " +
                     "LABEL varchar(120) NOT NULL, " +
                     "FIRSTYEAR smallint, " +
                     "LASTYEAR smallint)");
 
-            if (success == 0)
-                success = loadTable("DXICDCCS", "CREATE TABLE DXICDCCS (" +
+            if (resultCode == 0)
+                resultCode = loadTable("DXICDCCS", "CREATE TABLE DXICDCCS (" +
                     "DXICD varchar(5) PRIMARY KEY NOT NULL, " +
                     "DXCCS smallint NOT NULL)");
 
-            if (success == 0)
-                success = loadTable("PRICDCCS", "CREATE TABLE PRICDCCS (" +
+            if (resultCode == 0)
+                resultCode = loadTable("PRICDCCS", "CREATE TABLE PRICDCCS (" +
                     "PRICD varchar(5) PRIMARY KEY NOT NULL, " +
                     "PRCCS smallint NOT NULL)");
 
-            if (success == 0)
-                success = loadTable("ZIPCODEHSA", "CREATE TABLE ZIPCODEHSA (" +
+            if (resultCode == 0)
+                resultCode = loadTable("ZIPCODEHSA", "CREATE TABLE ZIPCODEHSA (" +
                     "ZIPCODE varchar(10) PRIMARY KEY NOT NULL, " +
                     "HSANUM int NOT NULL)");
 
-            if (success == 0)
-                success = loadTable("LOOKUP_HSA", "CREATE TABLE LOOKUP_HSA (" +
+            if (resultCode == 0)
+                resultCode = loadTable("LOOKUP_HSA", "CREATE TABLE LOOKUP_HSA (" +
                     "HSANUM int NOT NULL, " +
                     "HSACITY varchar(24) NOT NULL, " +
                     "HSASTATE varchar(2) NOT NULL)");
 
-            if (success == 0)
-                success = loadTable("UT_POP_REGION", "CREATE TABLE UT_POP_REGION (" +
+            if (resultCode == 0)
+                resultCode = loadTable("UT_POP_REGION", "CREATE TABLE UT_POP_REGION (" +
                     "REGION smallint NOT NULL, " +
                     "POP float)");
 
@@ -510,27 +506,27 @@ namespace Util
              "PLTC float, SEPLTC float, PMALE float, SEPMALE float, " +
              "MEDCHG float, MEDCOS float, MEDLOS float, MEDAGE float";
 
-            if (success == 0)
-              success = loadTable("UT_DXCCS_REGION", "CREATE TABLE UT_DXCCS_REGION (" + "DXCCS smallint NOT NULL, " + ZUTILIZE_VARS + ")");
+            if (resultCode == 0)
+              resultCode = loadTable("UT_DXCCS_REGION", "CREATE TABLE UT_DXCCS_REGION (" + "DXCCS smallint NOT NULL, " + ZUTILIZE_VARS + ")");
 
-            if (success == 0)
-              success = loadTable("UT_PRCCS_REGION", "CREATE TABLE UT_PRCCS_REGION (" + "PRCCS smallint NOT NULL, " + ZUTILIZE_VARS + ")");
+            if (resultCode == 0)
+              resultCode = loadTable("UT_PRCCS_REGION", "CREATE TABLE UT_PRCCS_REGION (" + "PRCCS smallint NOT NULL, " + ZUTILIZE_VARS + ")");
 
-            if (success == 0)
-              success = loadTable("UT_DRG_REGION", "CREATE TABLE UT_DRG_REGION (" + "DRG smallint NOT NULL, " + ZUTILIZE_VARS + ")");
+            if (resultCode == 0)
+              resultCode = loadTable("UT_DRG_REGION", "CREATE TABLE UT_DRG_REGION (" + "DRG smallint NOT NULL, " + ZUTILIZE_VARS + ")");
 
-            if (success == 0)
-              success = loadTable("UT_MDC_REGION", "CREATE TABLE UT_MDC_REGION (" + "MDC smallint NOT NULL, " + ZUTILIZE_VARS + ")");
+            if (resultCode == 0)
+              resultCode = loadTable("UT_MDC_REGION", "CREATE TABLE UT_MDC_REGION (" + "MDC smallint NOT NULL, " + ZUTILIZE_VARS + ")");
 
             }
             catch (Exception e)
             {
                 Logger.ShowError(e);
                 lastErrorMessage = e.ToString();
-                success = 1;
+                resultCode = 1;
             }
 
-            return success;
+            return resultCode;
         }
 
 

@@ -89,7 +89,7 @@ namespace qimt
                             else rates[key].Add(0);
                         }
 
-                        global.Logger.LogVerbose(val + " " + key.ToString() + " " + rate.ToString());
+                        global.Logger.LogVerbose(val + " " + key + " " + rate.ToString());
 
                     }
                     reader.NextResult();
@@ -372,7 +372,7 @@ namespace qimt
                             numRows++;
                         }
 
-                        int aa = 1;
+                        int countyNumber = 1;
                         Dictionary<string, string> fipToName = new Dictionary<string, string>();
                         foreach (DataRow row in dtStates.Rows)
                         {
@@ -386,17 +386,17 @@ namespace qimt
                                 fips = row["county_fips"].ToString().Substring(2, 3);
                             }
                             CurrentMap.Append(fips + " - " + row["county_name"].ToString());
-                            if (aa % numRows == 0 && aa != dtStates.Rows.Count) //last value doesn't need <BR>
+                            if (countyNumber % numRows == 0 && countyNumber != dtStates.Rows.Count) //last value doesn't need <BR>
                             {
                                 CurrentMap.Append(@"</td>
 <td width='33%' style='border: 1px solid black;'>");
                             }
-                            else if (aa != dtStates.Rows.Count)
+                            else if (countyNumber != dtStates.Rows.Count)
                             {
                                 CurrentMap.Append("<br />");
                             }
                             fipToName.Add(row["county_fips"].ToString(), fips + " - " + row["county_name"].ToString());
-                            aa++;
+                            countyNumber++;
                         }
                         CurrentMap.Append("\t</td></tr>\r\n");
                         CurrentMap.Append(@"</tbody></table>
@@ -822,23 +822,23 @@ namespace qimt
                     double mapRat = 1; // height scale of the extent
                     double rat = 1; // width scale of the extent
 
-                    double vertDist = (double)(distanceAlongMeridian(minLat, maxLat));
+                    double vertDist = distanceAlongMeridian(minLat, maxLat);
 
                     if ((vertDist / horDist) > (mapHeightpx / mapWidthpx))
                     {
                         // make the external boundary a bit bigger in width
                         double vartPix = 165.0d;
-                        double widthRat = 1 - vartPix / (double)mapWidthpx;
+                        double widthRat = 1 - vartPix / mapWidthpx;
                         rat = (1 / widthRat - 1) * 2.0d + 1;
 
                         double verPix = 10.0d;
-                        double heightRat = 1 - verPix / (double)mapHeightpx;
+                        double heightRat = 1 - verPix / mapHeightpx;
                         mapRat = (1 / heightRat - 1) * 2.0d + 1;
                     }
                     else
                     {
                         double widthPix = 135.0d;
-                        double widthRat2 = 1 - widthPix / (double)mapHeightpx;
+                        double widthRat2 = 1 - widthPix / mapHeightpx;
                         mapRat = (1 / widthRat2 - 1) * 2.0d + 1;
                     }
 
@@ -1043,9 +1043,9 @@ namespace qimt
                     {
                         csv.WriteLine(s);
                     }
-                    Int64 aveNum = 0;
-                    double aveRate = 0;
-                    Int64 aveDenom = 0;
+                    Int64 totalNumer = 0;
+                    double totalCost = 0;
+                    Int64 totalDenom = 0;
                     double aveRARate = 0;
 
                     int loopCntr = 3; // start at 3 due to the headers
@@ -1079,8 +1079,8 @@ namespace qimt
                         denom = (reader["denom"] == DBNull.Value) ? -1 : Convert.ToInt32(reader["denom"]);
                         observedRate = (reader["rate"] == DBNull.Value) ? -1 : Convert.ToDouble(reader["rate"]);
                         observedCost = (reader["cost"] == DBNull.Value) ? 0 : Convert.ToDouble(reader["cost"]);
-                        string cnt1 = (reader["area"] == DBNull.Value) ? "Total" : (string)reader["area"];
-                        string cnt2 = (reader["areaname"] == DBNull.Value) ? " All " : (string)reader["areaname"];
+                        string countyFips = (reader["area"] == DBNull.Value) ? "Total" : (string)reader["area"];
+                        string countyName = (reader["areaname"] == DBNull.Value) ? " All " : (string)reader["areaname"];
                         if (hasRAStuff)
                         {
                             riskAdjRate = (reader["rarate"] == DBNull.Value) ? -1 : Convert.ToDouble(reader["rarate"]);
@@ -1099,8 +1099,8 @@ namespace qimt
                         }
                         isCensored = (isNumSuppressed || isDenomSuppressed);
 
-                        if (denom > -1) aveDenom += denom;
-                        if (numer > -1) aveNum += numer;
+                        if (denom > -1) totalDenom += denom;
+                        if (numer > -1) totalNumer += numer;
                         if (hasRAStuff)
                         {
                             aveRARate += (riskAdjRate * denom);
@@ -1108,7 +1108,7 @@ namespace qimt
 
                         counter++;
 
-                        aveRate += observedCost;
+                        totalCost += observedCost;
 
                         if (observedRate > 0)
                         {
@@ -1139,7 +1139,7 @@ namespace qimt
                         ForPCostF = fourtyPCost.ToString();
                         FifPCostF = fittyPCost.ToString();
 
-                        sb.Append("<tr>\r\n  <td align='center' axis='County FIPS code' id='A" + loopCntr.ToString() + "'>" + cnt1 + "</td>\r\n  <td align='left' headers='A" + loopCntr.ToString() + " B1'>" + cnt2 + "</td>\r\n");
+                        sb.Append("<tr>\r\n  <td align='center' axis='County FIPS code' id='A" + loopCntr.ToString() + "'>" + countyFips + "</td>\r\n  <td align='left' headers='A" + loopCntr.ToString() + " B1'>" + countyName + "</td>\r\n");
 
                         if ((numer == -1) || isDenomSuppressed)
                         {
@@ -1208,27 +1208,27 @@ namespace qimt
                         ForPCostF = (isCensored || fourtyPCost <= 0) ? "-" : fourtyPCost.ToString();
                         FifPCostF = (isCensored || fittyPCost <= 0) ? "-" : fittyPCost.ToString();
 
-                        csv.WriteLine(code + "," + cnt1 + "," + cnt2 + "," + NumF + "," + DenomF + "," + ObsRFl + "," + RARFl + ((costSavingsRequested) ? ("," + TenPCostF + "," + TwnPCostF + "," + ThrPCostF + "," + ForPCostF + "," + FifPCostF) : ""));
+                        csv.WriteLine(code + "," + countyFips + "," + countyName + "," + NumF + "," + DenomF + "," + ObsRFl + "," + RARFl + ((costSavingsRequested) ? ("," + TenPCostF + "," + TwnPCostF + "," + ThrPCostF + "," + ForPCostF + "," + FifPCostF) : ""));
 
                         loopCntr++;
                     }
-                    double totalRate = scaleBy * ((double)aveNum / (double)aveDenom);
-                    aveRARate = aveRARate / aveDenom;
+                    double totalRate = scaleBy * ((double)totalNumer / (double)totalDenom);
+                    aveRARate = aveRARate / totalDenom;
 
                     sb.Append(@"<tr>
   <td align='center' axis='County FIPS code' id='At'>Total</td>
   <td align='left' headers='At B1'>All</td>
   <td headers='At C1'>" +
-    aveNum.ToString() + "</td>\r\n  <td headers='At D1'>" + aveDenom.ToString() + "</td>\r\n  <td headers='At E1 E2'>" +
+    totalNumer.ToString() + "</td>\r\n  <td headers='At D1'>" + totalDenom.ToString() + "</td>\r\n  <td headers='At E1 E2'>" +
     totalRate.ToString("###.00") + "</td>\r\n  <td headers='At E1 F2'>-</td>\r\n");
 
                     if (costSavingsRequested)
                     {
-                        sb.Append(@"  <td align='right' headers='At I1 I2'>" + (Convert.ToInt64((aveRate * .10))).ToString("#,###,###,#00") +
+                        sb.Append(@"  <td align='right' headers='At I1 I2'>" + (Convert.ToInt64((totalCost * .10))).ToString("#,###,###,#00") +
     @"</td>
-  <td align='right' headers='At I1 J2'>" + (Convert.ToInt64((aveRate * .20))).ToString("#,###,###,#00") + "</td>\r\n  <td align='right' headers='At I1 K2'>" +
-     (Convert.ToInt64((aveRate * .30))).ToString("#,###,###,#00") + "</td>\r\n  <td align='right' headers='At I1 L2'>" +
-     (Convert.ToInt64((aveRate * .40))).ToString("#,###,###,#00") + "</td>\r\n  <td align='right' headers='At I1 M2'>" + (Convert.ToInt64((aveRate * .50))).ToString("#,###,###,#00") +
+  <td align='right' headers='At I1 J2'>" + (Convert.ToInt64((totalCost * .20))).ToString("#,###,###,#00") + "</td>\r\n  <td align='right' headers='At I1 K2'>" +
+     (Convert.ToInt64((totalCost * .30))).ToString("#,###,###,#00") + "</td>\r\n  <td align='right' headers='At I1 L2'>" +
+     (Convert.ToInt64((totalCost * .40))).ToString("#,###,###,#00") + "</td>\r\n  <td align='right' headers='At I1 M2'>" + (Convert.ToInt64((totalCost * .50))).ToString("#,###,###,#00") +
      "</td>\r\n");
                     }
                     sb.Append("\r\n</tr>");

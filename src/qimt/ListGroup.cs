@@ -24,10 +24,9 @@ namespace qimt
         {
             List<double> arr = new List<double>(itemsToGroup.Count);
             bool containsNegative = false;
-            foreach (double i in itemsToGroup)
+            foreach (double value in itemsToGroup)
             {
-                double j = (double)i;
-                if (j != -1) arr.Add(j);
+                if (value != -1) arr.Add(value);
                 else containsNegative = true;
             }
             arr.Sort();
