@@ -156,7 +156,7 @@ namespace QUALANIX
             {
                 string connectstring = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + fn;
                 // String for Excel 2007 files
-                string connectstring2007 = "Provider=Microsoft.ACE.OLEDB.12.0;Excel 12.0;HDR=YES;Data Source=" + fn;
+                string connectstring2007 = "Provider=Microsoft.ACE.OLEDB.12.0;Data Source=" + fn + ";Extended Properties=\"Excel 12.0;HDR=YES\";";
                 string connectstringmdb = "Provider=Microsoft.ACE.OLEDB.12.0;Persist Security Info=False;Data Source=" + fn;
                 if (fn.EndsWith(".xls", StringComparison.OrdinalIgnoreCase))
                 {
