@@ -532,7 +532,8 @@ namespace QUALANIX
 				global.Logger.Log("Writing " + selectedIndicator.colname + " " + SelectWhatToInclude.SelectedItem + " to " + filename);
 				ArrayList headers = new ArrayList();
 				headers.Add(headings);
-				FileWriter.WriteFileFromQuery(conn, cmdstr, headers, filename);
+				if (!FileWriter.WriteFileFromQuery(conn, cmdstr, headers, filename) && totalRows > 0)   // false too for a report with no rows
+					BatchErrorOccurred = true;
 
 			}
 			catch(SqlException sex)

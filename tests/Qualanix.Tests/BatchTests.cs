@@ -74,6 +74,7 @@ namespace Qualanix.Tests
                                       "-PATIENTLEVELREPORT", "IQI", "16", "denominator", den));
             Assert.Equal(new[] { "K012" }, CsvLines(num).Skip(1).Select(l => l.Split(',')[1]).ToArray());
             Assert.Equal(new[] { "K001", "K008", "K012" }, CsvLines(den).Skip(1).Select(l => l.Split(',')[1]).ToArray());
+            Assert.Equal(1, Batch.Run("-PATIENTLEVELREPORT", "IQI", "16", "denominator", Path.Combine(Temp("no-such-folder"), "den.csv")));
         }
 
         [Fact]
