@@ -1193,7 +1193,7 @@ namespace QUALANIX
                     row[1] = 0; // Condition
                     row[2] = reader[2].ToString().Trim(); // measure name
                     row[3] = tempVar.StartsWith("Not") ? 5 : tempVar.StartsWith("Does") ? 6 : tempVar.StartsWith("Yes") ? 7 :
-                            tempVar.StartsWith("No") ? 7 : 8;
+                            tempVar.StartsWith("No") ? 9 : 8;
                     row[4] = 0f;
                     row[5] = 0; // Denom
                     row[6] = 0f; // StdErr
