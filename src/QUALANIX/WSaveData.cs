@@ -718,7 +718,7 @@ namespace QUALANIX
 						if (!mainRdr.IsDBNull(nExtraCols))
 							thisRow += mainRdr[nExtraCols].ToString();
 
-						if (global.options.ExportDischargeData || global.options.ExportPatientId || global.options.ExportTempFlags)
+						if (global.options.ExportDischargeData || global.options.ExportPatientId || global.options.ExportTempFlags || this.saveOnlySampledCases)
 						{
 							for (int i = nExtraCols + 1; i < nExtraCols + numFields + 1; i++)
 							{
