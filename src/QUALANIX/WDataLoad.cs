@@ -139,7 +139,11 @@ namespace QUALANIX
         {
             try
             {
-                DeleteDischargeTable(conn);
+                if (!DeleteDischargeTable(conn)) return false;
+                //  a load started again counts from the beginning, as its data do
+                TotalRowsLoaded = rowsRead = emptyRowsRead = TotalRowsParsed = RowsWithTooFewValues = RowsWithTooManyValues = 0;
+                mainWritten = idWritten = procsWritten = DiagsWritten = 0;
+                totalExceptions = totalRowsNotLoaded = 0;
                 Status1.Text = ("Getting Column List");
                 Status1.Update();
 
@@ -1314,7 +1318,7 @@ namespace QUALANIX
         }
 
         //  Delete Existing Discharges from Database
-        protected void DeleteDischargeTable(SqlConnection conn)
+        protected bool DeleteDischargeTable(SqlConnection conn)
         {
             try
             {
@@ -1346,14 +1350,16 @@ namespace QUALANIX
                 catch (Exception ex)
                 {
                     @global.Logger.ShowError("SQL ERROR: ", ex);
-                    return;
+                    return false;
                 }
                 Status2.Text = "-";
             }
             catch (SqlException ex)
             {
                 @global.Logger.ShowError(ex);
+                return false;
             }
+            return true;
         }
         private void ShowRowContents()
         {
