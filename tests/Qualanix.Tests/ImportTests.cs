@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using QUALANIX;
+using System.Windows.Forms;
 using Xunit;
 
 namespace Qualanix.Tests
@@ -122,6 +123,49 @@ namespace Qualanix.Tests
                 global.options.SelectedInputFilename = beforeFile;
                 File.Delete(file);
             }
+        }
+
+        /// <summary>
+        /// Import Discharge Data from the task menu with the mapping file and the skip: Start on
+        /// Load Data, then Start again (the screen says a load starts again from the beginning).
+        /// </summary>
+        [Fact]
+        public void ImportWizardLoadStartedAgainCountsItsRowsOnce()
+        {
+            bool clicked = false;
+            int starts = 0;
+            string shownLoaded = null;
+            Db.WithProgramSettings(() => Ui.Run(() => Ui.Main(), forms =>
+            {
+                if (Ui.StartingFromMenu(forms, "btn_ImportWizard", ref clicked, null))
+                    return false;
+                GWizardScreen screen = forms.OfType<GWizardScreen>().LastOrDefault();
+                if (shownLoaded != null)
+                    return screen == null;                  // the program ends once the wizard has closed
+                if (screen is WizardSpash)
+                    screen.BeginInvoke((Action)screen.Buttons.NextBtn.PerformClick);
+                else if (screen is WSelectFile && !Ui.Find<CheckBox>(screen, "SkipMappingScreens").Checked)
+                {
+                    Ui.Find<TextBox>(screen, "Filename").Text = Db.DataFile("discharges.csv");
+                    Ui.Find<RadioButton>(screen, "UseMappingFile").Checked = true;
+                    Ui.Find<TextBox>(screen, "MappingFile").Text = Db.DataFile("discharges.qim");
+                    Ui.Find<CheckBox>(screen, "SkipMappingScreens").Checked = true;
+                    screen.BeginInvoke((Action)screen.Buttons.NextBtn.PerformClick);
+                }
+                else if (screen is WDataLoad && Ui.Find<Button>(screen, "btnStartStop").Text == "Start")
+                {
+                    if (starts++ < 2)
+                        screen.BeginInvoke((Action)Ui.Find<Button>(screen, "btnStartStop").PerformClick);
+                    else
+                    {
+                        shownLoaded = Ui.Find<Label>(screen, "ShowLoaded").Text;
+                        screen.BeginInvoke((Action)screen.Close);
+                    }
+                }
+                return false;
+            }));
+            Assert.Equal("11", shownLoaded);
+            Assert.Equal(11, Convert.ToInt32(Db.Scalar("SELECT int_val FROM Options WHERE name = 'Discharge Data Rows Loaded'")));
         }
 
         [Fact]
